@@ -1,0 +1,436 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using SdlBase;
+using SdlBase.SemperWCF.Enums;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using SdlBase.SemperWCF.Structs;
+using SdlBase.SemperWCF.Classes;
+using SulUtils;
+using SPMS2CRS;
+
+namespace Channels
+{
+    public partial class SuhChannelManagement : FormTemplate
+    {
+        private void populateRoomsChannelsList()
+        {
+            mRoomsInChannelsList = new List<RoomProductsInChannel>();
+
+            if (mChannels != null)
+            {
+                RoomProductsInChannel tmp;
+                foreach (VenueChannelInfo itmVenueChannel in mChannels)
+                {
+                    tmp = new RoomProductsInChannel();
+                    tmp.ChannelID = itmVenueChannel.mChannel.ChannelID;
+                    tmp.ChannelName = itmVenueChannel.mChannel.Name;
+                    tmp.ProductIDs = itmVenueChannel.ProductIDs;
+
+                    mRoomsInChannelsList.Add(tmp);
+                }
+            }
+        }
+
+        private List<int> getWebRoomProductIdsInChannel(int pChannelID)
+        {
+            List<int> rProductIds = null;
+
+            try
+            {
+                byte[] strArr = null;
+                if (SdlDB.PMS2WEB.GetWebRoomProductIdsLinkedToChannel(SdlCache.ActiveVenueID, pChannelID, ref strArr))
+                {
+                    memStream = new MemoryStream(strArr);
+                    binFormatter = new BinaryFormatter();
+                    rProductIds = (List<int>)binFormatter.Deserialize(memStream);
+                    memStream.Close();
+                }
+            }
+            catch
+            {
+                return rProductIds;
+            }
+
+            return rProductIds;
+        }
+
+        private void loadRoomsFromWeb()
+        {
+            try
+            {
+                mWebRooms = null;
+                byte[] strArr = null;
+                if (SdlDB.PMS2WEB.DownloadRooms(SdlCache.ActiveVenueID, ref strArr))
+                {
+                    memStream = new MemoryStream(strArr);
+                    binFormatter = new BinaryFormatter();
+                    mWebRooms = (SdlRoom[])binFormatter.Deserialize(memStream);
+                    memStream.Close();
+                }
+            }
+            catch
+            {
+                mWebRooms = null;
+            }
+        }
+
+        private void getWebRoom(int pProdID, out int pRoomID,
+                                out bool pShowCRS, out bool pShowWebsite, out bool pShowIntegrator)
+        {
+            pRoomID = -1;
+            pShowCRS = true;
+            pShowWebsite = true;
+            pShowIntegrator = true;
+
+            if (mWebRooms == null || mWebRooms.Length == 0)
+            {
+                loadRoomsFromWeb();
+            }
+
+            if (mWebRooms != null)
+            {
+                foreach (SdlRoom itmWebRoom in mWebRooms)
+                {
+                    if (itmWebRoom.ProductID == pProdID)
+                    {
+                        pRoomID = itmWebRoom.RoomID;
+                        pShowCRS = itmWebRoom.ShowCRS;
+                        pShowWebsite = itmWebRoom.ShowWebsite;
+                        pShowIntegrator = itmWebRoom.ShowIntegrator;
+                        return;
+                    }
+                }
+            }
+        }
+
+        private void setAllRoomsToBeUploaded()
+        {
+            mRoomsToBeUploaded = new List<int>();
+
+            foreach (RoomProductsInChannel tmp in mRoomsInChannelsList)
+            {
+                if (tmp.ProductIDs != null)
+                {
+                    foreach (int itm in tmp.ProductIDs)
+                    {
+                        if (!mRoomsToBeUploaded.Contains(itm))
+                        {
+                            mRoomsToBeUploaded.Add(itm);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void tabControlInternet_Selecting(object sender, TabControlCancelEventArgs e)
+        {
+            if (e.TabPage == tabPageRates)
+            {
+                setupRatesTab();
+            }
+        }
+
+        private void setupRatesTab()
+        {
+            try
+            {
+                List<RateChannels> activeRateChannels = new List<RateChannels>();
+
+                string[] rates;
+
+                if (SdlDB.PMS2WEB.GetVenueRateChannels(mActiveVenue.VenueID, out rates))
+                {
+                    for (int ButNo = 0; ButNo < rates.Length; ButNo++)
+                    {
+                        string[] secs = rates[ButNo].Split(new char[] { '-' });
+                        int rateID = 0;
+                        if (secs != null && secs.Length > 1 && Int32.TryParse(secs[0], out rateID) == true && rateID > 0
+                            && secs[1] != null)
+                        {
+                            RateChannels tmp = new RateChannels();
+                            tmp.RateNameID = rateID;
+                            tmp.Channels = secs[1].Trim();
+                            activeRateChannels.Add(tmp);
+                        }
+                    }
+                }
+
+                string[] calendarDisplayIds = mActiveVenue.CalendarDisplay.Split(new char[] { ',' });
+                int[] convertedStrArray = new int[2];
+                if (calendarDisplayIds != null && calendarDisplayIds.Length > 0)
+                {
+                    for (int i = 0; i < calendarDisplayIds.Length; i++)
+                    {
+                        Int32.TryParse(calendarDisplayIds[i], out convertedStrArray[i]);
+                    }
+                }
+                dataGridViewSetupRates.Rows.Clear();
+                for (int i = 0; i < activeRateChannels.Count; i++)
+                {
+                    for (int j = 0; j < SdlCache.RateNames.Count; j++)
+                    {
+                        if (activeRateChannels[i].RateNameID == SdlCache.RateNames[j].RateNameID)
+                        {
+                            bool calDisplay = false;
+                            for (int k = 0; k < convertedStrArray.Length; k++)
+                            {
+                                if (convertedStrArray[k] == SdlCache.RateNames[j].RateNameID)
+                                {
+                                    calDisplay = true;
+                                }
+                            }
+
+                            dataGridViewSetupRates.Rows.Add(new Object[] {
+																SdlCache.RateNames[j].RateNameID,
+                                                                calDisplay,
+                                                                SdlCache.RateNames[j].Name,
+                                                                SdlCache.RateNames[j].Description,
+                                                                SdlCache.RateNames[j].LastDate.ToString("MMMM yyyy"),
+                                                                (SdlCache.RateNames[j].IsPackage == true ? "Package" : "Room Rate"),
+                                                                activeRateChannels[i].Channels,
+                                                                "Upload"
+															  });
+                        }
+                    }
+                }
+            }
+            catch(Exception err)
+            {
+                SdlBase.SdlDB.WriteLog(err);
+            }
+        }
+
+        private void dataGridViewSetupRates_DoubleClick(object sender, EventArgs e)
+        {
+            loadRateWizzard();
+        }
+
+        private void RateChangeButton_Click(object sender, EventArgs e)
+        {
+            loadRateWizzard();
+        }
+
+        private void loadRateWizzard()
+        {
+            int rnID = -1;
+
+            try
+            {
+                if (dataGridViewSetupRates.SelectedRows != null && dataGridViewSetupRates.SelectedRows.Count == 1)
+                {
+                    object pCellVal = dataGridViewSetupRates.SelectedRows[0].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value;
+
+                    if (pCellVal != null && Int32.TryParse(pCellVal.ToString(), out rnID) == true && rnID > 0)
+                    {
+                        Cursor.Current = Cursors.WaitCursor;
+
+                        if (dataGridViewSetupRates.SelectedRows[0].Cells[dataGridViewSetupRates.Columns["RateType"].Index].Value != null
+                            && dataGridViewSetupRates.SelectedRows[0].Cells[dataGridViewSetupRates.Columns["RateType"].Index].Value.ToString() == "Package")
+                        {
+                            ShWizards.PackageWizard frm = new ShWizards.PackageWizard(rnID);
+                            frm.ShowDialog(this);
+                        }
+                        else
+                        {
+                            ShWizards.RateWizard frm = new ShWizards.RateWizard(true, rnID, DateTime.Now.Month, DateTime.Now.Year);
+                            frm.ShowDialog(this);
+                        }
+                        Cursor.Current = Cursors.Default;
+                    }
+                }
+            }
+            catch(Exception err)
+            {
+                SdlBase.SdlDB.WriteLog(err);
+            }
+        }
+
+        private void dataGridViewSetupRates_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0)
+            {
+                return;
+            }
+
+            if (e.ColumnIndex == dataGridViewSetupRates.Columns["UploadRates"].Index)
+            {
+                try
+                {
+                    if (SdlCache.ActiveUserMayExecute((int)WebMenuItems.ChannelManagementUploadButton, this)
+                        && MessageBox.Show("This will upload this rate to all the channels displayed in the list.", "Semper",
+                        MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    {
+                        int rnID = -1;
+
+                        object pCellVal = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value;
+
+                        if (pCellVal != null && Int32.TryParse(pCellVal.ToString(), out rnID) == true && rnID > 0)
+                        {
+                            SulWaitDiag tmpDiag = new SulWaitDiag("Uploading Channel Rates", "Uploading Status");
+                            try
+                            {
+                                RateSetup ratesSetup = new RateSetup();
+
+                                if (ratesSetup.uploadRate(rnID))
+                                {
+                                    string rateName = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateName"].Index].Value != null ? dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateName"].Index].Value.ToString() : string.Empty;
+                                    string chNames = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["ChannelNames"].Index].Value != null ? dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["ChannelNames"].Index].Value.ToString() : string.Empty;
+                                    SdlDB.DBServer.AddActivity("User successfully uploaded channel rates - " + rateName + " to : " + chNames, ActivityCategory.OK, -1, SdlCache.ActiveUserID);
+                                }
+                                tmpDiag.kill();
+                                MessageBox.Show(this, "Channel Rates uploaded successfully !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            }
+                            catch (Exception err)
+                            {
+                                SdlDB.WriteLog(err);
+                            }
+                        }
+                    }
+                }
+                catch (Exception err)
+                {
+                    SdlDB.WriteLog(err);
+                    return;
+                }
+            }
+            else if (e.ColumnIndex == dataGridViewSetupRates.Columns["CalendarDisplay"].Index)
+            {
+                if (Convert.ToBoolean(dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["CalendarDisplay"].Index].Value) == true)
+                {
+                    dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["CalendarDisplay"].Index].Value = false;
+                }
+                else
+                {
+                    dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["CalendarDisplay"].Index].Value = true;
+                }
+            }
+        }
+
+        private void RatesSaveButton_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (dataGridViewSetupRates != null && dataGridViewSetupRates.Rows.Count > 0)
+                {
+                    List<int> calendarListIndx = new List<int>();
+                    for (int i = 0; i < (dataGridViewSetupRates.Rows.Count); i++)
+                    {
+                        int rnID = -1;
+                        if (Convert.ToBoolean(dataGridViewSetupRates.Rows[i].Cells[dataGridViewSetupRates.Columns["CalendarDisplay"].Index].Value) == true
+                            && dataGridViewSetupRates.Rows[i].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value != null
+                            && Int32.TryParse(dataGridViewSetupRates.Rows[i].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value.ToString(), out rnID) == true)
+                        {
+                            calendarListIndx.Add(rnID);
+                        }
+                    }
+
+                    if (calendarListIndx != null && calendarListIndx.Count > 0)
+                    {
+                        if (calendarListIndx.Count <= 2)
+                        {
+                            string calRatesToDisplay = string.Empty;
+                            for (int j = 0; j < calendarListIndx.Count; j++)
+                            {
+                                if (j > 0)
+                                {
+                                    calRatesToDisplay += ",";
+                                }
+                                calRatesToDisplay += calendarListIndx[j].ToString();
+                            }
+
+                            if (!string.IsNullOrEmpty(calRatesToDisplay))
+                            {
+                                mActiveVenue = SdlDB.DBServer.GetActiveVenue();
+                                mActiveVenue.CalendarDisplay = calRatesToDisplay;
+                                if (checkCompulsoryFields(false, true))
+                                {
+                                    SdlBase.SdlCache.ActiveVenueCalendarDisplay = mActiveVenue.CalendarDisplay;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            MessageBox.Show("Only two entries may be selected", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                        }
+                    }
+                    else if (!string.IsNullOrEmpty(mActiveVenue.CalendarDisplay))//empty the ratenameIDs only if it's populated...
+                    {
+                        mActiveVenue = SdlDB.DBServer.GetActiveVenue();
+                        if (!string.IsNullOrEmpty(mActiveVenue.CalendarDisplay))
+                        {
+                            mActiveVenue.CalendarDisplay = string.Empty;
+                            if (checkCompulsoryFields(false, true))
+                            {
+                                SdlBase.SdlCache.ActiveVenueCalendarDisplay = mActiveVenue.CalendarDisplay;
+                            }
+                        }
+                    }
+                }
+            }
+            catch(Exception err)
+            {
+                SdlBase.SdlDB.WriteLog(err);
+            }
+        }
+
+        private void CloseButton_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+
+        private void buttonUploadVenueChannels_Click(object sender, EventArgs e)
+        {
+            SulWaitDiag tmp = null;
+            try
+            {
+                if (dataGridViewSetupChannels.Rows != null && dataGridViewSetupChannels.Rows.Count > 0)
+                {
+                    tmp = new SulWaitDiag("Uploading Venue Channels", "Uploading Status");
+                    byte[] venueChannels = null;
+                    string err;
+                    using (MemoryStream memStream = new MemoryStream())
+                    {
+                        BinaryFormatter binFormatter = new BinaryFormatter();
+                        binFormatter.Serialize(memStream, mChannels);
+                        venueChannels = memStream.ToArray();
+                    }
+
+					if (!SdlDB.PMS2WEB.UploadVenueChannels(venueChannels, out err))
+					{
+						killSplash(tmp, "Could not upload Venue Channels,\n" + err + " !");
+						return;
+					}
+					
+					if (tmp != null && !tmp.IsDisposed)
+					{
+						tmp.kill();
+					}
+					MessageBox.Show(this, "Upload successful", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
+            }
+            catch (Exception err)
+            {
+                SdlDB.WriteLog(err);
+                MessageBox.Show(this, "Error " + tmp.PromptLabelText + "\n" + err.Message, "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                if (tmp != null && !tmp.IsDisposed)
+                {
+                    tmp.kill();
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+    }
+}
