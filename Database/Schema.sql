@@ -1,0 +1,1 @@
+-- The program's own tables (T-SQL, plainest form); each issue whose jobs use tables adds them.
