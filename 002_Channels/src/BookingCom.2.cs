@@ -5,9 +5,9 @@ using System.Drawing.Imaging;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SdlBase;
-using SdlBase.SemperWCF;
-using SdlBase.SemperWCF.Enums;
-using SdlBase.SemperWCF.Structs;
+using SdlBase.LordaliaWCF;
+using SdlBase.LordaliaWCF.Enums;
+using SdlBase.LordaliaWCF.Structs;
 using System.Linq;
 
 namespace Channels
@@ -297,13 +297,13 @@ namespace Channels
                         });
                     // Tags are written only where the product type has a stored image id, and they
                     // are written by column index into the row just added.
-                    if (tProductType.Image1ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[10].Tag
+                    if (tProductType.Image1ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[11].Tag
                         = new ImageTagStruct() { BDCTagID = tStruct.Image1.BDCTagID, IsMain = tStruct.Image1.IsMain };
-                    if (tProductType.Image2ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[11].Tag
+                    if (tProductType.Image2ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[12].Tag
                         = new ImageTagStruct() { BDCTagID = tStruct.Image2.BDCTagID, IsMain = tStruct.Image2.IsMain };
-                    if (tProductType.Image3ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[12].Tag
+                    if (tProductType.Image3ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[13].Tag
                         = new ImageTagStruct() { BDCTagID = tStruct.Image3.BDCTagID, IsMain = tStruct.Image3.IsMain };
-                    if (tProductType.Image4ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[13].Tag
+                    if (tProductType.Image4ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[14].Tag
                         = new ImageTagStruct() { BDCTagID = tStruct.Image4.BDCTagID, IsMain = tStruct.Image4.IsMain };
                 }
 

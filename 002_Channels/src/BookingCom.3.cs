@@ -57,7 +57,7 @@ namespace Channels
                         if (dataGridViewSetupRooms.Rows[i].Cells["TypeTime"].Value != null) pTime = Convert.ToDateTime(dataGridViewSetupRooms.Rows[i].Cells["TypeTime"].Value);
                         if (dataGridViewSetupRooms.Rows[i].Cells["AlwaysVisible"].Value != null) pAlwaysVisible = (bool)dataGridViewSetupRooms.Rows[i].Cells["AlwaysVisible"].Value;
 
-                        if (dataGridViewSetupRooms.Rows[i].Cells["BookingComRoomType"] != null)
+                        if (dataGridViewSetupRooms.Rows[i].Cells["BookingComRoomType"].Value != null)
                         {
                             pBookingComRoomTypeID = Convert.ToInt32(dataGridViewSetupRooms.Rows[i].Cells["BookingComRoomType"].Value);
                         }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using SdlBase;
-using SdlBase.SemperWCF;
-using SdlBase.SemperWCF.Structs;
+using SdlBase.LordaliaWCF;
+using SdlBase.LordaliaWCF.Structs;
 
 using Sdl = SdlBase.SdlCache;
 
@@ -271,13 +271,13 @@ namespace Channels {
 
             if (listViewRooms2.Items == null || listViewRooms2.Items.Count <= 0) {
                 MessageBox.Show(this, "No rooms selected !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                listViewIncludedDates.Focus();
+                listViewRooms2.Focus();
                 return;
             }
 
             if (listViewRates2.Items == null || listViewRates2.Items.Count <= 0) {
                 MessageBox.Show(this, "No rates selected !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                listViewIncludedDates.Focus();
+                listViewRates2.Focus();
                 return;
             }
 

@@ -1,6 +1,6 @@
 using SdlBase;
-using SdlBase.SemperWCF;
-using SdlBase.SemperWCF.Structs;
+using SdlBase.LordaliaWCF;
+using SdlBase.LordaliaWCF.Structs;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -51,6 +51,7 @@ namespace Channels
           this.ChannelsStruct.OnlineRoomTypes = SdlCache.DeepCopy<List<WebRoomType>>(roomTypeMatch.RoomTypes);
           this.mActiveVenue = this.ChannelsStruct.VenueInfo;
           this.mActiveProperty = this.ChannelsStruct.ChannelProperty;
+          this.mHotelCode = this.mActiveProperty.HotelCode;
         }
         else
         {

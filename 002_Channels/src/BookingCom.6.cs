@@ -1,5 +1,5 @@
 using SdlBase;
-using SdlBase.SemperWCF;
+using SdlBase.LordaliaWCF;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Windows.Forms;

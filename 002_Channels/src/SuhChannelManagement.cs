@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SdlBase;
-using SdlBase.SemperWCF.Enums;
+using SdlBase.LordaliaWCF.Enums;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using SdlBase.SemperWCF.Structs;
-using SdlBase.SemperWCF.Classes;
+using SdlBase.LordaliaWCF.Structs;
+using SdlBase.LordaliaWCF.Classes;
 using SulUtils;
 using SPMS2CRS;
 

@@ -6,9 +6,9 @@ namespace ShMSOffice
 {
     public partial class BookmarkClass
     {
-        private SdlBase.SemperWCF.SdlVenueInfo mActiveVenue = SdlBase.SdlDB.DBServer.GetActiveVenue();
+        private SdlBase.LordaliaWCF.SdlVenueInfo mActiveVenue = SdlBase.SdlDB.DBServer.GetActiveVenue();
 
-        private void fillBookmark(Bookmark bkMark, string pName, int setupType, Microsoft.Office.Interop.Word.Application pWordApp, SdlBase.SemperWCF.SdhReservation[] pVenues)
+        private void fillBookmark(Bookmark bkMark, string pName, int setupType, Microsoft.Office.Interop.Word.Application pWordApp, SdlBase.LordaliaWCF.SdhReservation[] pVenues)
         {
             bool notOnlyName = true;
             bool hasDataRow = false;
@@ -126,7 +126,7 @@ namespace ShMSOffice
             }
         }
 
-        private string getSQLString(int prodID, int pResID, int pSetupType, SdlBase.SemperWCF.SdhReservation pRes)
+        private string getSQLString(int prodID, int pResID, int pSetupType, SdlBase.LordaliaWCF.SdhReservation pRes)
         {
             string str1 = "SELECT";
             if (pSetupType == 1)

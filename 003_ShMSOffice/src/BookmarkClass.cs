@@ -1,7 +1,7 @@
 using Microsoft.Office.Interop.Word;
 using Microsoft.VisualBasic;
-using SdlBase.SemperWCF;
-using SdlBase.SemperWCF.Structs;
+using SdlBase.LordaliaWCF;
+using SdlBase.LordaliaWCF.Structs;
 using SemperFunctions;
 using ShMSOffice;
 using System;
@@ -69,7 +69,7 @@ namespace ShMSOffice
                                 pDebtor.DebtorInvoices = pDebtor.DebtorInvoices.OrderBy(I => I.mInvoiceID).ToList();
                                 for (int i = 0; i < pDebtor.DebtorInvoices.Count; i++)
                                 {
-                                    SdlBase.SemperWCF.Structs.DebtorInvoice aInvoice = pDebtor.DebtorInvoices[i];
+                                    SdlBase.LordaliaWCF.Structs.DebtorInvoice aInvoice = pDebtor.DebtorInvoices[i];
                                     // Only for a statement of account (AccountID set and no
                                     // reservation) are invoices filtered on their balance. The
                                     // date check that follows applies to every debtor.
@@ -322,7 +322,7 @@ namespace ShMSOffice
                                 if (pDebtor.DebtorInvoices != null)
                                 {
                                     bool invHdr;
-                                    foreach (SdlBase.SemperWCF.Structs.DebtorInvoice aInvoice in pDebtor.DebtorInvoices)
+                                    foreach (SdlBase.LordaliaWCF.Structs.DebtorInvoice aInvoice in pDebtor.DebtorInvoices)
                                     {
                                         // invHdr is reset for each invoice, so each invoice row is
                                         // printed once, before its first in-range payment or
