@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Channels;
+using SdlBase;
+using SdlBase.LordaliaWCF;
+using Xunit;
+using static Tests.Channels.BookingComWindow;
+
+namespace Tests.Channels
+{
+    /// <summary>
+    /// The Channel Management window as the start opens it (Channels.exe with no argument): message
+    /// boxes are answered with OK (their texts kept in Messages), dialogs by the scripts queued with Answer.
+    /// </summary>
+    internal sealed class ChannelManagementWindow : IDisposable
+    {
+        private const BindingFlags cAll = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        private readonly Queue<Action<Form>> mScripts = new Queue<Action<Form>>();
+        private readonly Timer mTimer = new Timer { Interval = 100 };
+        public readonly SuhChannelManagement Form;
+        public readonly List<string> Messages = new List<string>();
+
+        public ChannelManagementWindow()
+        {
+            mTimer.Tick += (s, e) => answer();
+            mTimer.Start();
+            Form = (SuhChannelManagement)Program.CreateWindow(new string[0]);
+            Form.Show();
+            Application.DoEvents();
+        }
+
+        public void Answer(Action<Form> pScript) { mScripts.Enqueue(pScript); }
+
+        private void answer()
+        {
+            foreach (Form lForm in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (lForm == Form || !lForm.Visible || lForm is SulWaitDiag)
+                    continue;
+                if (lForm.GetType().Name == "MessageBoxForm")
+                {
+                    FieldInfo lText = lForm.GetType().GetField("msgbox_text", cAll);
+                    Messages.Add(lText == null ? lForm.Text : (string)lText.GetValue(lForm));
+                    ButtonOf(lForm, "OK").PerformClick();
+                }
+                else if (mScripts.Count > 0)
+                    mScripts.Dequeue()(lForm);
+            }
+        }
+
+        public string LastMessage { get { return Messages.LastOrDefault() ?? string.Empty; } }
+        public T Get<T>(string pName) { return Field<T>(Form, pName); }
+        public DataGridView Channels { get { return Get<DataGridView>("dataGridViewSetupChannels"); } }
+        public DataGridView Rates { get { return Get<DataGridView>("dataGridViewSetupRates"); } }
+
+        public void ShowTab(string pPage)
+        {
+            Get<TabControl>("tabControlInternet").SelectedTab = Get<TabPage>(pPage);
+            Application.DoEvents();
+        }
+
+        public void Click(string pButton)
+        {
+            Button lButton = Get<Button>(pButton);
+            if (lButton.Parent is TabPage)
+                ShowTab(lButton.Parent.Name);
+            lButton.PerformClick();
+            Application.DoEvents();
+        }
+
+        public int Row(int pRateNameID)
+        {
+            return Rates.Rows.Cast<DataGridViewRow>().First(R => (int)R.Cells["RateNameID"].Value == pRateNameID).Index;
+        }
+
+        /// <summary>A click on the cell, as the grid raises it.</summary>
+        public void ClickCell(int pRateNameID, string pColumn)
+        {
+            int lRow = Row(pRateNameID);
+            Rates.CurrentCell = Rates.Rows[lRow].Cells["RateName"];
+            typeof(DataGridView).GetMethod("OnCellClick", cAll).Invoke(Rates, new object[] { new DataGridViewCellEventArgs(Rates.Columns[pColumn].Index, lRow) });
+            Application.DoEvents();
+        }
+
+        public void DoubleClick(int pRateNameID)
+        {
+            Rates.CurrentCell = Rates.Rows[Row(pRateNameID)].Cells["RateName"];
+            typeof(Control).GetMethod("OnDoubleClick", cAll).Invoke(Rates, new object[] { EventArgs.Empty });
+            Application.DoEvents();
+        }
+
+        public object Cell(int pRateNameID, string pColumn) { return Rates.Rows[Row(pRateNameID)].Cells[pColumn].Value; }
+
+        public void Dispose()
+        {
+            mTimer.Stop();
+            if (!Form.IsDisposed)
+                Form.Close();
+            Form.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The jobs of the Channel Management window against the CRS stand-in with its seed: channels
+    /// Booking.com (rates 1, 2; rooms 101, 102, 201) and Expedia (rates 1, 3; rooms 101, 201;
+    /// CrsSeed.ChannelManagement.sql), rate 1 shown on the calendar. What a test changes it puts back.
+    /// </summary>
+    [Collection("Channels windows")]
+    public class ChannelManagementTests
+    {
+        private static DataTable sql(string pSQL)
+        {
+            return SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(pSQL));
+        }
+
+        private static string calendarDisplay() { return SdlDB.DBServer.GetActiveVenue().CalendarDisplay; }
+
+        private static void setCalendarDisplay(string pValue)
+        {
+            SdlVenueInfo lVenue = SdlDB.DBServer.GetActiveVenue();
+            lVenue.CalendarDisplay = pValue;
+            string lResult = string.Empty;
+            SdlDB.DBServer.SaveVenueInfo(ref lResult, lVenue);
+            SdlCache.ActiveVenueCalendarDisplay = pValue;
+        }
+
+        private static void restoreRate(SdhRateName pRate)
+        {
+            string lResult = string.Empty;
+            SdlDB.DBServer.SaveRateName(ref lResult, pRate);
+            SdhRateName lCached = SdlCache.RateNames.Find(R => R.RateNameID == pRate.RateNameID);
+            lCached.Name = pRate.Name;
+            lCached.Description = pRate.Description;
+        }
+
+        [Fact]
+        public void Open_ShowsTheChannelsAndTheRatesWithTheirChannels()
+        {
+            using (ChannelManagementWindow w = new ChannelManagementWindow())
+            {
+                Assert.Equal(new[] { "Booking.com Room 101", "Booking.com Room 102", "Booking.com Room 201", "Expedia Room 101", "Expedia Room 201" },
+                    w.Channels.Rows.Cast<DataGridViewRow>().Select(R => R.Cells["ChannelName"].Value + " " + R.Cells["RoomName"].Value));
+                Assert.All(w.Channels.Rows.Cast<DataGridViewRow>(), R => Assert.True((bool)R.Cells["Online"].Value));
+                Assert.Equal("0 room(s) to be uploaded", w.Get<Label>("labelRoomsToBeUploaded").Text);
+                Assert.Equal(0, w.Rates.RowCount);
+
+                w.ShowTab("tabPageRates");
+                Assert.Equal(3, w.Rates.RowCount);
+                Assert.Equal("Booking.com, Expedia", w.Cell(1, "ChannelNames"));
+                Assert.Equal("Booking.com", w.Cell(2, "ChannelNames"));
+                Assert.Contains("Expedia", (string)w.Cell(3, "ChannelNames"));
+                Assert.Equal(new object[] { "Room Rate", "Package", "Package" }, new[] { 1, 2, 3 }.Select(i => w.Cell(i, "RateType")));
+                Assert.Equal(new object[] { true, false, false }, new[] { 1, 2, 3 }.Select(i => w.Cell(i, "CalendarDisplay")));
+                Assert.Empty(w.Messages);
+            }
+        }
+
+        [Fact]
+        public void Wizards_OpenByDoubleClickAndChangeButtonAndSaveToTheGrid()
+        {
+            SdhRateName lRack = SdlDB.DBServer.GetRateNames(SdlCache.ActiveVenueID).Find(R => R.RateNameID == 1);
+            SdhRateName lWinter = SdlDB.DBServer.GetRateNames(SdlCache.ActiveVenueID).Find(R => R.RateNameID == 3);
+            try
+            {
+                using (ChannelManagementWindow w = new ChannelManagementWindow())
+                {
+                    w.ShowTab("tabPageRates");
+                    string lTitle = null, lShown = null;
+                    w.Answer(F =>
+                    {
+                        lTitle = F.Text;
+                        lShown = F.Controls["textBoxName"].Text;
+                        F.Controls["textBoxDescription"].Text = "Room only, flexible";
+                        ButtonOf(F, "Save").PerformClick();
+                    });
+                    w.DoubleClick(1);
+                    Assert.Equal("Rate Wizard", lTitle);
+                    Assert.Equal("Rack Rate", lShown);
+                    Assert.Equal("Room only, flexible", w.Cell(1, "Description"));
+
+                    w.Answer(F =>
+                    {
+                        lTitle = F.Text;
+                        F.Controls["textBoxName"].Text = "Winter Special 2026";
+                        ButtonOf(F, "Save").PerformClick();
+                    });
+                    w.Rates.CurrentCell = w.Rates.Rows[w.Row(3)].Cells["RateName"];
+                    w.Click("RateChangeButton");
+                    Assert.Equal("Package Wizard", lTitle);
+                    Assert.Equal("Winter Special 2026", w.Cell(3, "RateName"));
+                    Assert.Equal("Room only, flexible", sql("SELECT Description FROM CrsRateNames WHERE RateNameID = 1").Rows[0][0]);
+                }
+            }
+            finally
+            {
+                restoreRate(lRack);
+                restoreRate(lWinter);
+            }
+        }
+
+        [Fact]
+        public void UploadRate_SendsItToItsChannelsAndWritesAnActivity()
+        {
+            sql("DELETE FROM CrsChannelRateUploads");
+            string lActivities = "SELECT ActivityID FROM CrsActivities WHERE Activity = 'User successfully uploaded channel rates - Rack Rate to : Booking.com, Expedia'";
+            int lBefore = sql(lActivities).Rows.Count;
+            using (ChannelManagementWindow w = new ChannelManagementWindow())
+            {
+                w.ShowTab("tabPageRates");
+                w.ClickCell(1, "UploadRates");
+                Assert.Equal(new[] { "This will upload this rate to all the channels displayed in the list.", "Channel Rates uploaded successfully !" }, w.Messages);
+            }
+            Assert.Equal(new object[] { 2, 84 }, sql("SELECT ChannelID FROM CrsChannelRateUploads WHERE RateNameID = 1 ORDER BY ChannelID").Rows.Cast<DataRow>().Select(R => R[0]));
+            Assert.Equal(lBefore + 1, sql(lActivities).Rows.Count);
+        }
+
+        [Fact]
+        public void Calendar_TickTwoRatesSaveThenClearThem()
+        {
+            try
+            {
+                using (ChannelManagementWindow w = new ChannelManagementWindow())
+                {
+                    w.ShowTab("tabPageRates");
+                    w.ClickCell(3, "CalendarDisplay");
+                    w.Click("RatesSaveButton");
+                    Assert.Equal("1,3", calendarDisplay());
+                    Assert.Equal("1,3", SdlCache.ActiveVenueCalendarDisplay);
+
+                    w.ClickCell(1, "CalendarDisplay");
+                    w.ClickCell(3, "CalendarDisplay");
+                    w.Click("RatesSaveButton");
+                    Assert.Equal(string.Empty, calendarDisplay());
+                    Assert.Empty(w.Messages);
+                }
+            }
+            finally
+            {
+                setCalendarDisplay("1");
+            }
+        }
+
+        [Fact]
+        public void Calendar_AThirdTickIsRefused()
+        {
+            using (ChannelManagementWindow w = new ChannelManagementWindow())
+            {
+                w.ShowTab("tabPageRates");
+                w.ClickCell(2, "CalendarDisplay");
+                w.ClickCell(3, "CalendarDisplay");
+                w.Click("RatesSaveButton");
+                Assert.Equal("Only two entries may be selected", w.LastMessage);
+                Assert.Equal("1", calendarDisplay());
+            }
+        }
+
+        [Fact]
+        public void RateChannels_OnlyTheVenuesRatesAreListed()
+        {
+            sql("INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (1, 2, 999)");
+            try
+            {
+                string[] lRates;
+                SdlDB.PMS2WEB.GetVenueRateChannels(SdlCache.ActiveVenueID, out lRates);
+                Assert.Contains("999-Expedia", lRates);
+                using (ChannelManagementWindow w = new ChannelManagementWindow())
+                {
+                    w.ShowTab("tabPageRates");
+                    Assert.Equal(new object[] { 1, 2, 3 }, w.Rates.Rows.Cast<DataGridViewRow>().Select(R => R.Cells["RateNameID"].Value));
+                }
+            }
+            finally
+            {
+                sql("DELETE FROM CrsVenueChannelRates WHERE RateNameID = 999");
+            }
+        }
+
+        [Fact]
+        public void UploadVenueChannels_StoresTheChannelsAsTheWindowHoldsThem()
+        {
+            using (ChannelManagementWindow w = new ChannelManagementWindow())
+            {
+                sql("DELETE FROM CrsVenueChannelProducts WHERE ChannelID = 2 AND ProductID = 201");
+                w.Click("buttonUploadVenueChannels");
+                Assert.Equal("Upload successful", w.LastMessage);
+                Assert.Equal(new object[] { 101, 201 }, sql("SELECT ProductID FROM CrsVenueChannelProducts WHERE ChannelID = 2 ORDER BY ProductID").Rows.Cast<DataRow>().Select(R => R[0]));
+            }
+        }
+
+        [Fact]
+        public void Close_ClosesTheWindow()
+        {
+            using (ChannelManagementWindow w = new ChannelManagementWindow())
+            {
+                w.Click("CloseButton");
+                Assert.True(w.Form.IsDisposed);
+            }
+        }
+    }
+}
