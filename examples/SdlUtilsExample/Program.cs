@@ -14,7 +14,11 @@ namespace SdlUtilsExample
         static void Main()
         {
             if (new SdhReservation(1).ReservationID <= 0)
+            {
                 AddDemoData();
+                // The look-up above cached the (then empty) venue list.
+                SdlCache.Venues = null;
+            }
 
             HtmlDocument lTemplate = new HtmlDocument()
             {
