@@ -26,12 +26,10 @@ namespace SHDClasses
 
     public class SdhInvoice
     {
-        public int InvoiceID;
         public List<SdhTransaction> Transactions;
 
         public SdhInvoice(int pInvoiceID)
         {
-            InvoiceID = pInvoiceID;
             Transactions = SdhTransaction.ReadList("SELECT " + SdhTransaction.Columns + " FROM SdTransactions WHERE InvoiceID=@ID ORDER BY DateEffective,TransactionID", "@ID", pInvoiceID);
         }
     }

@@ -30,7 +30,6 @@ namespace SdlBase.LordaliaWCF.Classes
     public partial class SdlVenueChannel
     {
         [DataMember] public int VenueID { get; set; }
-        [DataMember] public int ChannelID { get; set; }
         [DataMember] public List<ChannelRate> Rates { get; set; }
     }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
 using SdlBase.LordaliaWCF.Enums;
 using SdlBase.LordaliaWCF.Structs;
 
@@ -60,7 +59,6 @@ namespace SdlBase.LordaliaWCF
     public partial class DBServerClient : ClientBase<IDBServer>, IDBServer
     {
         public DBServerClient(string pEndpointConfigurationName) : base(pEndpointConfigurationName) { }
-        public DBServerClient(Binding pBinding, EndpointAddress pAddress) : base(pBinding, pAddress) { }
 
         public bool IsOnline() { return Channel.IsOnline(); }
         public DataSet GetDataSet1(string pSQL) { return Channel.GetDataSet1(pSQL); }

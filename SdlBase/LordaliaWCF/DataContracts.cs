@@ -51,8 +51,6 @@ namespace SdlBase.LordaliaWCF
     [DataContract]
     public partial class SdlUser
     {
-        [DataMember] public int UserID { get; set; }
-        [DataMember] public string Name { get; set; }
         [DataMember] public List<int> Rights { get; set; }
     }
 
@@ -101,7 +99,6 @@ namespace SdlBase.LordaliaWCF
     {
         private Bitmap mImage;
 
-        [DataMember] public int ImageID { get; set; }
         [DataMember] public int BDCTagID { get; set; }
         [DataMember] public bool IsMain { get; set; }
 
@@ -238,7 +235,6 @@ namespace SdlBase.LordaliaWCF
         {
             /// <summary>The RateNameID of the rate.</summary>
             [DataMember] public int PublictRateID { get; set; }
-            [DataMember] public string Name { get; set; }
         }
     }
 

@@ -9,8 +9,7 @@ namespace SdlBase.LordaliaWCF.Enums
     public enum ActivityCategory
     {
         [EnumMember] OK = 0,
-        [EnumMember] SystemSetup = 1,
-        [EnumMember] Error = 2
+        [EnumMember] SystemSetup = 1
     }
 
     /// <summary>

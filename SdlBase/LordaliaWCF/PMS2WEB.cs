@@ -1,5 +1,4 @@
 using System.ServiceModel;
-using System.ServiceModel.Channels;
 
 // The CRS server's PMS2WEB service (the venue's web and channel side): contract and WCF client,
 // built by SdlDB.PMS2WEB from the "PMS2WEB" endpoint of the program's config. The byte[]
@@ -24,7 +23,6 @@ namespace SdlBase.LordaliaWCF
     public partial class PMS2WEBClient : ClientBase<IPMS2WEB>, IPMS2WEB
     {
         public PMS2WEBClient(string pEndpointConfigurationName) : base(pEndpointConfigurationName) { }
-        public PMS2WEBClient(Binding pBinding, EndpointAddress pAddress) : base(pBinding, pAddress) { }
 
         public bool GetWebRoomProductIdsLinkedToChannel(int pVenueID, int pChannelID, ref byte[] pData) { return Channel.GetWebRoomProductIdsLinkedToChannel(pVenueID, pChannelID, ref pData); }
         public bool DownloadRooms(int pVenueID, ref byte[] pData) { return Channel.DownloadRooms(pVenueID, ref pData); }

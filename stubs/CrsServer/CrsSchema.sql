@@ -220,8 +220,7 @@ CREATE TABLE BdcRoomTypes (
 
 CREATE TABLE BdcRates (
     HotelCode NVARCHAR(50) NOT NULL,
-    RateNameID INT NOT NULL,
-    Name NVARCHAR(100) NULL
+    RateNameID INT NOT NULL
 );
 
 -- Promotions; the list members are kept as comma-separated text (dates as yyyy-MM-dd).

@@ -36,6 +36,18 @@ namespace CrsServer
             return "Booking.com holds no property with hotel code '" + pHotelCode + "'";
         }
 
+        /// <summary>The stored property if Booking.com holds its hotel; else null, with the reason in pResult.</summary>
+        private static ChannelProperty heldProperty(int pChannelPropertyID, ref string pResult)
+        {
+            ChannelProperty lProperty = channelProperty("ChannelPropertyID=@p0", pChannelPropertyID);
+            if (lProperty == null || !bdcHolds(lProperty.HotelCode))
+            {
+                pResult = lProperty == null ? "Channel property " + pChannelPropertyID + " is not stored" : notHeld(lProperty.HotelCode);
+                return null;
+            }
+            return lProperty;
+        }
+
         /// <summary>
         /// Stores the property (over the one with its ID, or as a new one); pAutoRoomValidityID
         /// gets its ChannelPropertyID.
@@ -105,8 +117,8 @@ namespace CrsServer
             lHotel.GalleryImages = LoadGalleryImages1(pVenueID, lChannelPropertyID);
             lHotel.Policies = GetPolicySetups(pVenueID, lChannelPropertyID);
             lHotel.SelectedRates = new List<BookingComHotel.SelectedRate>();
-            foreach (DataRow lRow in CrsDB.Select("SELECT RateNameID, Name FROM BdcRates WHERE HotelCode=@p0 ORDER BY RateNameID", pHotelCode).Rows)
-                lHotel.SelectedRates.Add(new BookingComHotel.SelectedRate { PublictRateID = Convert.ToInt32(lRow[0]), Name = lRow[1] as string });
+            foreach (DataRow lRow in CrsDB.Select("SELECT RateNameID FROM BdcRates WHERE HotelCode=@p0 ORDER BY RateNameID", pHotelCode).Rows)
+                lHotel.SelectedRates.Add(new BookingComHotel.SelectedRate { PublictRateID = Convert.ToInt32(lRow[0]) });
             return lHotel;
         }
 
@@ -164,12 +176,9 @@ namespace CrsServer
         /// <summary>The rates the venue sells on the property's channel become Booking.com's rates of the hotel.</summary>
         public bool UploadBookingComRateInfo(ref string pResult, int pChannelPropertyID)
         {
-            ChannelProperty lProperty = channelProperty("ChannelPropertyID=@p0", pChannelPropertyID);
-            if (lProperty == null || !bdcHolds(lProperty.HotelCode))
-            {
-                pResult = lProperty == null ? "Channel property " + pChannelPropertyID + " is not stored" : notHeld(lProperty.HotelCode);
+            ChannelProperty lProperty = heldProperty(pChannelPropertyID, ref pResult);
+            if (lProperty == null)
                 return false;
-            }
             if (lProperty.Rates.Count == 0)
             {
                 pResult = "No rates are set up for the channel";
@@ -179,7 +188,7 @@ namespace CrsServer
             {
                 CrsDB.Execute("DELETE FROM BdcRates WHERE HotelCode=@p0", lProperty.HotelCode);
                 foreach (ChannelRate lRate in lProperty.Rates)
-                    CrsDB.Execute("INSERT INTO BdcRates (HotelCode, RateNameID, Name) VALUES (@p0, @p1, @p2)", lProperty.HotelCode, lRate.RateNameID, lRate.RateName);
+                    CrsDB.Execute("INSERT INTO BdcRates (HotelCode, RateNameID) VALUES (@p0, @p1)", lProperty.HotelCode, lRate.RateNameID);
             }
             pResult = lProperty.Rates.Count + " rate(s) uploaded to Booking.com";
             return true;
@@ -191,12 +200,9 @@ namespace CrsServer
         /// </summary>
         public bool CheckBookingComVenueStatus(ref string pResult, int pChannelPropertyID, string pStatus)
         {
-            ChannelProperty lProperty = channelProperty("ChannelPropertyID=@p0", pChannelPropertyID);
-            if (lProperty == null || !bdcHolds(lProperty.HotelCode))
-            {
-                pResult = lProperty == null ? "Channel property " + pChannelPropertyID + " is not stored" : notHeld(lProperty.HotelCode);
+            ChannelProperty lProperty = heldProperty(pChannelPropertyID, ref pResult);
+            if (lProperty == null)
                 return false;
-            }
             string lHotelCode = lProperty.HotelCode;
             switch (pStatus)
             {

@@ -45,12 +45,9 @@ namespace CrsServer
             List<WebRoomType.PolicySetup> lPolicies = (pPolicies ?? new List<WebRoomType.PolicySetup>()).Where(P => P.ProductTypeID > 0 && P.RateNameID > 0).ToList();
             if (pUpload)
             {
-                ChannelProperty lProperty = channelProperty("ChannelPropertyID=@p0", pChannelPropertyID);
-                if (lProperty == null || !bdcHolds(lProperty.HotelCode))
-                {
-                    pResult = lProperty == null ? "Channel property " + pChannelPropertyID + " is not stored" : notHeld(lProperty.HotelCode);
+                ChannelProperty lProperty = heldProperty(pChannelPropertyID, ref pResult);
+                if (lProperty == null)
                     return false;
-                }
                 foreach (WebRoomType.PolicySetup p in lPolicies)
                 {
                     if (CrsDB.Select("SELECT HotelCode FROM BdcRoomTypes WHERE HotelCode=@p0 AND ProductTypeID=@p1", lProperty.HotelCode, p.ProductTypeID).Rows.Count == 0
@@ -93,12 +90,9 @@ namespace CrsServer
         /// <summary>The lines replace the section Booking.com holds for the property's hotel.</summary>
         public bool SaveBDCPropertyInfo(ref string pResult, int pChannelPropertyID, string pSection, List<BDCPropertyInfo> pItems)
         {
-            ChannelProperty lProperty = channelProperty("ChannelPropertyID=@p0", pChannelPropertyID);
-            if (lProperty == null || !bdcHolds(lProperty.HotelCode))
-            {
-                pResult = lProperty == null ? "Channel property " + pChannelPropertyID + " is not stored" : notHeld(lProperty.HotelCode);
+            ChannelProperty lProperty = heldProperty(pChannelPropertyID, ref pResult);
+            if (lProperty == null)
                 return false;
-            }
             lock (CrsDB.WriteLock)
             {
                 CrsDB.Execute("DELETE FROM BdcPropertyInfo WHERE HotelCode=@p0 AND Section=@p1", lProperty.HotelCode, pSection);

@@ -19,7 +19,7 @@ namespace CrsServer
             {
                 VenueChannelInfo lChannel = new VenueChannelInfo();
                 lChannel.mChannel = fill<SdlChannel>(lRow);
-                lChannel.mVenueChannel = new SdlVenueChannel { VenueID = pVenueID, ChannelID = lChannel.mChannel.ChannelID };
+                lChannel.mVenueChannel = new SdlVenueChannel { VenueID = pVenueID };
                 lChannel.mVenueChannel.Rates = fillAll<ChannelRate>(CrsDB.Select("SELECT R.RateNameID, N.Name AS RateName FROM CrsVenueChannelRates R "
                     + "LEFT JOIN CrsRateNames N ON N.RateNameID = R.RateNameID WHERE R.VenueID=@p0 AND R.ChannelID=@p1 ORDER BY R.RateNameID", pVenueID, lChannel.mChannel.ChannelID));
                 lChannel.ProductIDs = new List<int>();

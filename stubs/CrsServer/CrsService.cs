@@ -121,7 +121,7 @@ namespace CrsServer
         /// <summary>The user with its rights; null for an unknown user.</summary>
         public SdlUser GetUser(int pUserID)
         {
-            DataTable lTable = CrsDB.Select("SELECT UserID, Name FROM CrsUsers WHERE UserID=@p0", pUserID);
+            DataTable lTable = CrsDB.Select("SELECT UserID FROM CrsUsers WHERE UserID=@p0", pUserID);
             if (lTable.Rows.Count == 0)
                 return null;
             SdlUser lUser = fill<SdlUser>(lTable.Rows[0]);
@@ -180,7 +180,7 @@ namespace CrsServer
         #region Images
         /// <summary>
         /// The stored image; for an ID of 0 or below, or one not stored, an empty image with no
-        /// tag (ImageID and BDCTagID -1), which callers fill and upload.
+        /// tag (BDCTagID -1), which callers fill and upload.
         /// </summary>
         public SdlImage LoadImage(int pImageID)
         {
@@ -191,7 +191,7 @@ namespace CrsServer
         {
             DataTable lTable = pImageID <= 0 ? null : CrsDB.Select("SELECT * FROM CrsImages WHERE ImageID=@p0", pImageID);
             if (lTable == null || lTable.Rows.Count == 0)
-                return new SdlImage { ImageID = -1, BDCTagID = -1 };
+                return new SdlImage { BDCTagID = -1 };
             return readImage(lTable.Rows[0]);
         }
 

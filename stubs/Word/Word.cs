@@ -29,7 +29,6 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdUnderline
     {
-        wdUnderlineNone = 0,
         wdUnderlineSingle = 1
     }
 
@@ -149,15 +148,6 @@ namespace Microsoft.Office.Interop.Word
             }
         }
 
-        /// <summary>
-        /// The last value set for pName on a range that covers pRange, else 0.
-        /// </summary>
-        internal int formatOf(string pName, Range pRange)
-        {
-            Tuple<string, int, Range> lFormat = mFormats.LastOrDefault(F => F.Item1 == pName && F.Item3.mStart <= pRange.mStart && F.Item3.mEnd >= pRange.mEnd);
-            return lFormat == null ? 0 : lFormat.Item2;
-        }
-
         internal void setFormat(string pName, Range pRange, int pValue)
         {
             mFormats.Add(Tuple.Create(pName, pValue, new Range(this, pRange.mStart, pRange.mEnd)));
@@ -217,19 +207,16 @@ namespace Microsoft.Office.Interop.Word
 
         public int Bold
         {
-            get { return mDoc.formatOf("Bold", this); }
             set { mDoc.setFormat("Bold", this, value); }
         }
 
         public int Italic
         {
-            get { return mDoc.formatOf("Italic", this); }
             set { mDoc.setFormat("Italic", this, value); }
         }
 
         public WdUnderline Underline
         {
-            get { return (WdUnderline)mDoc.formatOf("Underline", this); }
             set { mDoc.setFormat("Underline", this, (int)value); }
         }
 
@@ -502,22 +489,13 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
-    public class Hyperlink
+    public class Hyperlinks
     {
-        public string Address { get; internal set; }
-
-        public string TextToDisplay { get; internal set; }
-    }
-
-    public class Hyperlinks : IEnumerable
-    {
-        private readonly List<Hyperlink> mList = new List<Hyperlink>();
-
         /// <summary>
-        /// Links the anchor range to Address. A given TextToDisplay replaces the anchor's text;
-        /// the anchor then covers the link's text.
+        /// The link's text (TextToDisplay; else the anchor's text, or Address at a collapsed anchor)
+        /// replaces the anchor's text; the anchor then covers it. No list of links is kept.
         /// </summary>
-        public Hyperlink Add(object Anchor, ref object Address, ref object SubAddress, ref object ScreenTip, ref object TextToDisplay, ref object Target)
+        public void Add(object Anchor, ref object Address, ref object SubAddress, ref object ScreenTip, ref object TextToDisplay, ref object Target)
         {
             Range lAnchor = (Range)Anchor;
             string lAddress = Document.isMissing(Address) ? "" : Address.ToString();
@@ -526,14 +504,6 @@ namespace Microsoft.Office.Interop.Word
                 lText = lAnchor.mStart == lAnchor.mEnd ? lAddress : lAnchor.Text;
             if (lText != lAnchor.Text)
                 lAnchor.Text = lText;
-            Hyperlink lLink = new Hyperlink { Address = lAddress, TextToDisplay = lText };
-            mList.Add(lLink);
-            return lLink;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return mList.GetEnumerator();
         }
     }
 }
