@@ -67,8 +67,8 @@ namespace SulUtils
         public double FloorSize { get { return (double)numericUpDownFloorSize.Value; } }
         public bool Smoking { get { return checkBoxSmoking.Checked; } }
 
-        /// <summary>Every facility offered, ticked or not.</summary>
-        public List<WebRoomType.RoomTypeFacility> Facilities { get { return new List<WebRoomType.RoomTypeFacility>(mFacilities); } }
+        /// <summary>The ticked facilities.</summary>
+        public List<WebRoomType.RoomTypeFacility> Facilities { get { return SelectedFacilities; } }
 
         public List<WebRoomType.RoomTypeFacility> SelectedFacilities
         {

@@ -124,7 +124,8 @@ namespace CrsServer
 
         /// <summary>
         /// Booking.com's room types of the hotel become the property's web room types: kept ones
-        /// are updated, new ones get a Booking.com room type ID and code (written back to the web
+        /// (found by the Booking.com room type ID the web room type holds, else by its product
+        /// type) are updated, new ones get a Booking.com room type ID and code (written back to the web
         /// room type), and the rest are dropped. Needs the venue's interface user.
         /// </summary>
         public bool UploadBookingComRoomTypeInfo(ref string pResult, ChannelProperty pProperty, int pInterfaceUserID)
@@ -147,13 +148,15 @@ namespace CrsServer
                     WebRoomType t = fill<WebRoomType>(lRow);
                     string lName = string.IsNullOrEmpty(t.BookingComName) ? t.ProductTypeName : t.BookingComName;
                     object[] lValues = { pProperty.HotelCode, t.ProductTypeID, lName, t.ProductTypeDescription, t.MaxPax, t.MaxPaxAdults, t.MaxPaxChild1, t.MaxPaxChild2, t.MaxPaxChild3 };
-                    DataTable lFound = CrsDB.Select("SELECT BookingComRoomTypeID, RoomCode FROM BdcRoomTypes WHERE HotelCode=@p0 AND ProductTypeID=@p1", pProperty.HotelCode, t.ProductTypeID);
+                    DataTable lFound = CrsDB.Select("SELECT BookingComRoomTypeID, RoomCode FROM BdcRoomTypes WHERE HotelCode=@p0 AND BookingComRoomTypeID=@p1", pProperty.HotelCode, t.BookingComRoomTypeID);
+                    if (lFound.Rows.Count == 0)
+                        lFound = CrsDB.Select("SELECT BookingComRoomTypeID, RoomCode FROM BdcRoomTypes WHERE HotelCode=@p0 AND ProductTypeID=@p1", pProperty.HotelCode, t.ProductTypeID);
                     int lBdcID;
                     if (lFound.Rows.Count > 0)
                     {
                         lBdcID = Convert.ToInt32(lFound.Rows[0][0]);
-                        CrsDB.Execute("UPDATE BdcRoomTypes SET Name=@p2, Description=@p3, MaxPax=@p4, MaxPaxAdults=@p5, MaxPaxChild1=@p6, MaxPaxChild2=@p7, MaxPaxChild3=@p8 "
-                            + "WHERE HotelCode=@p0 AND ProductTypeID=@p1", lValues);
+                        CrsDB.Execute("UPDATE BdcRoomTypes SET ProductTypeID=@p1, Name=@p2, Description=@p3, MaxPax=@p4, MaxPaxAdults=@p5, MaxPaxChild1=@p6, MaxPaxChild2=@p7, "
+                            + "MaxPaxChild3=@p8 WHERE BookingComRoomTypeID=@p9", lValues.Concat(new object[] { lBdcID }).ToArray());
                     }
                     else
                     {

@@ -267,7 +267,8 @@ namespace CrsServer
 
         /// <summary>
         /// Stores the room type (over the venue's web room type of that product type on that
-        /// channel property, or on none yet) and its images on the product type. The show flags
+        /// channel property, or on none yet), and its description, max pax, video link and images
+        /// on the product type. The show flags
         /// are not touched: the room type sent does not carry them.
         /// </summary>
         public bool UploadRoomTypeInfo(ref string pResult, WebRoomType pRoomType, RoomTypeImageStruct pImages)
@@ -317,6 +318,8 @@ namespace CrsServer
                     foreach (WebRoomType.RoomTypeBedSetup lBedSetup in t.BedSetups)
                         CrsDB.Execute("INSERT INTO CrsWebRoomTypeBedSetups (RoomTypeID, BedType, Quantity) VALUES (@p0, @p1, @p2)", lRoomTypeID, lBedSetup.BedType, lBedSetup.Quantity);
 
+                CrsDB.Execute("UPDATE CrsProductTypes SET InternetDescription=@p0, MaxPax=@p1, VideoLink=@p2 WHERE ProductTypeID=@p3",
+                    t.ProductTypeDescription, t.MaxPax, t.VideoLink, t.ProductTypeID);
                 storeProductTypeImage(lType, 1, pImages.Image1);
                 storeProductTypeImage(lType, 2, pImages.Image2);
                 storeProductTypeImage(lType, 3, pImages.Image3);

@@ -60,6 +60,8 @@ namespace Tests.Channels
         [Fact]
         public void RoomTypes_ChangeATypeAndEditItsImages()
         {
+            // The Family Room's first change: the web holds no room type of it yet.
+            SdlDB.DBServer.GetDataSet1("DELETE FROM CrsWebRoomTypes WHERE ProductTypeID = 2");
             using (BookingComWindow w = new BookingComWindow())
             {
                 DataGridView lGrid = w.Get<DataGridView>("dataGridViewSetupRooms");
@@ -69,10 +71,14 @@ namespace Tests.Channels
                 Assert.Equal("First Select a Room Type !", w.LastMessage);
 
                 lGrid.Rows[1].Selected = true;
+                string[] lTicked = null;
                 w.Answer<SulUtils.InternetRoomSetupForm>(F =>
                 {
                     All<TextBox>(F).First().Text = "Family room, sea view";
-                    All<CheckedListBox>(F).First().SetItemChecked(1, true);
+                    CheckedListBox lFacilities = All<CheckedListBox>(F).First();
+                    lFacilities.SetItemChecked(1, true);
+                    lTicked = lFacilities.CheckedItems.Cast<string>().ToArray();
+                    Assert.True(lTicked.Length < lFacilities.Items.Count);
                     w.Shot("2-room-setup");
                     ButtonOf(F, "OK").PerformClick();
                 });
@@ -80,7 +86,8 @@ namespace Tests.Channels
                 Assert.Equal("Family room, sea view", lGrid.Rows[1].Cells["Description"].Value);
                 WebRoomType lType = (WebRoomType)w.Call("getRoomType", 2, 1);
                 Assert.Equal("Family room, sea view", lType.ProductTypeDescription);
-                Assert.Contains(lType.Facilities, F => F.Name == "Balcony");
+                Assert.Contains("Balcony", lTicked);
+                Assert.Equal(lTicked, lType.Facilities.Select(F => F.Name));
 
                 int lImage1 = lGrid.Columns["Image1"].Index, lImage2 = lGrid.Columns["Image2"].Index;
                 w.PickFile(Picture(200, 200, Color.Green));
@@ -118,8 +125,10 @@ namespace Tests.Channels
         [Fact]
         public void Upload_RoomsRatesRoomRateInfoThenCheckOpenClose()
         {
+            string lDescription = "Sunny double with a private terrace " + DateTime.Now.Ticks;
             using (BookingComWindow w = new BookingComWindow())
             {
+                w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value = lDescription;
                 w.Click("buttonUploadRooms");
                 Assert.StartsWith("Upload successful", w.LastMessage);
 
@@ -154,6 +163,10 @@ namespace Tests.Channels
                 w.Click("buttonCloseProp");
                 Assert.Equal("Property successfully Closed", w.LastMessage);
             }
+            // Opened again, as by a new start: the product types are read anew from the CRS.
+            typeof(SdlCache).GetField("mProductTypes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            using (BookingComWindow w = new BookingComWindow())
+                Assert.Equal(lDescription, w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value);
         }
 
         /// <summary>Fills a valid last-minute promotion: stay in 10 to 40 days, one room type and one rate.</summary>
@@ -252,6 +265,14 @@ namespace Tests.Channels
                 Assert.Equal(3, w.Get<ChannelRoomSelect>("UserControlRoomSelect").GetSelectedRoomIDs().Count);
                 w.ShowTab(lGrid);
                 w.Shot("5-pulled");
+
+                // The matched Booking.com rooms stay Booking.com's rooms on the next upload.
+                w.Click("buttonUploadRooms");
+                Assert.StartsWith("Upload successful", w.LastMessage);
+                string lError;
+                List<WebRoomType> lHeld = SdlDB.DBServer.PullBookingComHotel(out lError, venueID(), propertyID(), SdlDB.DBServer.GetChannelProperty(venueID(), 84).HotelCode).OnlineRoomTypes;
+                Assert.Equal(lOnline.Select(T => T.ProductTypeID + " " + T.BookingComRoomTypeID + " " + T.BookingComRoomCode),
+                    lHeld.Select(T => T.ProductTypeID + " " + T.BookingComRoomTypeID + " " + T.BookingComRoomCode));
             }
         }
 
