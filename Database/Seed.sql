@@ -42,6 +42,9 @@ INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (1, 84,
 INSERT INTO CrsVenueChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 84, 101);
 INSERT INTO CrsVenueChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 84, 102);
 INSERT INTO CrsVenueChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 84, 201);
+INSERT INTO CrsWebChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 84, 101);
+INSERT INTO CrsWebChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 84, 102);
+INSERT INTO CrsWebChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 84, 201);
 
 INSERT INTO CrsChannelProperties (VenueID, ChannelID, HotelCode, CAPIAuthorised, HasRestaurant) VALUES (1, 84, '1234567', 1, 0);
 INSERT INTO BdcHotels (HotelCode, Name, Status) VALUES ('1234567', 'Demo Lodge', 'Closed');

@@ -29,7 +29,7 @@ namespace SBase
         }
 
         /// <summary>
-        /// The folder reports are kept in, ending with a separator: the report path of the product's
+        /// The full path of the folder reports are kept in, ending with a separator: the report path of the product's
         /// type when it has one, else the ReportPath setting of the program's .config, else the
         /// program's own folder. -1 asks for the default.
         /// </summary>
@@ -46,6 +46,7 @@ namespace SBase
                 lPath = Utils.GetAppSetting("ReportPath");
             if (string.IsNullOrEmpty(lPath))
                 lPath = AppDomain.CurrentDomain.BaseDirectory;
+            lPath = Path.GetFullPath(lPath);
             if (!lPath.EndsWith(Path.DirectorySeparatorChar.ToString()) && !lPath.EndsWith("\\"))
                 lPath += Path.DirectorySeparatorChar;
             return lPath;

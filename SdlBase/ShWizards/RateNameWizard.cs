@@ -40,6 +40,16 @@ namespace ShWizards
             dateTimePickerLastDate.Enabled = buttonSave.Enabled = pEdit;
         }
 
+        /// <summary>
+        /// Shows the wizard as a dialog and disposes it once it is closed: left to the finalizer,
+        /// a dialog that owned a message box kills the process at exit under Mono.
+        /// </summary>
+        public new DialogResult ShowDialog(IWin32Window pOwner)
+        {
+            using (this)
+                return base.ShowDialog(pOwner);
+        }
+
         private void InitializeComponent()
         {
             textBoxName = new TextBox { Name = "textBoxName", Location = new Point(100, 12), Width = 260 };

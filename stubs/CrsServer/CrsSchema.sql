@@ -116,6 +116,13 @@ CREATE TABLE CrsVenueChannelProducts (
     ProductID INT NOT NULL
 );
 
+-- The room products the web has online on each channel, as the venue channels upload last sent them.
+CREATE TABLE CrsWebChannelProducts (
+    VenueID INT NOT NULL,
+    ChannelID INT NOT NULL,
+    ProductID INT NOT NULL
+);
+
 -- Room products as the web side shows them.
 CREATE TABLE CrsWebRooms (
     RoomID INT IDENTITY(1,1) PRIMARY KEY,

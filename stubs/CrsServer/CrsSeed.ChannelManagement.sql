@@ -8,3 +8,5 @@ INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (1, 2, 
 INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (1, 2, 3);
 INSERT INTO CrsVenueChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 2, 101);
 INSERT INTO CrsVenueChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 2, 201);
+-- The web has only room 101 online on Expedia: room 201 is still to be uploaded.
+INSERT INTO CrsWebChannelProducts (VenueID, ChannelID, ProductID) VALUES (1, 2, 101);

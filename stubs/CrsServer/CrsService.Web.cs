@@ -23,7 +23,7 @@ namespace CrsServer
         public bool GetWebRoomProductIdsLinkedToChannel(int pVenueID, int pChannelID, ref byte[] pData)
         {
             List<int> lProductIDs = new List<int>();
-            foreach (DataRow lRow in CrsDB.Select("SELECT ProductID FROM CrsVenueChannelProducts WHERE VenueID=@p0 AND ChannelID=@p1 ORDER BY ProductID", pVenueID, pChannelID).Rows)
+            foreach (DataRow lRow in CrsDB.Select("SELECT ProductID FROM CrsWebChannelProducts WHERE VenueID=@p0 AND ChannelID=@p1 ORDER BY ProductID", pVenueID, pChannelID).Rows)
                 lProductIDs.Add(Convert.ToInt32(lRow[0]));
             pData = serialize(lProductIDs);
             return true;
@@ -54,8 +54,9 @@ namespace CrsServer
         }
 
         /// <summary>
-        /// Stores each venue channel sent (a list of VenueChannelInfo): the channel, and the rates
-        /// and room products the venue sells on it, replacing what was stored for it.
+        /// Stores each venue channel sent (a list of VenueChannelInfo): the channel, the rates the
+        /// venue sells on it, and the room products the web then has online on it, replacing what
+        /// was stored for it.
         /// </summary>
         public bool UploadVenueChannels(byte[] pData, out string pError)
         {
@@ -89,10 +90,10 @@ namespace CrsServer
                     if (lChannel.mVenueChannel != null && lChannel.mVenueChannel.Rates != null)
                         foreach (ChannelRate lRate in lChannel.mVenueChannel.Rates)
                             CrsDB.Execute("INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (@p0, @p1, @p2)", lVenueID, lChannelID, lRate.RateNameID);
-                    CrsDB.Execute("DELETE FROM CrsVenueChannelProducts WHERE VenueID=@p0 AND ChannelID=@p1", lVenueID, lChannelID);
+                    CrsDB.Execute("DELETE FROM CrsWebChannelProducts WHERE VenueID=@p0 AND ChannelID=@p1", lVenueID, lChannelID);
                     if (lChannel.ProductIDs != null)
                         foreach (int lProductID in lChannel.ProductIDs)
-                            CrsDB.Execute("INSERT INTO CrsVenueChannelProducts (VenueID, ChannelID, ProductID) VALUES (@p0, @p1, @p2)", lVenueID, lChannelID, lProductID);
+                            CrsDB.Execute("INSERT INTO CrsWebChannelProducts (VenueID, ChannelID, ProductID) VALUES (@p0, @p1, @p2)", lVenueID, lChannelID, lProductID);
                 }
             }
             pError = string.Empty;

@@ -142,10 +142,9 @@ namespace Tests.Channels
         {
             using (ChannelManagementWindow w = new ChannelManagementWindow())
             {
-                Assert.Equal(new[] { "Booking.com Room 101", "Booking.com Room 102", "Booking.com Room 201", "Expedia Room 101", "Expedia Room 201" },
-                    w.Channels.Rows.Cast<DataGridViewRow>().Select(R => R.Cells["ChannelName"].Value + " " + R.Cells["RoomName"].Value));
-                Assert.All(w.Channels.Rows.Cast<DataGridViewRow>(), R => Assert.True((bool)R.Cells["Online"].Value));
-                Assert.Equal("0 room(s) to be uploaded", w.Get<Label>("labelRoomsToBeUploaded").Text);
+                Assert.Equal(new[] { "Booking.com Room 101 True", "Booking.com Room 102 True", "Booking.com Room 201 True", "Expedia Room 101 True", "Expedia Room 201 False" },
+                    w.Channels.Rows.Cast<DataGridViewRow>().Select(R => R.Cells["ChannelName"].Value + " " + R.Cells["RoomName"].Value + " " + R.Cells["Online"].Value));
+                Assert.Equal("1 room(s) to be uploaded", w.Get<Label>("labelRoomsToBeUploaded").Text);
                 Assert.Equal(0, w.Rates.RowCount);
 
                 w.ShowTab("tabPageRates");
@@ -170,14 +169,17 @@ namespace Tests.Channels
                 {
                     w.ShowTab("tabPageRates");
                     string lTitle = null, lShown = null;
+                    Form lWizard = null;
                     w.Answer(F =>
                     {
+                        lWizard = F;
                         lTitle = F.Text;
                         lShown = F.Controls["textBoxName"].Text;
                         F.Controls["textBoxDescription"].Text = "Room only, flexible";
                         ButtonOf(F, "Save").PerformClick();
                     });
                     w.DoubleClick(1);
+                    Assert.True(lWizard.IsDisposed);
                     Assert.Equal("Rate Wizard", lTitle);
                     Assert.Equal("Rack Rate", lShown);
                     Assert.Equal("Room only, flexible", w.Cell(1, "Description"));
@@ -282,12 +284,22 @@ namespace Tests.Channels
         [Fact]
         public void UploadVenueChannels_StoresTheChannelsAsTheWindowHoldsThem()
         {
-            using (ChannelManagementWindow w = new ChannelManagementWindow())
+            try
             {
-                sql("DELETE FROM CrsVenueChannelProducts WHERE ChannelID = 2 AND ProductID = 201");
-                w.Click("buttonUploadVenueChannels");
-                Assert.Equal("Upload successful", w.LastMessage);
-                Assert.Equal(new object[] { 101, 201 }, sql("SELECT ProductID FROM CrsVenueChannelProducts WHERE ChannelID = 2 ORDER BY ProductID").Rows.Cast<DataRow>().Select(R => R[0]));
+                using (ChannelManagementWindow w = new ChannelManagementWindow())
+                {
+                    w.Click("buttonUploadVenueChannels");
+                    Assert.Equal("Upload successful", w.LastMessage);
+                }
+                using (ChannelManagementWindow w = new ChannelManagementWindow())
+                {
+                    Assert.All(w.Channels.Rows.Cast<DataGridViewRow>(), R => Assert.True((bool)R.Cells["Online"].Value));
+                    Assert.Equal("0 room(s) to be uploaded", w.Get<Label>("labelRoomsToBeUploaded").Text);
+                }
+            }
+            finally
+            {
+                sql("DELETE FROM CrsWebChannelProducts WHERE ChannelID = 2 AND ProductID = 201");
             }
         }
 

@@ -215,21 +215,34 @@ namespace Tests.SdlUtils
             string lFolder = Path.Combine(SdhProductTypes.GetReportPath(-1), "Temp", "WebDocuments");
             if (Directory.Exists(lFolder))
                 Directory.Delete(lFolder, true);
-            HtmlDocument lDoc = Doc();
-            lDoc.AddVariables(1, 100, 1, -1, 10, 1, Enums.HTMLDocType.TaxInvoice, Enums.InvoiceType.Guest, false, false, "x");
-
-            Assert.Equal("%PDF", Encoding.ASCII.GetString(lDoc.ConvertToPDF(), 0, 4));
-            Assert.True(lDoc.SaveToPDF("Manual"));
-            Assert.True(lDoc.SaveToPDF(1, -1, -1));
-            Assert.True(lDoc.SaveToPDF(-1, -1, 100));
-            HtmlDocument.SaveToPDF(lDoc, -1, 1, -1);
-
-            foreach (string lName in new[] { "Manual_", "Tpl_John Smith_", "Tpl_John Smith_100_", "Tpl_Acme Travel_" })
+            // The room's product type keeps its reports under a relative path.
+            string lCurrent = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pdf-" + DateTime.Now.Ticks)).FullName;
+            SdlCache.ProductTypes.Find(T => T.ProductTypeID == 1).ReportPath = "reports";
+            string lRoomFolder = Path.Combine(Environment.CurrentDirectory, "reports", "Temp", "WebDocuments");
+            try
             {
-                for (int i = 0; i < 100 && Directory.GetFiles(lFolder, lName + DateTime.Now.Day + "_*.pdf").Length == 0; i++)
-                    System.Threading.Thread.Sleep(200);
-                string lFile = Directory.GetFiles(lFolder, lName + DateTime.Now.Day + "_*.pdf").Single();
-                Assert.Equal("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(lFile), 0, 4));
+                HtmlDocument lDoc = Doc();
+                lDoc.AddVariables(1, 100, 1, -1, 10, 1, Enums.HTMLDocType.TaxInvoice, Enums.InvoiceType.Guest, false, false, "x");
+
+                Assert.Equal("%PDF", Encoding.ASCII.GetString(lDoc.ConvertToPDF(), 0, 4));
+                Assert.True(lDoc.SaveToPDF("Manual"));
+                Assert.True(lDoc.SaveToPDF(1, -1, -1));
+                Assert.True(lDoc.SaveToPDF(-1, -1, 100));
+                HtmlDocument.SaveToPDF(lDoc, -1, 1, -1);
+
+                foreach (string lName in new[] { "Manual_", "Tpl_John Smith_", "Tpl_John Smith_100_", "Tpl_Acme Travel_" })
+                {
+                    string lIn = lName == "Tpl_John Smith_100_" ? lRoomFolder : lFolder;
+                    for (int i = 0; i < 100 && Directory.GetFiles(lIn, lName + DateTime.Now.Day + "_*.pdf").Length == 0; i++)
+                        System.Threading.Thread.Sleep(200);
+                    string lFile = Directory.GetFiles(lIn, lName + DateTime.Now.Day + "_*.pdf").Single();
+                    Assert.Equal("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(lFile), 0, 4));
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = lCurrent;
             }
         }
 
