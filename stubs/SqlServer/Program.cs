@@ -1,13 +1,11 @@
 // Stand-in for Microsoft SQL Server. It speaks as much TDS 7.4 on 127.0.0.1 as the System.Data.SqlClient of Mono needs
-// (PRELOGIN without encryption, LOGIN7, SQL batches, RPC sp_executesql, transaction-manager requests, ATTENTION) and runs
-// the SQL on a SQLite file through Microsoft.Data.Sqlite, translating only the T-SQL that SQLite lacks.
+// (PRELOGIN without encryption, LOGIN7 with any login, SQL batches, RPC sp_executesql, ATTENTION) and runs the SQL on a
+// SQLite file through Microsoft.Data.Sqlite, translating only the T-SQL of the project that SQLite lacks.
 //
 // Usage: dotnet SqlServerStandIn.dll [--port 14330] [--db sqlserver-standin.db] [--schema file]... [--seed file]...
-//                                    [--user sa --password secret]
-//   --schema  T-SQL run at every start; CREATE TABLE / CREATE INDEX become "IF NOT EXISTS", so only what is missing is made.
+//   --schema  T-SQL run at every start; CREATE TABLE becomes "IF NOT EXISTS", so only what is missing is made.
 //   --seed    T-SQL run only when the database file did not exist before this start.
-//   --user / --password  the only login accepted; without them any login is accepted.
-// Scripts are split at ';' and at lines holding only GO.
+// Scripts are split at ';'.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,8 +18,6 @@ namespace SqlServerStandIn
     static class Program
     {
         internal static string DbPath = "sqlserver-standin.db";
-        internal static string User;
-        internal static string Password;
 
         static int Main(string[] pArgs)
         {
@@ -37,8 +33,6 @@ namespace SqlServerStandIn
                     case "--db": DbPath = lValue; break;
                     case "--schema": lSchemas.Add(lValue); break;
                     case "--seed": lSeeds.Add(lValue); break;
-                    case "--user": User = lValue; break;
-                    case "--password": Password = lValue; break;
                     default: Console.Error.WriteLine("unknown option " + pArgs[i]); return 2;
                 }
             }

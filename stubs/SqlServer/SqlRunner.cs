@@ -1,10 +1,11 @@
-// Stand-in for SQL Server: the SQL side. T-SQL is translated to SQLite only where SQLite lacks it (TOP n, NOLOCK hints,
-// GETDATE(), ISNULL, N'..', dbo., (max), IDENTITY, CLUSTERED), then run through Microsoft.Data.Sqlite; result columns
-// get the TDS type of the column's declared type, so SqlDataReader's typed getters work.
-// Rules: strings go out as NVARCHAR(MAX), binaries as VARBINARY(MAX); decimal/money as DECIMAL(38, declared scale);
+// Stand-in for SQL Server: the SQL side. The project's T-SQL is translated to SQLite only where SQLite lacks it
+// (SELECT TOP n, (NOLOCK), N'..', (max), INT IDENTITY(1,1) PRIMARY KEY, SCOPE_IDENTITY(), nvarchar compared without
+// regard to case), then run through Microsoft.Data.Sqlite; result columns get the TDS type of the column's declared
+// type (int, bit, decimal, float, datetime, nvarchar, varbinary), so SqlDataReader's typed getters work.
+// Rules: strings go out as NVARCHAR(MAX), binaries as VARBINARY(MAX); decimal as DECIMAL(38, declared scale);
 // datetime values are kept as text 'yyyy-MM-dd HH:mm:ss.fff'; bits as 0/1. A column without a declared type (an
-// expression) takes COUNT(..) as int, GETDATE() as datetime, CAST(.. AS t) as t, else the type of a decimal column it names (as decimal(38,s)),
-// else the type of the first column it names, else the type of the value in its first row (an integer as int when it fits).
+// expression) takes COUNT(..) as int, else the type of a decimal column it names (as decimal(38,s)),
+// else the type of the first column it names, else the type of the value in its first row (an integer as int).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,12 +16,11 @@ using SQLitePCL;
 
 namespace SqlServerStandIn
 {
-    enum Kind { Int1, Int2, Int4, Int8, Bit, Dec, Flt4, Flt8, Date, Str, Bin }
+    enum Kind { Int4, Bit, Dec, Flt8, Date, Str, Bin }
 
     static class SqlRunner
     {
         const RegexOptions cOpt = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-        const string cNow = "strftime('%Y-%m-%d %H:%M:%f','now','localtime')";
         static readonly string[] cSelectEnd = { "FROM", "WHERE", "GROUP", "ORDER", "HAVING", "UNION", "LIMIT" };
 
         public static SqliteConnection Open()
@@ -41,10 +41,8 @@ namespace SqlServerStandIn
 
         public static void RunScript(SqliteConnection pConn, string pText, bool pSchema)
         {
-            foreach (string lBatch in Regex.Split(pText, @"^\s*GO\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline))
-                foreach (string lStatement in Split(lBatch))
-                    if (!IsNoOp(lStatement))
-                        ExecPlain(pConn, Rewrite(lStatement, pSchema));
+            foreach (string lStatement in Split(pText))
+                ExecPlain(pConn, Rewrite(lStatement, pSchema));
         }
 
         /// <summary>Runs a batch (or the statement of sp_executesql when pProc) and writes the answer tokens.</summary>
@@ -54,8 +52,6 @@ namespace SqlServerStandIn
             bool lFailed = false, lAny = false;
             foreach (string lStatement in Split(pSql))
             {
-                if (IsNoOp(lStatement))
-                    continue;
                 long lMark = pOut.Length;
                 try
                 {
@@ -128,8 +124,6 @@ namespace SqlServerStandIn
                 case bool b: return b ? 1L : 0L;
                 case decimal d: return (double)d;
                 case DateTime t: return t.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-                case Guid g: return g.ToString();
-                case short s: return (long)s;
                 case int i: return (long)i;
                 default: return pValue;
             }
@@ -175,14 +169,9 @@ namespace SqlServerStandIn
 
         static string Infer(string pItem, Dictionary<string, string> pKnown)
         {
-            if (pItem.Contains(cNow))
-                return "datetime";
             string lItem = Mask(pItem);
             if (Regex.IsMatch(lItem, @"^\s*COUNT\s*\(", cOpt))
                 return "int";
-            Match lCast = Regex.Match(lItem, @"^\s*CAST\s*\(.*\sAS\s+(\w+(\s*\([\d\s,]+\))?)\s*\)", cOpt);
-            if (lCast.Success)
-                return lCast.Groups[1].Value;
             string lFirst = null;
             int lDecScale = -1;
             foreach (Match lName in Regex.Matches(lItem, @"([A-Za-z_]\w*)\]?(?!\w)(?!\s*\()"))
@@ -230,8 +219,6 @@ namespace SqlServerStandIn
                 && (pAt == 0 || !char.IsLetterOrDigit(pText[pAt - 1]) && pText[pAt - 1] != '_')
                 && (lEnd == pText.Length || !char.IsLetterOrDigit(pText[lEnd]) && pText[lEnd] != '_');
         }
-
-        static bool IsNoOp(string pStatement) => Regex.IsMatch(Mask(pStatement), @"^\s*(SET|USE)\s", cOpt);
 
         /// <summary>The text with string literal contents and comments blanked, same length, so positions match.</summary>
         static string Mask(string pText)
@@ -302,32 +289,20 @@ namespace SqlServerStandIn
         {
             string s = Sub(pSql, @"(?<![\w@#$])N(?=')", "");
             s = Sub(s, @"\(\s*max\s*\)", "");
-            s = Sub(s, @"(WITH\s*)?\(\s*NOLOCK\s*\)", "");
-            s = Sub(s, @"(\[dbo\]|\bdbo)\.", "");
-            s = Sub(s, @"\bISNULL\s*\(", "IFNULL(");
-            s = Sub(s, @"(\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b)", "last_insert_rowid()");
+            s = Sub(s, @"\(\s*NOLOCK\s*\)", "");
+            s = Sub(s, @"\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()");
             if (Regex.IsMatch(Mask(s), @"^\s*CREATE\s", cOpt))
             {
-                s = Sub(s, @"\bDEFAULT\s+(GETDATE\s*\(\s*\))", "DEFAULT ($1)");
-                s = Sub(s, @"\b(NON)?CLUSTERED\b", "");
-                s = Sub(s, @"\b(big)?int(eger)?\s+IDENTITY\s*(\(\s*\d+\s*,\s*\d+\s*\))?", "INTEGER PRIMARY KEY AUTOINCREMENT");
-                if (Regex.IsMatch(s, @"\bAUTOINCREMENT\b", cOpt))
-                {
-                    s = Sub(s, @"(AUTOINCREMENT[^,]*?)\s+PRIMARY\s+KEY\b", "$1");
-                    s = Sub(s, @",\s*(CONSTRAINT\s+\S+\s+)?PRIMARY\s+KEY\s*\([^)]*\)", "");
-                }
+                s = Sub(s, @"\bint\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "INTEGER PRIMARY KEY AUTOINCREMENT");
+                s = Sub(s, @"(AUTOINCREMENT[^,]*?)\s+PRIMARY\s+KEY\b", "$1");
                 // Text compares without regard to case, as under the server's default collation.
-                s = Sub(s, @"((^|[,(])\s*(\[[^\]]+\]|\w+)\s+(n?varchar|n?char|n?text)\b(\s*\(\s*\d+\s*\))?)", "$1 COLLATE NOCASE");
+                s = Sub(s, @"((^|[,(])\s*\w+\s+nvarchar\b(\s*\(\s*\d+\s*\))?)", "$1 COLLATE NOCASE");
                 if (pSchema)
-                {
                     s = Sub(s, @"^\s*CREATE\s+TABLE\s+(?!IF\s)", "CREATE TABLE IF NOT EXISTS ");
-                    s = Sub(s, @"^\s*CREATE\s+(UNIQUE\s+)?INDEX\s+(?!IF\s)", "CREATE $1INDEX IF NOT EXISTS ");
-                }
             }
-            s = Sub(s, @"\bGETDATE\s*\(\s*\)", cNow);
-            Match lTop = Regex.Match(Mask(s), @"^\s*SELECT\s+(DISTINCT\s+)?TOP\s*\(?\s*(\d+)\s*\)?", cOpt);
+            Match lTop = Regex.Match(Mask(s), @"^\s*SELECT\s+TOP\s+(\d+)\s*", cOpt);
             if (lTop.Success)
-                s = "SELECT " + lTop.Groups[1].Value + s.Substring(lTop.Length) + "\nLIMIT " + lTop.Groups[2].Value;
+                s = "SELECT " + s.Substring(lTop.Length) + "\nLIMIT " + lTop.Groups[1].Value;
             return s;
         }
     }
@@ -347,7 +322,6 @@ namespace SqlServerStandIn
             {
                 switch (pFirst)
                 {
-                    case long l: lKind = l >= int.MinValue && l <= int.MaxValue ? Kind.Int4 : Kind.Int8; break;
                     case double _: lKind = Kind.Flt8; break;
                     case string _: lKind = Kind.Str; break;
                     case byte[] _: lKind = Kind.Bin; break;
@@ -364,25 +338,18 @@ namespace SqlServerStandIn
             pScale = (byte)(m.Groups[5].Success ? int.Parse(m.Groups[5].Value) : 0);
             switch (lName)
             {
-                case "bigint": return Kind.Int8;
                 case "int": case "integer": return Kind.Int4;
-                case "smallint": return Kind.Int2;
-                case "tinyint": return Kind.Int1;
                 case "bit": return Kind.Bit;
-                case "decimal": case "numeric": case "dec": return Kind.Dec;
-                case "money": case "smallmoney": pScale = 4; return Kind.Dec;
-                case "float": case "double": return Kind.Flt8;
-                case "real": return Kind.Flt4;
-                case "datetime": case "datetime2": case "smalldatetime": case "date": return Kind.Date;
+                case "decimal": return Kind.Dec;
+                case "float": return Kind.Flt8;
+                case "datetime": return Kind.Date;
             }
-            if (lName.Contains("char") || lName.Contains("text") || lName.Contains("clob") || lName == "xml")
+            if (lName.Contains("char"))
                 return Kind.Str;
-            if (lName.Contains("binary") || lName == "image" || lName == "blob")
+            if (lName.Contains("binary"))
                 return Kind.Bin;
             return null;
         }
-
-        int Size => mKind == Kind.Int1 ? 1 : mKind == Kind.Int2 ? 2 : mKind == Kind.Int4 ? 4 : 8;
 
         public void WriteMeta(TdsWriter pOut)
         {
@@ -392,12 +359,11 @@ namespace SqlServerStandIn
             {
                 case Kind.Bit: pOut.Byte(0x68); pOut.Byte(1); break;
                 case Kind.Dec: pOut.Byte(0x6A); pOut.Byte(17); pOut.Byte(38); pOut.Byte(mScale); break;
-                case Kind.Flt4: pOut.Byte(0x6D); pOut.Byte(4); break;
                 case Kind.Flt8: pOut.Byte(0x6D); pOut.Byte(8); break;
                 case Kind.Date: pOut.Byte(0x6F); pOut.Byte(8); break;
                 case Kind.Str: pOut.Byte(0xE7); pOut.U16(0xFFFF); pOut.Bytes(TdsWriter.Collation); break;
                 case Kind.Bin: pOut.Byte(0xA5); pOut.U16(0xFFFF); break;
-                default: pOut.Byte(0x26); pOut.Byte((byte)Size); break;
+                default: pOut.Byte(0x26); pOut.Byte(4); break;
             }
             pOut.BVarChar(mName);
         }
@@ -433,10 +399,6 @@ namespace SqlServerStandIn
                     pOut.I32(lBits[2]);
                     pOut.I32(0);
                     break;
-                case Kind.Flt4:
-                    pOut.Byte(4);
-                    pOut.I32(BitConverter.SingleToInt32Bits(Convert.ToSingle(pValue, lInv)));
-                    break;
                 case Kind.Flt8:
                     pOut.Byte(8);
                     pOut.I64(BitConverter.DoubleToInt64Bits(Convert.ToDouble(pValue, lInv)));
@@ -462,12 +424,10 @@ namespace SqlServerStandIn
                     break;
                 default:
                     long lInt = pValue is double x ? (long)Math.Round(x) : Convert.ToInt64(pValue, lInv);
-                    int lSize = Size;
-                    if (lSize < 8 && (lSize == 1 ? lInt < 0 || lInt > 255 : lInt >> (lSize * 8 - 1) != 0 && lInt >> (lSize * 8 - 1) != -1))
+                    if (lInt < int.MinValue || lInt > int.MaxValue)
                         throw new OverflowException("The value " + lInt + " does not fit the column " + mName + ".");
-                    pOut.Byte((byte)lSize);
-                    for (int i = 0; i < lSize; i++)
-                        pOut.Byte((byte)(lInt >> (8 * i)));
+                    pOut.Byte(4);
+                    pOut.I32((int)lInt);
                     break;
             }
         }

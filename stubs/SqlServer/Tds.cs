@@ -1,4 +1,6 @@
-// Stand-in for SQL Server: the TDS side (packets, login, requests and the tokens of the answers).
+// Stand-in for SQL Server: the TDS side (packets, login, requests and the tokens of the answers). RPC parameters are read
+// in the TDS types System.Data.SqlClient sends for the project's values: int, bool, decimal, double, DateTime, string,
+// byte[] and NULL.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +17,6 @@ namespace SqlServerStandIn
         readonly Stream mStream;
         readonly int mSpid;
         int mPacketSize = 4096;
-        long mTranId;
         SqliteConnection mDb;
 
         public TdsSession(TcpClient pClient, int pSpid)
@@ -37,19 +38,15 @@ namespace SqlServerStandIn
                     TdsWriter lOut = new TdsWriter();
                     if ((lStatus & 0x08) != 0 && mDb != null)
                     {
-                        // RESETCONNECTION: a pooled connection is reused; drop what the last user left open.
-                        if (SQLitePCL.raw.sqlite3_get_autocommit(mDb.Handle) == 0)
-                            SqlRunner.ExecPlain(mDb, "ROLLBACK");
+                        // RESETCONNECTION: a pooled connection is reused; acknowledge it.
                         lOut.EnvChange(18, new byte[0], new byte[0]);
                     }
-                    bool lKeep = true;
                     switch (lType)
                     {
                         case 18: PreLogin(lOut); break;
-                        case 16: lKeep = Login(lData, lOut); break;
+                        case 16: Login(lData, lOut); break;
                         case 1: Batch(lData, lOut); break;
                         case 3: Rpc(lData, lOut); break;
-                        case 14: TransactionRequest(lData, lOut); break;
                         case 6: lOut.Done(0xFD, 0x20, 0, 0); break;
                         default:
                             lOut.Error(50000, 16, "The stand-in does not handle TDS packet type " + lType + ".");
@@ -57,8 +54,6 @@ namespace SqlServerStandIn
                             break;
                     }
                     Send(lOut);
-                    if (!lKeep)
-                        break;
                 }
             }
             catch (IOException) { }
@@ -152,24 +147,11 @@ namespace SqlServerStandIn
                 pOut.Bytes(lOption);
         }
 
-        bool Login(byte[] pData, TdsWriter pOut)
+        void Login(byte[] pData, TdsWriter pOut)
         {
             string Field(int pAt) => Encoding.Unicode.GetString(pData, U16(pData, pAt), U16(pData, pAt + 2) * 2);
             int lSize = BitConverter.ToInt32(pData, 8);
-            string lUser = Field(40);
-            byte[] lPassword = new byte[U16(pData, 46) * 2];
-            for (int i = 0; i < lPassword.Length; i++)
-            {
-                int b = pData[U16(pData, 44) + i] ^ 0xA5;
-                lPassword[i] = (byte)((b << 4 | b >> 4) & 0xFF);
-            }
             string lDatabase = Field(68);
-            if (Program.User != null && (lUser != Program.User || Encoding.Unicode.GetString(lPassword) != (Program.Password ?? "")))
-            {
-                pOut.Error(18456, 14, "Login failed for user '" + lUser + "'.");
-                pOut.Done(0xFD, 0x02, 0, 0);
-                return false;
-            }
             mDb = SqlRunner.Open();
             string lDbName = lDatabase.Length == 0 ? "master" : lDatabase;
             pOut.EnvChange(1, lDbName, "master");
@@ -178,7 +160,6 @@ namespace SqlServerStandIn
             mPacketSize = lSize <= 0 ? 4096 : Math.Clamp(lSize, 512, 32767);
             pOut.EnvChange(4, mPacketSize.ToString(), "4096");
             pOut.Done(0xFD, 0, 0, 0);
-            return true;
         }
 
         void Batch(byte[] pData, TdsWriter pOut)
@@ -226,38 +207,6 @@ namespace SqlServerStandIn
             SqlRunner.Run(mDb, lStatement, lParams, pOut, true);
         }
 
-        void TransactionRequest(byte[] pData, TdsWriter pOut)
-        {
-            int lType = U16(pData, BitConverter.ToInt32(pData, 0));
-            try
-            {
-                byte[] lId = BitConverter.GetBytes(mTranId);
-                switch (lType)
-                {
-                    case 5:
-                        SqlRunner.ExecPlain(mDb, "BEGIN");
-                        pOut.EnvChange(8, BitConverter.GetBytes(++mTranId), new byte[0]);
-                        break;
-                    case 7:
-                        SqlRunner.ExecPlain(mDb, "COMMIT");
-                        pOut.EnvChange(9, new byte[0], lId);
-                        break;
-                    case 8:
-                        SqlRunner.ExecPlain(mDb, "ROLLBACK");
-                        pOut.EnvChange(10, new byte[0], lId);
-                        break;
-                    default:
-                        throw new NotSupportedException("The stand-in does not handle transaction request " + lType + ".");
-                }
-                pOut.Done(0xFD, 0, 0, 0);
-            }
-            catch (Exception ex)
-            {
-                pOut.Error(3902, 16, ex.Message);
-                pOut.Done(0xFD, 0x02, 0, 0);
-            }
-        }
-
         static int U16(byte[] pData, int pAt) => pData[pAt] | pData[pAt + 1] << 8;
     }
 
@@ -294,20 +243,13 @@ namespace SqlServerStandIn
             byte lType = Byte();
             switch (lType)
             {
-                case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E: case 0x24:
+                case 0x26: case 0x68: case 0x6D: case 0x6F:
                     {
                         Byte();
                         int lLen = Byte();
-                        return lLen == 0 ? null : Fixed(lType, lLen);
+                        return lLen == 0 ? null : Fixed(lType);
                     }
-                case 0x30: return Fixed(0x26, 1);
-                case 0x34: return Fixed(0x26, 2);
-                case 0x38: return Fixed(0x26, 4);
-                case 0x7F: return Fixed(0x26, 8);
-                case 0x32: return Fixed(0x68, 1);
-                case 0x3E: return Fixed(0x6D, 8);
-                case 0x3D: return Fixed(0x6F, 8);
-                case 0x6A: case 0x6C:
+                case 0x6C:
                     {
                         Byte();
                         Byte();
@@ -323,54 +265,32 @@ namespace SqlServerStandIn
                             throw new OverflowException("decimal parameter too large");
                         return new decimal(lBits[0], lBits[1], lBits[2], !lPositive, lScale);
                     }
-                case 0x28: case 0x2A:
-                    {
-                        int lScale = lType == 0x2A ? Byte() : 0;
-                        int lLen = Byte();
-                        if (lLen == 0)
-                            return null;
-                        long lTicks = 0;
-                        if (lType == 0x2A)
-                            lTicks = (long)Unsigned(lLen - 3) * (long)Math.Pow(10, 7 - lScale);
-                        return new DateTime(1, 1, 1).AddDays(Unsigned(3)).AddTicks(lTicks);
-                    }
-                case 0xE7: case 0xEF: case 0xA7: case 0xAF:
+                case 0xE7:
                     {
                         int lMax = U16();
                         mPos += 5;
                         byte[] lBytes = lMax == 0xFFFF ? Plp() : Short();
                         if (lBytes == null)
                             return null;
-                        return lType == 0xE7 || lType == 0xEF ? Encoding.Unicode.GetString(lBytes) : Encoding.Latin1.GetString(lBytes);
+                        return Encoding.Unicode.GetString(lBytes);
                     }
-                case 0xA5: case 0xAD:
+                case 0xA5:
                     return U16() == 0xFFFF ? Plp() : Short();
                 default:
                     throw new NotSupportedException("parameter type 0x" + lType.ToString("X2"));
             }
         }
 
-        object Fixed(byte pType, int pLen)
+        object Fixed(byte pType)
         {
             switch (pType)
             {
-                case 0x26:
-                    ulong v = Unsigned(pLen);
-                    return pLen == 1 ? (long)v : pLen == 2 ? (short)v : pLen == 4 ? (int)v : (long)v;
+                case 0x26: return (int)Unsigned(4);
                 case 0x68: return Byte() != 0;
-                case 0x6D: return pLen == 4 ? (double)BitConverter.Int32BitsToSingle((int)Unsigned(4)) : BitConverter.Int64BitsToDouble((long)Unsigned(8));
-                case 0x6F:
-                    if (pLen == 4)
-                        return new DateTime(1900, 1, 1).AddDays(Unsigned(2)).AddMinutes(Unsigned(2));
+                case 0x6D: return BitConverter.Int64BitsToDouble((long)Unsigned(8));
+                default:
                     int lDays = (int)Unsigned(4);
                     return new DateTime(1900, 1, 1).AddDays(lDays).AddTicks((long)Math.Round(Unsigned(4) * (TimeSpan.TicksPerSecond / 300.0)));
-                case 0x6E:
-                    if (pLen == 4)
-                        return (int)Unsigned(4) / 10000m;
-                    long lHigh = (int)Unsigned(4);
-                    return ((lHigh << 32) | (long)Unsigned(4)) / 10000m;
-                default:
-                    return new Guid(Take(16));
             }
         }
 
