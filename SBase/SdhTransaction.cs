@@ -41,7 +41,6 @@ namespace SBase
         public Enums.TransactionTypes TransactionType;
         public int TransactionID = -1;
         public int ReservationID = -1;
-        public int QuoteID = -1;
         public int InvoiceID = -1;
         public int ContactID = -1;
         public int AccountID = -1;
@@ -107,7 +106,6 @@ namespace SBase
         {
             TransactionID = Utils.SQLGetId(r, 0);
             ReservationID = Utils.SQLGetId(r, 1);
-            QuoteID = Utils.SQLGetId(r, 2);
             InvoiceID = Utils.SQLGetId(r, 3);
             ContactID = Utils.SQLGetId(r, 4);
             AccountID = Utils.SQLGetId(r, 5);
@@ -125,8 +123,6 @@ namespace SBase
             UnitPrice = Utils.SQLGetDecimal(r, 17);
             Amount = Utils.SQLGetDecimal(r, 18);
             Tax1 = Utils.SQLGetDecimal(r, 19);
-            TransactionType = PaymentTypeID > 0 ? Enums.TransactionTypes.Income
-                : ExpenseTypeID > 0 ? Enums.TransactionTypes.Expense : Enums.TransactionTypes.Sale;
         }
     }
 }

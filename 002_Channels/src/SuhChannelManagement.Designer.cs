@@ -167,7 +167,6 @@ namespace Channels
             this.buttonUploadVenueChannels.Text = "Upload Venue Channels";
             this.buttonUploadVenueChannels.UseVisualStyleBackColor = true;
             this.buttonUploadVenueChannels.Click += new System.EventHandler(this.buttonUploadVenueChannels_Click);
-            this.buttonUploadVenueChannels.Click += new System.EventHandler(this.buttonUploadVenueChannels_Uploaded);
             //
             // tabPageRates
             //
@@ -208,7 +207,6 @@ namespace Channels
             this.dataGridViewSetupRates.TabIndex = 0;
             this.dataGridViewSetupRates.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewSetupRates_CellClick);
             this.dataGridViewSetupRates.DoubleClick += new System.EventHandler(this.dataGridViewSetupRates_DoubleClick);
-            this.dataGridViewSetupRates.DoubleClick += new System.EventHandler(this.refreshSelectedRate);
             //
             // RateNameID
             //
@@ -270,7 +268,6 @@ namespace Channels
             this.RateChangeButton.Text = "Change";
             this.RateChangeButton.UseVisualStyleBackColor = true;
             this.RateChangeButton.Click += new System.EventHandler(this.RateChangeButton_Click);
-            this.RateChangeButton.Click += new System.EventHandler(this.refreshSelectedRate);
             //
             // RatesSaveButton
             //

@@ -78,44 +78,6 @@ namespace Channels
         }
 
         /// <summary>
-        /// Runs after buttonUploadVenueChannels_Click: the web's rooms are read again to show what the upload changed.
-        /// </summary>
-        private void buttonUploadVenueChannels_Uploaded(object sender, EventArgs e)
-        {
-            try
-            {
-                mWebRooms = null;
-                setupChannelsTab();
-            }
-            catch (Exception err)
-            {
-                SdlDB.WriteLog(err);
-            }
-        }
-
-        /// <summary>
-        /// Runs after loadRateWizzard: shows in the selected row what the wizard saved (the cache holds it).
-        /// </summary>
-        private void refreshSelectedRate(object sender, EventArgs e)
-        {
-            if (dataGridViewSetupRates.SelectedRows.Count != 1)
-            {
-                return;
-            }
-            DataGridViewRow lRow = dataGridViewSetupRates.SelectedRows[0];
-            int lRateNameID = Convert.ToInt32(lRow.Cells[RateNameID.Index].Value);
-            for (int j = 0; j < SdlCache.RateNames.Count; j++)
-            {
-                if (SdlCache.RateNames[j].RateNameID == lRateNameID)
-                {
-                    lRow.Cells[RateName.Index].Value = SdlCache.RateNames[j].Name;
-                    lRow.Cells[Description.Index].Value = SdlCache.RateNames[j].Description;
-                    lRow.Cells[LastDate.Index].Value = SdlCache.RateNames[j].LastDate.ToString("MMMM yyyy");
-                }
-            }
-        }
-
-        /// <summary>
         /// Checks the venue's compulsory fields, then saves mActiveVenue through the CRS.
         /// </summary>
         private bool checkCompulsoryFields(bool pShowSuccess, bool pShowErrors)

@@ -5,17 +5,7 @@ using SdlBase.LordaliaWCF.Enums;
 using SdlBase.LordaliaWCF.Structs;
 
 // The CRS server's DBServer service: its contract (IDBServer) and its WCF client (DBServerClient,
-// built by SdlDB.DBServer from the "DBServer" endpoint of the program's config).
-//
-// Both are partial, like the server's implementation (stubs/CrsServer/CrsService.cs). To add an
-// operation, write in files of your own (e.g. DBServer.BookingCom.cs here and
-// CrsService.BookingCom.cs in stubs/CrsServer):
-//   1. the contract member:   public partial interface IDBServer { [OperationContract] bool SaveX(ref string pResult, X pX); }
-//   2. the client member:     public partial class DBServerClient { public bool SaveX(ref string pResult, X pX) { return Channel.SaveX(ref pResult, pX); } }
-//   3. the service member:    public partial class CrsService { public bool SaveX(ref string pResult, X pX) { ... } }
-// Operation names must be unique in the contract (WCF has no overloads; add a client-only
-// overload as the 2-argument AddActivity below does). New data types go in their own files too,
-// marked [DataContract]/[DataMember].
+// built by SdlDB.DBServer from the "DBServer" endpoint of the program's config), both partial.
 namespace SdlBase.LordaliaWCF
 {
     [ServiceContract]

@@ -8,8 +8,7 @@ using SdlBase.LordaliaWCF.Classes;
 using SdlBase.LordaliaWCF.Enums;
 using SdlBase.LordaliaWCF.Structs;
 
-// Data the CRS server and the program exchange. Every class is partial, so a part that needs
-// one more member adds it in a file of its own (with [DataMember] when it must cross the wire).
+// Data the CRS server and the program exchange.
 namespace SdlBase.LordaliaWCF
 {
     [DataContract]

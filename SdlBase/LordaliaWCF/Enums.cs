@@ -45,7 +45,7 @@ namespace SdlBase.LordaliaWCF.Enums
     }
 
     /// <summary>
-    /// Activity texts: the key names a string in the resources, formatted with the arguments.
+    /// Activity texts: the key names a string in the resources.
     /// </summary>
     public static class ActivityDetail
     {
@@ -54,7 +54,7 @@ namespace SdlBase.LordaliaWCF.Enums
             string lText = SdlResources.getValue(pKey);
             if (lText == null)
                 lText = pKey;
-            return pArgs == null ? lText : string.Format(lText, pArgs);
+            return lText;
         }
     }
 }

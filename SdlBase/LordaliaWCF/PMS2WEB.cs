@@ -3,8 +3,7 @@ using System.ServiceModel;
 // The CRS server's PMS2WEB service (the venue's web and channel side): contract and WCF client,
 // built by SdlDB.PMS2WEB from the "PMS2WEB" endpoint of the program's config. The byte[]
 // payloads are BinaryFormatter blobs of types in SdlBase.LordaliaWCF.Classes (List<int>,
-// SdlRoom[], List<VenueChannelInfo>). Partial like IDBServer: see DBServer.cs for how to add an
-// operation.
+// SdlRoom[], List<VenueChannelInfo>).
 namespace SdlBase.LordaliaWCF
 {
     [ServiceContract]

@@ -2,7 +2,6 @@
 // (SdlBase.LordaliaWCF.IDBServer / IPMS2WEB) over the tables of CrsSchema.sql, reached through
 // the SQL stand-in. This file holds the CRS's own data (venue, users, products, rates, images,
 // activities, web room types); CrsService.Bdc.cs the Booking.com side; CrsService.Web.cs PMS2WEB.
-// The class is partial: other parts add operations in CrsService.<Area>.cs (see DBServer.cs).
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -1,7 +1,7 @@
 // Stand-in for the CRS server (and its Booking.com side): hosts the DBServer and PMS2WEB services
 // the program reaches through SdlBase.SdlDB, with WCF BasicHttpBinding, keeping their data in
 // the SQL stand-in (tables of CrsSchema.sql). Settings in CrsServer.exe.config: appSetting
-// "BaseAddress" (default http://127.0.0.1:8731/; services at <base>DBServer and <base>PMS2WEB),
+// "BaseAddress" (services at <base>DBServer and <base>PMS2WEB),
 // appSetting "VenueID" (the venue GetActiveVenue returns) and the connection string "SdlDB".
 using System;
 using System.Configuration;
@@ -15,7 +15,7 @@ namespace CrsServer
     {
         static void Main()
         {
-            string lBaseAddress = ConfigurationManager.AppSettings["BaseAddress"] ?? "http://127.0.0.1:8731/";
+            string lBaseAddress = ConfigurationManager.AppSettings["BaseAddress"];
             BasicHttpBinding lBinding = new BasicHttpBinding();
             lBinding.MaxReceivedMessageSize = int.MaxValue;
             lBinding.MaxBufferSize = int.MaxValue;

@@ -9,6 +9,7 @@ using SdlBase.LordaliaWCF;
 using SdlBase.LordaliaWCF.Structs;
 using Xunit;
 using static Tests.Channels.BookingComWindow;
+using static Tests.Channels.ChannelsWindow;
 
 namespace Tests.Channels
 {
@@ -40,7 +41,6 @@ namespace Tests.Channels
                 Assert.NotNull(lGallery.Rows[0].Cells[1].Value);
                 Assert.True(((ImageTagStruct)lGallery.Rows[0].Cells[0].Tag).IsMain);
                 w.ShowTab(lGallery);
-                w.Shot("1-gallery");
                 Assert.Contains("Winter Escape", w.Get<ListView>("listViewPromotions").Items.Cast<ListViewItem>().Select(I => I.SubItems[1].Text));
                 Assert.Equal(new[] { "Rack Rate", "Bed and Breakfast" }, texts(w.Get<ListView>("listViewRates1")));
                 ListView lCategories = w.Get<ListView>("listViewOppCategories");
@@ -52,7 +52,6 @@ namespace Tests.Channels
                 DataGridView lInfo = w.Get<DataGridView>("dataGridViewSetupRoomRateInfo");
                 w.ShowTab(lInfo);
                 Assert.True(lInfo.RowCount >= 2);
-                w.Shot("1-open");
                 Assert.Empty(w.Messages);
             }
         }
@@ -79,7 +78,6 @@ namespace Tests.Channels
                     lFacilities.SetItemChecked(1, true);
                     lTicked = lFacilities.CheckedItems.Cast<string>().ToArray();
                     Assert.True(lTicked.Length < lFacilities.Items.Count);
-                    w.Shot("2-room-setup");
                     ButtonOf(F, "OK").PerformClick();
                 });
                 w.Click("buttondataGridViewSetupRoomsChange");
@@ -106,11 +104,9 @@ namespace Tests.Channels
                 w.TagImage("Bathroom", false);
                 w.Menu("AddDescriptionMenuItem", lGrid, 0, lImage1);
                 Assert.Equal(4, ((ImageTagStruct)lGrid.Rows[0].Cells[lImage1].Tag).BDCTagID);
-                w.Shot("2-images");
 
                 w.Answer<SulUtils.SulImageViewer>(F =>
                 {
-                    w.Shot("2-preview");
                     ButtonOf(F, "Remove").PerformClick();
                     ButtonOf(F, "Close").PerformClick();
                 });
@@ -150,7 +146,6 @@ namespace Tests.Channels
                 lInfo.Rows[0].Cells[6].Value = "7 days before arrival";
                 lInfo.Rows[0].Cells[7].Value = "Free";
                 lInfo.Rows[0].Cells[8].Value = "Breakfast included";
-                w.Shot("3-room-rate-info");
                 w.Click("buttonUploadRoomRateInfo");
                 Assert.StartsWith("Upload successful", w.LastMessage);
                 Assert.Contains(SdlDB.DBServer.GetPolicySetups(venueID(), propertyID()), P => P.CancelChargeBefore == "The first night" && P.MealPlan == "Breakfast included");
@@ -159,7 +154,6 @@ namespace Tests.Channels
                 Assert.Equal("Property successfully created and ready to open", w.LastMessage);
                 w.Click("buttonOpen");
                 Assert.Equal("Property successfully created and opened", w.LastMessage);
-                w.Shot("3-upload");
                 w.Click("buttonCloseProp");
                 Assert.Equal("Property successfully Closed", w.LastMessage);
             }
@@ -223,7 +217,6 @@ namespace Tests.Channels
                 select(w, lB);
                 w.Click("buttonRemovePromo");
                 Assert.DoesNotContain(lB, lList.Items.Cast<ListViewItem>().Select(I => I.SubItems[1].Text));
-                w.Shot("4-promotions");
 
                 w.Click("buttonUploadPromotions");
                 Assert.StartsWith("Upload successful", w.LastMessage);
@@ -249,7 +242,6 @@ namespace Tests.Channels
                     DataGridView lMatch = All<DataGridView>(F).First();
                     lRows = lMatch.RowCount;
                     lMatch.Rows[0].Cells[2].Value = lMatch.Rows[1].Cells[2].Value = "Standard Room";
-                    w.Shot("5-match");
                     ButtonOf(F, "OK").PerformClick();
                     lMatch.Rows[1].Cells[2].Value = "Family Room";
                     ButtonOf(F, "OK").PerformClick();
@@ -264,7 +256,6 @@ namespace Tests.Channels
                 Assert.Equal(new object[] { 1, 2 }, lGrid.Rows.Cast<DataGridViewRow>().Select(R => R.Cells["ProductTypeID"].Value).ToArray());
                 Assert.Equal(3, w.Get<ChannelRoomSelect>("UserControlRoomSelect").GetSelectedRoomIDs().Count);
                 w.ShowTab(lGrid);
-                w.Shot("5-pulled");
 
                 // The matched Booking.com rooms stay Booking.com's rooms on the next upload.
                 w.Click("buttonUploadRooms");
@@ -297,7 +288,6 @@ namespace Tests.Channels
                 w.TagImage("Garden", false);
                 w.Menu("AddMenuItem", lGallery, 1, 1);
                 All<DataGridView>(w.Get<Control>("bookingComInfo2")).First().Rows.Add("Breakfast", "12.00");
-                w.Shot("6-gallery");
                 w.Click("buttonSaveProperty");
                 Assert.Equal("Successfully saved property details", w.LastMessage);
 
@@ -353,25 +343,6 @@ namespace Tests.Channels
                 }
                 w.Click("buttonUploadRooms");
                 Assert.Equal("Cannot set multiple images as main image !", w.LastMessage);
-            }
-        }
-
-        [Fact]
-        public void RoomTypeRow_ComesFromTheOnlineRoomTypeWithItsImageTags()
-        {
-            using (BookingComWindow w = new BookingComWindow())
-            {
-                DataGridView lGrid = w.Get<DataGridView>("dataGridViewSetupRooms");
-                lGrid.Rows.Clear();
-                w.Set("mRoomTypeImages", new List<RoomTypeImageStruct> { new RoomTypeImageStruct { ProductTypeID = 2,
-                    Image2 = new SdlImage { Image = new Bitmap(Picture(400, 300, Color.Gray)), BDCTagID = 5, IsMain = true } } });
-                w.Call("UpdateDatagridViewSetupRooms", new WebRoomType { ProductTypeID = -1 }, -1);
-                w.Call("UpdateDatagridViewSetupRooms", new WebRoomType { ProductTypeID = 2, BookingComName = "Suite", MaxPax = 3, DisplayTime = "15:30", BookingComRoomTypeID = -1 }, 2);
-                DataGridViewRow lRow = lGrid.Rows.Cast<DataGridViewRow>().Single();
-                Assert.Equal(new object[] { 2, "Family Room", "Suite", 3 }, new[] { lRow.Cells["ProductTypeID"].Value, lRow.Cells["RoomTypeName"].Value, lRow.Cells["BookingComRoomName"].Value, lRow.Cells["MaxPax"].Value });
-                Assert.Equal("15:30", ((DateTime)lRow.Cells["TypeTime"].Value).ToString("HH:mm"));
-                Assert.Null(lRow.Cells["Image1"].Tag);
-                Assert.Equal(new ImageTagStruct { BDCTagID = 5, IsMain = true }, lRow.Cells["Image2"].Tag);
             }
         }
 

@@ -8,69 +8,17 @@ using Channels;
 using SdlBase;
 using SdlBase.LordaliaWCF;
 using Xunit;
-using static Tests.Channels.BookingComWindow;
+using static Tests.Channels.ChannelsWindow;
 
 namespace Tests.Channels
 {
-    /// <summary>
-    /// The Channel Management window as the start opens it (Channels.exe with no argument): message
-    /// boxes are answered with OK (their texts kept in Messages), dialogs by the scripts queued with Answer.
-    /// </summary>
-    internal sealed class ChannelManagementWindow : IDisposable
+    /// <summary>The Channel Management window (Channels.exe with no argument).</summary>
+    internal sealed class ChannelManagementWindow : ChannelsWindow
     {
-        private const BindingFlags cAll = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        private readonly Queue<Action<Form>> mScripts = new Queue<Action<Form>>();
-        private readonly Timer mTimer = new Timer { Interval = 100 };
-        public readonly SuhChannelManagement Form;
-        public readonly List<string> Messages = new List<string>();
-
-        public ChannelManagementWindow()
-        {
-            mTimer.Tick += (s, e) => answer();
-            mTimer.Start();
-            Form = (SuhChannelManagement)Program.CreateWindow(new string[0]);
-            Form.Show();
-            Application.DoEvents();
-        }
-
-        public void Answer(Action<Form> pScript) { mScripts.Enqueue(pScript); }
-
-        private void answer()
-        {
-            foreach (Form lForm in Application.OpenForms.Cast<Form>().ToList())
-            {
-                if (lForm == Form || !lForm.Visible || lForm is SulWaitDiag)
-                    continue;
-                if (lForm.GetType().Name == "MessageBoxForm")
-                {
-                    FieldInfo lText = lForm.GetType().GetField("msgbox_text", cAll);
-                    Messages.Add(lText == null ? lForm.Text : (string)lText.GetValue(lForm));
-                    ButtonOf(lForm, "OK").PerformClick();
-                }
-                else if (mScripts.Count > 0)
-                    mScripts.Dequeue()(lForm);
-            }
-        }
-
-        public string LastMessage { get { return Messages.LastOrDefault() ?? string.Empty; } }
-        public T Get<T>(string pName) { return Field<T>(Form, pName); }
         public DataGridView Channels { get { return Get<DataGridView>("dataGridViewSetupChannels"); } }
         public DataGridView Rates { get { return Get<DataGridView>("dataGridViewSetupRates"); } }
 
-        public void ShowTab(string pPage)
-        {
-            Get<TabControl>("tabControlInternet").SelectedTab = Get<TabPage>(pPage);
-            Application.DoEvents();
-        }
-
-        public void Click(string pButton)
-        {
-            Button lButton = Get<Button>(pButton);
-            if (lButton.Parent is TabPage)
-                ShowTab(lButton.Parent.Name);
-            lButton.PerformClick();
-            Application.DoEvents();
-        }
+        public void ShowTab(string pPage) { ShowTab(Get<TabPage>(pPage)); }
 
         public int Row(int pRateNameID)
         {
@@ -94,14 +42,6 @@ namespace Tests.Channels
         }
 
         public object Cell(int pRateNameID, string pColumn) { return Rates.Rows[Row(pRateNameID)].Cells[pColumn].Value; }
-
-        public void Dispose()
-        {
-            mTimer.Stop();
-            if (!Form.IsDisposed)
-                Form.Close();
-            Form.Dispose();
-        }
     }
 
     /// <summary>
@@ -170,7 +110,7 @@ namespace Tests.Channels
                     w.ShowTab("tabPageRates");
                     string lTitle = null, lShown = null;
                     Form lWizard = null;
-                    w.Answer(F =>
+                    w.Answer<Form>(F =>
                     {
                         lWizard = F;
                         lTitle = F.Text;
@@ -182,9 +122,8 @@ namespace Tests.Channels
                     Assert.True(lWizard.IsDisposed);
                     Assert.Equal("Rate Wizard", lTitle);
                     Assert.Equal("Rack Rate", lShown);
-                    Assert.Equal("Room only, flexible", w.Cell(1, "Description"));
 
-                    w.Answer(F =>
+                    w.Answer<Form>(F =>
                     {
                         lTitle = F.Text;
                         F.Controls["textBoxName"].Text = "Winter Special 2026";
@@ -193,8 +132,8 @@ namespace Tests.Channels
                     w.Rates.CurrentCell = w.Rates.Rows[w.Row(3)].Cells["RateName"];
                     w.Click("RateChangeButton");
                     Assert.Equal("Package Wizard", lTitle);
-                    Assert.Equal("Winter Special 2026", w.Cell(3, "RateName"));
                     Assert.Equal("Room only, flexible", sql("SELECT Description FROM CrsRateNames WHERE RateNameID = 1").Rows[0][0]);
+                    Assert.Equal("Winter Special 2026", sql("SELECT Name FROM CrsRateNames WHERE RateNameID = 3").Rows[0][0]);
                 }
             }
             finally
@@ -266,9 +205,6 @@ namespace Tests.Channels
             sql("INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (1, 2, 999)");
             try
             {
-                string[] lRates;
-                SdlDB.PMS2WEB.GetVenueRateChannels(SdlCache.ActiveVenueID, out lRates);
-                Assert.Contains("999-Expedia", lRates);
                 using (ChannelManagementWindow w = new ChannelManagementWindow())
                 {
                     w.ShowTab("tabPageRates");

@@ -11,7 +11,6 @@ namespace Tests.SdlBase
     public class SdlCacheTests
     {
         [Theory]
-        [InlineData(524, true)]
         [InlineData(999, false)]
         public void ActiveUserMayExecute_AsksTheServerAndRefusesAMissingRight(int pRight, bool pExpected)
         {

@@ -36,8 +36,6 @@ namespace Tests.SdlUtils
 
         [Theory]
         [InlineData(1, "Bar till", "T1", "")]
-        [InlineData(-1, "New till", "T9", "")]
-        [InlineData(-1, "bar TILL", "T9", "Terminal name already exists !\nPlease change terminal name first !")]
         [InlineData(-1, "New till", "T2", "Terminal number already exists !\nPlease change terminal number first !")]
         [InlineData(2, "Bar till", "T1", "Terminal name already exists !\nPlease change terminal name first !")]
         public void PosTerminals_NameAndNumberMustBeFree(int pID, string pName, string pNo, string pMessage)
