@@ -55,8 +55,8 @@ namespace CrsServer
 
         /// <summary>
         /// Stores each venue channel sent (a list of VenueChannelInfo): the channel, the rates the
-        /// venue sells on it, and the room products the web then has online on it, replacing what
-        /// was stored for it.
+        /// venue sells on it, and the room products it sells there, which the web then has online
+        /// on it, replacing what was stored for it.
         /// </summary>
         public bool UploadVenueChannels(byte[] pData, out string pError)
         {
@@ -90,10 +90,13 @@ namespace CrsServer
                     if (lChannel.mVenueChannel != null && lChannel.mVenueChannel.Rates != null)
                         foreach (ChannelRate lRate in lChannel.mVenueChannel.Rates)
                             CrsDB.Execute("INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (@p0, @p1, @p2)", lVenueID, lChannelID, lRate.RateNameID);
-                    CrsDB.Execute("DELETE FROM CrsWebChannelProducts WHERE VenueID=@p0 AND ChannelID=@p1", lVenueID, lChannelID);
-                    if (lChannel.ProductIDs != null)
-                        foreach (int lProductID in lChannel.ProductIDs)
-                            CrsDB.Execute("INSERT INTO CrsWebChannelProducts (VenueID, ChannelID, ProductID) VALUES (@p0, @p1, @p2)", lVenueID, lChannelID, lProductID);
+                    foreach (string lTable in new[] { "CrsVenueChannelProducts", "CrsWebChannelProducts" })
+                    {
+                        CrsDB.Execute("DELETE FROM " + lTable + " WHERE VenueID=@p0 AND ChannelID=@p1", lVenueID, lChannelID);
+                        if (lChannel.ProductIDs != null)
+                            foreach (int lProductID in lChannel.ProductIDs)
+                                CrsDB.Execute("INSERT INTO " + lTable + " (VenueID, ChannelID, ProductID) VALUES (@p0, @p1, @p2)", lVenueID, lChannelID, lProductID);
+                    }
                 }
             }
             pError = string.Empty;

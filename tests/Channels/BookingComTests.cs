@@ -122,45 +122,56 @@ namespace Tests.Channels
         public void Upload_RoomsRatesRoomRateInfoThenCheckOpenClose()
         {
             string lDescription = "Sunny double with a private terrace " + DateTime.Now.Ticks;
-            using (BookingComWindow w = new BookingComWindow())
+            try
             {
-                w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value = lDescription;
-                w.Click("buttonUploadRooms");
-                Assert.StartsWith("Upload successful", w.LastMessage);
+                using (BookingComWindow w = new BookingComWindow())
+                {
+                    w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value = lDescription;
+                    All<ListView>(w.Get<Control>("UserControlRoomSelect")).First().Items.Cast<ListViewItem>().Single(I => (int)I.Tag == 102).Checked = false;
+                    w.Click("buttonUploadRooms");
+                    Assert.StartsWith("Upload successful", w.LastMessage);
+                    Assert.Equal(new[] { 101, 201 }, SdlDB.DBServer.GetVenueChannels(venueID()).Single(C => C.mChannel.ChannelID == 84).ProductIDs);
 
-                ListView lRates = All<ListView>(w.Get<Control>("UserControlRateSetup")).First();
-                foreach (ListViewItem lRate in lRates.Items)
-                    lRate.Checked = false;
-                w.Click("buttonUploadRates");
-                Assert.Contains("No rates are set up", w.LastMessage);
-                Assert.False(w.Get<Button>("buttonUploadRoomRateInfo").Enabled);
-                foreach (ListViewItem lRate in lRates.Items)
-                    lRate.Checked = true;
-                w.Click("buttonUploadRates");
-                Assert.StartsWith("Upload successful", w.LastMessage);
+                    ListView lRates = All<ListView>(w.Get<Control>("UserControlRateSetup")).First();
+                    foreach (ListViewItem lRate in lRates.Items)
+                        lRate.Checked = false;
+                    w.Click("buttonUploadRates");
+                    Assert.Contains("No rates are set up", w.LastMessage);
+                    Assert.False(w.Get<Button>("buttonUploadRoomRateInfo").Enabled);
+                    foreach (ListViewItem lRate in lRates.Items)
+                        lRate.Checked = true;
+                    w.Click("buttonUploadRates");
+                    Assert.StartsWith("Upload successful", w.LastMessage);
 
-                DataGridView lInfo = w.Get<DataGridView>("dataGridViewSetupRoomRateInfo");
-                w.ShowTab(lInfo);
-                Assert.True(lInfo.RowCount >= 2);
-                lInfo.Rows[0].Cells[5].Value = "The first night";
-                lInfo.Rows[0].Cells[6].Value = "7 days before arrival";
-                lInfo.Rows[0].Cells[7].Value = "Free";
-                lInfo.Rows[0].Cells[8].Value = "Breakfast included";
-                w.Click("buttonUploadRoomRateInfo");
-                Assert.StartsWith("Upload successful", w.LastMessage);
-                Assert.Contains(SdlDB.DBServer.GetPolicySetups(venueID(), propertyID()), P => P.CancelChargeBefore == "The first night" && P.MealPlan == "Breakfast included");
+                    DataGridView lInfo = w.Get<DataGridView>("dataGridViewSetupRoomRateInfo");
+                    w.ShowTab(lInfo);
+                    Assert.True(lInfo.RowCount >= 2);
+                    lInfo.Rows[0].Cells[5].Value = "The first night";
+                    lInfo.Rows[0].Cells[6].Value = "7 days before arrival";
+                    lInfo.Rows[0].Cells[7].Value = "Free";
+                    lInfo.Rows[0].Cells[8].Value = "Breakfast included";
+                    w.Click("buttonUploadRoomRateInfo");
+                    Assert.StartsWith("Upload successful", w.LastMessage);
+                    Assert.Contains(SdlDB.DBServer.GetPolicySetups(venueID(), propertyID()), P => P.CancelChargeBefore == "The first night" && P.MealPlan == "Breakfast included");
 
-                w.Click("buttonCheck");
-                Assert.Equal("Property successfully created and ready to open", w.LastMessage);
-                w.Click("buttonOpen");
-                Assert.Equal("Property successfully created and opened", w.LastMessage);
-                w.Click("buttonCloseProp");
-                Assert.Equal("Property successfully Closed", w.LastMessage);
+                    w.Click("buttonCheck");
+                    Assert.Equal("Property successfully created and ready to open", w.LastMessage);
+                    w.Click("buttonOpen");
+                    Assert.Equal("Property successfully created and opened", w.LastMessage);
+                    w.Click("buttonCloseProp");
+                    Assert.Equal("Property successfully Closed", w.LastMessage);
+                }
+                // Opened again, as by a new start: the product types are read anew from the CRS.
+                typeof(SdlCache).GetField("mProductTypes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                using (BookingComWindow w = new BookingComWindow())
+                    Assert.Equal(lDescription, w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value);
             }
-            // Opened again, as by a new start: the product types are read anew from the CRS.
-            typeof(SdlCache).GetField("mProductTypes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            using (BookingComWindow w = new BookingComWindow())
-                Assert.Equal(lDescription, w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value);
+            finally
+            {
+                foreach (string lTable in new[] { "CrsVenueChannelProducts", "CrsWebChannelProducts" })
+                    SdlDB.DBServer.GetDataSet1("INSERT INTO " + lTable + " (VenueID, ChannelID, ProductID) SELECT 1, 84, 102 WHERE NOT EXISTS "
+                        + "(SELECT 1 FROM " + lTable + " WHERE ChannelID = 84 AND ProductID = 102)");
+            }
         }
 
         /// <summary>Fills a valid last-minute promotion: stay in 10 to 40 days, one room type and one rate.</summary>
