@@ -13,6 +13,7 @@ namespace SBClasses
         public string Name;
         public string Description;
         public int ProductTypeID;
+        public int SubCategoryID;
         public bool IsActive;
         public bool IsStockItem;
         public bool CanBePurchased;
@@ -24,7 +25,7 @@ namespace SBClasses
 
         public static List<SdhProduct> LoadAll()
         {
-            return Utils.ReadRows("SELECT ProductID,Name,Description,ProductTypeID,IsActive,StockItem,CanBePurchased,IsSmallProduct,IsRecipe,ReOrderLevel,UnitSize,MeasurementUnit " +
+            return Utils.ReadRows("SELECT ProductID,Name,Description,ProductTypeID,IsActive,StockItem,CanBePurchased,IsSmallProduct,IsRecipe,ReOrderLevel,UnitSize,MeasurementUnit,SubCategoryID " +
                 "FROM SdlProducts ORDER BY ProductID", r => new SdhProduct()
                 {
                     ProductID = Utils.SQLGetId(r, 0),
@@ -38,7 +39,8 @@ namespace SBClasses
                     IsRecipe = Utils.SQLGetBoolean(r, 8),
                     ReOrderLevel = Utils.SQLGetDecimal(r, 9),
                     UnitSize = Utils.SQLGetDecimal(r, 10),
-                    MeasurementUnit = Utils.SQLGetString(r, 11)
+                    MeasurementUnit = Utils.SQLGetString(r, 11),
+                    SubCategoryID = Utils.SQLGetId(r, 12)
                 });
         }
     }

@@ -193,11 +193,11 @@ namespace SdlUtils {
                         }
                         
                         decimal lInvTotal = lInvoice.mTotal;
-                        // Account-level statements with no reservation show the invoice total
-                        // minus its allocations. Reservation statements show the full invoice
-                        // total.
+                        // Account-level statements with no reservation show what is left of the
+                        // invoice after its allocations, which carry the payment's sign.
+                        // Reservation statements show the full invoice total.
                         if (pDebtor.AccountID > 0 && pDebtor.ReservationID <= 0) {
-                            lInvTotal -= _amountsAllocated;
+                            lInvTotal += _amountsAllocated;
                         }
 
                         // Running balance shown in the last column. For example, invoice totals of
@@ -229,12 +229,15 @@ namespace SdlUtils {
 
                         #region include allocated payments
                         // Each allocation against the invoice is listed under it and added to the
-                        // running balance with its own sign.
+                        // running balance with its own sign, unless the invoice amount above is
+                        // already net of it.
                         if (pDebtor.PaymentAllocations != null) {
 
                             foreach (Structs.DebtorTrans pAlloc in pDebtor.PaymentAllocations) {
                                 if (pAlloc.mInvoiceID == lInvoice.mInvoiceID) {
-                                    lBalance += pAlloc.mAmount;
+                                    if (pDebtor.AccountID <= 0 || pDebtor.ReservationID > 0) {
+                                        lBalance += pAlloc.mAmount;
+                                    }
                                     lText += "<tr>";
                                     lText += getTableData(pAlloc.mDate != System.Data.SqlTypes.SqlDateTime.MinValue.Value ? pAlloc.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
                                     lText += getTableData("", true, "center", 1);
@@ -309,9 +312,9 @@ namespace SdlUtils {
                                 lText += "</tr>";
                             }
 
-                            // The running balance takes the full payment amount. The display below
-                            // subtracts the allocated part only for the printed balance.
-                            lBalance += lTrans.mAmount;
+                            // The running balance takes only the unallocated remainder: the
+                            // allocated part is already in the balance under its invoice.
+                            lBalance += lTrans.mAmount - _amountsAllocated;
 
                             lText += "<tr>";
 
@@ -326,7 +329,7 @@ namespace SdlUtils {
                             // Only the unallocated remainder is shown. For example, a payment of
                             // -300 with -100 allocated shows -200.00.
                             lText += getTableData((lTrans.mAmount - _amountsAllocated).ToString("0.00"), true, "right", 1);
-                            lText += getTableData((lBalance - _amountsAllocated).ToString("0.00"), true, "right", 1);
+                            lText += getTableData(lBalance.ToString("0.00"), true, "right", 1);
                             lText += "</tr>";
 
                             // Both statement totals take only the unallocated remainder of the
@@ -379,7 +382,7 @@ namespace SdlUtils {
                                 lText += "</tr>";
                             }
 
-                            lBalance += lTrans.mAmount;
+                            lBalance += lTrans.mAmount - _amountsAllocated;
 
                             lText += "<tr>";
 
@@ -392,7 +395,7 @@ namespace SdlUtils {
                             lText += getTableData("", true, "center", 1);
                             lText += getTableData(lTrans.mDescription, true, "left", 1);
                             lText += getTableData((lTrans.mAmount - _amountsAllocated).ToString("0.00"), true, "right", 1);
-                            lText += getTableData((lBalance - _amountsAllocated).ToString("0.00"), true, "right", 1);
+                            lText += getTableData(lBalance.ToString("0.00"), true, "right", 1);
                             lText += "</tr>";
 
                             pBalance += lTrans.mAmount - _amountsAllocated;

@@ -453,9 +453,9 @@ namespace SdlUtils
 
                 string lData = pHTMLDocID.ToString() + "|" + lres.ReservationID.ToString()+ "|" + pQuote.QuoteID.ToString() + "|" + pContactID.ToString() + "|" + pAccountID.ToString() + "|" + pInvoiceID.ToString() + "|" + pHTMLDocType.ToString() + "|" + pInvoiceType.ToString() + "|" + pUseGroupPax.ToString();
 
-                // Unlike filterWordArray, this link does not URL-encode the Base64 data, and its
-                // fields run in a different order with the quote ID third.
-                string lRequestURL = pRequestURL + "/datatables?pData=" + System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(lData)) + "&pVenueID=" + lres.VenueID.ToString();
+                // Unlike filterWordArray, this link's fields run in a different order with the
+                // quote ID third.
+                string lRequestURL = pRequestURL + "/datatables?pData=" + HttpUtility.UrlEncode(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(lData))) + "&pVenueID=" + lres.VenueID.ToString();
 
                 HTMLBody = HTMLBody.Replace("[Display]", "<a target='_blank' href='" + lRequestURL + "'>Click here</a>");
             }
@@ -928,8 +928,7 @@ namespace SdlUtils
         #region helpers
         /// <summary>
         /// Returns templates whose IsActive and WebOnly both equal the arguments, so the default
-        /// lists only templates that are not web-only. WebOnly is not read, so it stays false on
-        /// every item returned.
+        /// lists only templates that are not web-only.
         /// </summary>
         public static List<HtmlDocument> LoadHTMLDocs(bool pIsActive, bool pWebOnly = false)
         {
@@ -940,7 +939,7 @@ namespace SdlUtils
 
             try
             {
-                string lCommandStr = "SELECT HTMLDocID,Name,HTMLBody,HTMLText,IsActive,Invoice,Proforma,Deposit,Quote,Waitlist,AutomateDepositInvoice,GuestStatement,CompanyStatement,PaymentReceipt " +
+                string lCommandStr = "SELECT HTMLDocID,Name,HTMLBody,HTMLText,IsActive,Invoice,Proforma,Deposit,Quote,Waitlist,AutomateDepositInvoice,GuestStatement,CompanyStatement,PaymentReceipt,WebOnly " +
                                     "FROM SdHTMLDocs " +
                                     "WHERE IsActive=" + Utils.SQLBoolean(pIsActive) + " AND WebOnly=" + Utils.SQLBoolean(pWebOnly);
 
@@ -964,6 +963,7 @@ namespace SdlUtils
                     lHTMLDoc.GuestStatement = lDataReader.GetBoolean(11);
                     lHTMLDoc.CompanyStatement = lDataReader.GetBoolean(12);
                     lHTMLDoc.PaymentReceipt = lDataReader.GetBoolean(13);
+                    lHTMLDoc.WebOnly = lDataReader.GetBoolean(14);
                     lReturn.Add(lHTMLDoc);
                 }
 
@@ -980,13 +980,16 @@ namespace SdlUtils
         }
 
         /// <summary>
-        /// Runs the PDF save on a new thread and returns at once; any exception thrown there is not
-        /// seen by the caller.
+        /// Runs the PDF save on a new thread and returns at once; any exception thrown there is
+        /// logged, not seen by the caller.
         /// </summary>
         public static void SaveToPDF(HtmlDocument pDoc, int pContactID, int pAccountID, int pReservationID)
         {
             System.Threading.Thread lThread = new System.Threading.Thread(() =>
-                pDoc.SaveToPDF(pContactID, pAccountID, pReservationID));
+            {
+                try { pDoc.SaveToPDF(pContactID, pAccountID, pReservationID); }
+                catch (Exception ex) { SBase.Utils.WriteLog(ex, SBase.Utils.LogType.Error); }
+            });
             lThread.Start();
         }
 

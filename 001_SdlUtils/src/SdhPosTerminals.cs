@@ -35,15 +35,16 @@ namespace SdlUtils
                     output.Add(anItem);
 
                 }
-                // These closes run only when reading succeeds. After an exception the reader and
-                // connection are left open.
-                myReader.Close();
-                myConnection.Close();
-
             }
             catch (Exception ex)
             {
                 throw new Exception("Could not load info: " + ex.Message, ex);
+            }
+            finally
+            {
+                // The reader and connection are closed whether reading succeeds or fails.
+                myReader?.Close();
+                myConnection.Close();
             }
             return output;
         }

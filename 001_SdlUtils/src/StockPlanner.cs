@@ -92,19 +92,21 @@ namespace SdlUtils
             }
             catch (Exception ex)
             {
-                // Errors are only logged, not rethrown. Products are then still listed from the
-                // cache, with empty StorageAreas.
+                // Errors are logged and rethrown, so a failed read is not taken for zero stock.
                 SBase.Utils.WriteLog(ex, SBase.Utils.LogType.Error);
+                throw;
             }
 
             // The product list comes from the cache, not the query, so products with no stock
-            // still appear. The storage-area, type, subcategory and name filters narrow only the
-            // balances, not which products are returned.
+            // still appear. The type, subcategory and name filters narrow the products returned;
+            // the storage-area filter narrows only the balances.
             foreach (SdhProduct aProduct in SdlCache.Products)
             {
                 // Repeats the query's product conditions and also requires ProductID of 1000 or
                 // more and a non-accommodation product.
-                if (aProduct.ProductID >= 1000 && aProduct.IsActive && aProduct.IsStockItem && aProduct.CanBePurchased && !aProduct.IsSmallProduct && !aProduct.IsRecipe && SdlCache.IsNonAccommodation(aProduct.ProductID) == true)
+                if (aProduct.ProductID >= 1000 && aProduct.IsActive && aProduct.IsStockItem && aProduct.CanBePurchased && !aProduct.IsSmallProduct && !aProduct.IsRecipe && SdlCache.IsNonAccommodation(aProduct.ProductID) == true
+                    && (pProductTypeID <= 0 || aProduct.ProductTypeID == pProductTypeID) && (pSubCategoryID <= 0 || aProduct.SubCategoryID == pSubCategoryID)
+                    && (string.IsNullOrEmpty(pProductName) || aProduct.Name.IndexOf(pProductName, StringComparison.OrdinalIgnoreCase) >= 0 || aProduct.Description.IndexOf(pProductName, StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     Structs.StockPlannerProduct aStockItem = new Structs.StockPlannerProduct();
 

@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using BaseClasses.Structs;
 using SBase;
 using SdlUtils;
@@ -71,6 +73,11 @@ namespace Tests.SdlUtils
             Assert.False(lLoaded.Load(999));
             Assert.Equal(-1, lLoaded.HTMLDocID);
             Assert.Equal("", HtmlDocument.LoadHTMLDocText(999));
+
+            // A web-only template is listed as one and stays one when saved from the list.
+            new HtmlDocument { Name = "Web", HTMLText = "W", WebOnly = true }.Save();
+            Assert.True(HtmlDocument.LoadHTMLDocs(true, true).Single().Save());
+            Assert.True(HtmlDocument.LoadHTMLDocs(true, true).Single().WebOnly);
         }
 
         [Fact]
@@ -159,13 +166,14 @@ namespace Tests.SdlUtils
         }
 
         [Theory]
-        [InlineData(HtmlDocument.StatementType.All, 0, "200.00|200.00|0.00|300.00|-120.00|580.00", true)]
+        [InlineData(HtmlDocument.StatementType.All, 0, "200.00|230.00|0.00|300.00|-130.00|600.00", true)]
         [InlineData(HtmlDocument.StatementType.Custom, -20, "0.00|200.00|0.00|300.00|0.00|500.00", true)]
-        [InlineData(HtmlDocument.StatementType.Current, 0, "200.00|200.00|0.00|300.00|-120.00|580.00", false)]
+        [InlineData(HtmlDocument.StatementType.Current, 0, "200.00|230.00|0.00|300.00|-130.00|600.00", false)]
         public void AddStatementVariables_AgesAccountStatement(HtmlDocument.StatementType pType, int pEndDays, string pTotals, bool pListsAllocatedAndCommissions)
         {
             // Invoices of 10, 40 and 100 days ago; 300 of a 500 payment is allocated to the first,
-            // an expense of 80 is not invoiced, a settled invoice of 100 and a commission paid.
+            // 30 of an expense of 80 to the second, an expense of 20 is not invoiced, a settled
+            // invoice of 100 and a commission paid.
             DateTime lNow = DateTime.Now;
             TestData.Insert("SdInvoices", 20, -1, 1, 2, lNow.AddDays(-10), 500m, "Conference", "V-20");
             TestData.Insert("SdInvoices", 21, -1, 1, 2, lNow.AddDays(-40), 200m, "Dinner", null);
@@ -176,12 +184,16 @@ namespace Tests.SdlUtils
             TestData.Trans(32, "pay", -100, pAccountID: 1, pDate: lNow.AddDays(-45));
             TestData.Insert("SdAllocations", 2, 30, 20, -300m, lNow.AddDays(-5), "EFT part");
             TestData.Insert("SdAllocations", 3, 32, 23, -100m, lNow.AddDays(-45), "Settled");
+            TestData.Trans(33, "exp", 20, pAccountID: 1, pDate: lNow.AddDays(-2));
+            TestData.Insert("SdAllocations", 4, 31, 21, 30m, lNow.AddDays(-3), "Shuttle part");
             TestData.Insert("SdCommissions", 1, 1, 100, lNow.AddDays(-30), 50m, true, lNow.AddDays(-25), "Commission paid");
             HtmlDocument lDoc = Doc("[GuestName]|[Current]|[Days30]|[Days60]|[Days90]|[Unallocated]|[Balance]|[Transactions]");
 
             lDoc.AddStatementVariables(9, 0, 1, 1, -1, 1, Enums.HTMLDocType.CompanyStatement, Enums.InvoiceType.Account, false, false, "https://docs.example", pType, lNow.AddDays(pEndDays));
 
             Assert.StartsWith("Mary Jones|" + pTotals + "|<table", lDoc.HTMLText);
+            // The running balance of the last row is the statement's balance.
+            Assert.Equal(pTotals.Substring(pTotals.LastIndexOf('|') + 1), Regex.Matches(lDoc.HTMLText, @">(-?[\d.]+)</td></tr>").Cast<Match>().Last().Groups[1].Value);
             Assert.Equal(pType != HtmlDocument.StatementType.Custom, lDoc.HTMLText.Contains(">Unallocated Payments<"));
             // Current leaves out the settled invoice, the allocation detail and the commissions.
             Assert.Equal(pType != HtmlDocument.StatementType.Current, lDoc.HTMLText.Contains(">Invoice 23<"));
@@ -230,6 +242,15 @@ namespace Tests.SdlUtils
                 Assert.True(lDoc.SaveToPDF(1, -1, -1));
                 Assert.True(lDoc.SaveToPDF(-1, -1, 100));
                 HtmlDocument.SaveToPDF(lDoc, -1, 1, -1);
+                // A save that fails on the static call's thread is logged, and the process goes on.
+                StringWriter lLog = new StringWriter();
+                TextWriterTraceListener lListener = new TextWriterTraceListener(TextWriter.Synchronized(lLog));
+                Trace.Listeners.Add(lListener);
+                HtmlDocument.SaveToPDF(new HtmlDocument { Name = Path.Combine("missing", "Tpl"), HTMLText = "x" }, -1, 1, -1);
+                for (int i = 0; i < 100 && !lLog.ToString().Contains("Error saving Converted HTMLDoc"); i++)
+                    System.Threading.Thread.Sleep(200);
+                Trace.Listeners.Remove(lListener);
+                Assert.Contains("Error saving Converted HTMLDoc", lLog.ToString());
 
                 foreach (string lName in new[] { "Manual_", "Tpl_John Smith_", "Tpl_John Smith_100_", "Tpl_Acme Travel_" })
                 {

@@ -49,11 +49,11 @@ namespace Tests.SdlUtils
         [Theory]
         [InlineData(0, 0, 0, null, "2001:1=3750.00/5,2=1500.00/2;2002:1=1500.00/2;2003:2=48.00/48")]
         [InlineData(2, 0, 0, null, "2001:2=1500.00/2;2002:;2003:2=48.00/48")]
-        [InlineData(0, 4, 0, null, "2001:1=3750.00/5,2=1500.00/2;2002:1=1500.00/2;2003:")]
-        [InlineData(0, 0, 8, null, "2001:;2002:1=1500.00/2;2003:")]
-        [InlineData(0, 0, 0, "merlot", "2001:1=3750.00/5,2=1500.00/2;2002:;2003:")]
-        [InlineData(0, 0, 0, "x' OR 1=1 --", "2001:;2002:;2003:")]
-        public void StockPlanner_FiltersNarrowTheBalances(int pStorageAreaID, int pProductTypeID, int pSubCategoryID, string pName, string pExpected)
+        [InlineData(0, 4, 0, null, "2001:1=3750.00/5,2=1500.00/2;2002:1=1500.00/2")]
+        [InlineData(0, 0, 8, null, "2002:1=1500.00/2")]
+        [InlineData(0, 0, 0, "merlot", "2001:1=3750.00/5,2=1500.00/2")]
+        [InlineData(0, 0, 0, "x' OR 1=1 --", "")]
+        public void StockPlanner_FiltersNarrowTheProductsAndTheirBalances(int pStorageAreaID, int pProductTypeID, int pSubCategoryID, string pName, string pExpected)
         {
             // Wine in ml (750 a bottle), cola in cans; a small product, a product below 1000 and the
             // accommodation and food products of the base data are not listed.
@@ -72,9 +72,11 @@ namespace Tests.SdlUtils
             List<StockPlannerProduct> lProducts = StockPlanner.LoadProducts(pStorageAreaID, pProductTypeID, pSubCategoryID, pName);
 
             Assert.Equal(pExpected, string.Join(";", lProducts.Select(p => p.ProductID + ":" + string.Join(",", p.StorageAreas.Select(a => a.StorageAreaID + "=" + a.StockOnHandDB.ToString("0.00") + "/" + a.StockOnHand.ToString("0.##"))))));
-            StockPlannerProduct lRed = lProducts[0];
-            Assert.Equal(new object[] { "Red Wine", "Wine", 1500m, 2m, "750 ml", 0m }, new object[] { lRed.ProductName, lRed.ProductTypeName, lRed.ReOrderLevel, lRed.ReOrderLevelUnits, lRed.MeasurementString, lRed.OrderQty });
-            Assert.Equal(pStorageAreaID == 2 ? "Bar" : lRed.StorageAreas.Count > 0 ? "Cellar" : null, lRed.StorageAreas.Select(a => a.StorageAreaName).FirstOrDefault());
+            foreach (StockPlannerProduct lRed in lProducts.Where(p => p.ProductID == 2001))
+            {
+                Assert.Equal(new object[] { "Red Wine", "Wine", 1500m, 2m, "750 ml", 0m }, new object[] { lRed.ProductName, lRed.ProductTypeName, lRed.ReOrderLevel, lRed.ReOrderLevelUnits, lRed.MeasurementString, lRed.OrderQty });
+                Assert.Equal(pStorageAreaID == 2 ? "Bar" : "Cellar", lRed.StorageAreas.Select(a => a.StorageAreaName).FirstOrDefault());
+            }
         }
 
         [Fact]
