@@ -43,7 +43,7 @@ namespace Channels
                     MessageBox.Show("Image selected too small.\nRecommended minimum size is 1280 x 900 pixels.\nPrefferred size is 2048 x 1536", "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
-                Bitmap tResizedImage = ResizeImage(tOriginalImage, 2048, 1536);
+                using Bitmap tResizedImage = ResizeImage(tOriginalImage, 2048, 1536);
                 if (mPictureBox == null)
                 {
                     if (mImageCell == null) { System.GC.Collect(); return; }
@@ -63,13 +63,13 @@ namespace Channels
                         // Only one image may be main. When this cell becomes main, main is cleared
                         // from every other image first so the new tag below is the only one left.
                         if (tForm.IsMain && !tIsMain) resetAllMainImages();
-                        // Stores a clone because tResizedImage may be the same object as
-                        // tOriginalImage, which the using block disposes.
-                        mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Value = ((Bitmap)tResizedImage.Clone());
+                        // Stores a copy because tResizedImage, which may be the same object as
+                        // tOriginalImage, is disposed with the using block.
+                        mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Value = new Bitmap(tResizedImage);
                         mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Tag = new ImageTagStruct() { BDCTagID = tForm.Tag, IsMain = tForm.IsMain };
                     }
                 }
-                else addImage(mPictureBox, (Bitmap)tResizedImage.Clone());
+                else addImage(mPictureBox, new Bitmap(tResizedImage));
             }
             System.GC.Collect();
         }
@@ -152,15 +152,17 @@ namespace Channels
                     tImage.BDCTagID = tInfo.BDCTagID;
                     tImage.IsMain = tInfo.IsMain;
                 }
-                ImageTagForm tForm = new ImageTagForm(tImage.BDCTagID, tImage.IsMain);
-                tForm.ShowDialog();
-                if (tForm.Result != DialogResult.OK) return;
-                // Same single-main rule as for adding: other images lose IsMain only when this one
-                // newly becomes main.
-                if (tForm.IsMain && !tImage.IsMain) resetAllMainImages();
-                tImage.Image = (Bitmap)mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Value;
-                tImage.BDCTagID = tForm.Tag;
-                tImage.IsMain = tForm.IsMain;
+                using (ImageTagForm tForm = new ImageTagForm(tImage.BDCTagID, tImage.IsMain))
+                {
+                    tForm.ShowDialog();
+                    if (tForm.Result != DialogResult.OK) return;
+                    // Same single-main rule as for adding: other images lose IsMain only when this one
+                    // newly becomes main.
+                    if (tForm.IsMain && !tImage.IsMain) resetAllMainImages();
+                    tImage.Image = (Bitmap)mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Value;
+                    tImage.BDCTagID = tForm.Tag;
+                    tImage.IsMain = tForm.IsMain;
+                }
                 mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Tag = new ImageTagStruct() { BDCTagID = tImage.BDCTagID, IsMain = tImage.IsMain };
             }
             
@@ -210,10 +212,9 @@ namespace Channels
             tImageViewer.ShowDialog(this);
             //de - merge
             int tTempCount = 1;
-            // Walks the viewer's list back into the grid four entries per row, starting at the
-            // clicked row rather than row 0. For example, with 3 rows and the click on row 1,
-            // entries 0 to 3 go to row 1, entries 4 to 7 go to row 2, and the loop stops at entry
-            // 8 because the row index reaches the row count.
+            // Walks the viewer's list back into the grid four entries per row from row 0, the row
+            // the list was built from, whichever row was clicked.
+            pRowIndex = 0;
             for (int tSelectedIndex = 0; tSelectedIndex < tPreviewImages.Count; tSelectedIndex++)
             {
                 // Wraps to slot 1 of the next row after the fourth slot has been written.
@@ -252,7 +253,9 @@ namespace Channels
             if (!BookingComRoomName.Items.Contains(string.Empty))
                 BookingComRoomName.Items.Add(string.Empty);
 
-            //Events
+            //Events, taken off first so a repeated load subscribes them only once
+            dataGridViewSetupRooms.EditingControlShowing -= dataGridViewSetupRooms_EditingControlShowing;
+            dataGridViewSetupRooms.CellValidating -= dataGridViewSetupRooms_CellValidating;
             dataGridViewSetupRooms.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(dataGridViewSetupRooms_EditingControlShowing);
             dataGridViewSetupRooms.CellValidating += new DataGridViewCellValidatingEventHandler(dataGridViewSetupRooms_CellValidating);
 

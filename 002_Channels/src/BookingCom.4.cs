@@ -16,11 +16,11 @@ namespace Channels {
             try {
                 dataGridViewSetupRoomRateInfo.Rows.Clear();
 
-                // The database is queried only when ChannelsStruct.Policies has entries. Otherwise
-                // policies stays null and the grid is left empty after the clear above.
+                // The database is queried only when ChannelsStruct.Policies has no entries.
+                // Otherwise a copy of the policies held in memory is used.
                 var policies = Sdl.ListIsNullOrEmpty(ChannelsStruct.Policies) ? null : Sdl.DeepCopy(ChannelsStruct.Policies);
 
-                if (policies != null) {
+                if (policies == null) {
                     policies = SdlDB.DBServer.GetPolicySetups(mActiveProperty.VenueID, mActiveProperty.ChannelPropertyID);
                     // Rows with a zero or negative room type or rate are dropped, so every policy
                     // kept names a real room and rate pair.
@@ -168,7 +168,7 @@ namespace Channels {
                 }
             }
 
-            if (string.IsNullOrEmpty(textBoxPromoMinStay.Text)) {
+            if (string.IsNullOrEmpty(textBoxPromoMinStay.Text) || !int.TryParse(textBoxPromoMinStay.Text, out _)) {
                 MessageBox.Show(this, "Please enter a valid promotion minimum stay through !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 textBoxPromoMinStay.Focus();
                 return;
@@ -302,8 +302,7 @@ namespace Channels {
             newPromotion.Channel = comboBoxPromoChannel.Text;
             newPromotion.IsNonRefundable = checkBoxPromoRefund.Checked;
             newPromotion.RequireCC = checkBoxPromoCC.Checked;
-            // The minimum stay text was only checked for being non-empty, so text that is not a
-            // number makes Convert throw here.
+            // The minimum stay text has been checked to be a whole number above.
             newPromotion.MinStayThrough = Convert.ToInt32(textBoxPromoMinStay.Text);
             newPromotion.Discount = pDiscount;
             newPromotion.BookableFrom = PromoBookFrom.Value;

@@ -49,6 +49,7 @@ namespace Channels
           // one list.
           this.mOnlineRoomTypes = SdlCache.DeepCopy<List<WebRoomType>>(roomTypeMatch.RoomTypes);
           this.ChannelsStruct.OnlineRoomTypes = SdlCache.DeepCopy<List<WebRoomType>>(roomTypeMatch.RoomTypes);
+          roomTypeMatch.Dispose();
           this.mActiveVenue = this.ChannelsStruct.VenueInfo;
           this.mActiveProperty = this.ChannelsStruct.ChannelProperty;
           this.mHotelCode = this.mActiveProperty.HotelCode;

@@ -250,8 +250,8 @@ namespace Channels
                             retval = UserControlRoomSelect.uploadRooms();
                     }
                 }
-                // The form is re-enabled here on the normal path. On an exception, killSplash
-                // re-enables it, but the plain MessageBox branch in the catch does not.
+                // The form is re-enabled here on the normal path. On an exception, killSplash or
+                // the plain MessageBox branch in the catch re-enables it.
                 doEnable(true);
                 if (retval)
                     SdlDB.DBServer.AddActivity(LordaliaWCF.Enums.ActivityDetail.Activity("ChannelbookingcomRoomTypesUploadAllRoomtypes", null), LordaliaWCF.Enums.ActivityCategory.SystemSetup);
@@ -266,6 +266,7 @@ namespace Channels
                 }
                 else
                 {
+                    doEnable(true);
                     MessageBox.Show(this, "Could not upload Rooms, Error in " + lSplash.PromptLabelText + ", please try again !\n\nMessage : " + ex.Message, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 SdlDB.WriteLog(ex, SdlDB.LogType.Error);
@@ -421,6 +422,7 @@ namespace Channels
                 if (lSplash != null)
                     lSplash.kill();
                 SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                MessageBox.Show(this, "Could not upload Room Type Info, please try again !\n\nMessage : " + ex.Message, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
         #endregion
@@ -440,24 +442,31 @@ namespace Channels
 
             string result = string.Empty;
             SulWaitDiag lSplash = new SulWaitDiag("Uploading Rates" + ((mActiveProperty.CAPIAuthorised) ? " to Booking.com" : ""), "Uploading Status");
-
-            if (!SdlDB.DBServer.UploadBookingComRateInfo(ref result, mActiveProperty.ChannelPropertyID))
+            try
             {
-                MessageBox.Show(this, result, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                if (!SdlDB.DBServer.UploadBookingComRateInfo(ref result, mActiveProperty.ChannelPropertyID))
+                {
+                    MessageBox.Show(this, result, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else
+                {
+                    result = "Upload successful";
+                    if (mActiveProperty.CAPIAuthorised)
+                        result += ", PLEASE check the content on Booking.com extranet to verify upload";
+                    MessageBox.Show(this, result, "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    // This follows the same pattern as rooms: room-rate info is enabled only after the
+                    // rates are uploaded.
+                    buttonUploadRoomRateInfo.Enabled = true;
+                    updateButtonRatesTextAndEnabled();
+                }
             }
-            else
+            catch (Exception ex)
             {
-                result = "Upload successful";
-                if (mActiveProperty.CAPIAuthorised)
-                    result += ", PLEASE check the content on Booking.com extranet to verify upload";
-                MessageBox.Show(this, result, "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // This follows the same pattern as rooms: room-rate info is enabled only after the
-                // rates are uploaded.
-                buttonUploadRoomRateInfo.Enabled = true;
-                updateButtonRatesTextAndEnabled();
+                SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                killSplash(lSplash, "Could not upload Rates, please try again !\n\nMessage : " + ex.Message);
             }
 
-            // There is no try/finally, so an exception in the upload leaves the splash open.
+            // killSplash in the catch has already closed the splash after a failed upload.
             lSplash.kill();
 
         }
@@ -468,17 +477,25 @@ namespace Channels
         {
             SulWaitDiag lSplash = new SulWaitDiag("Checking Property details on Booking.com", "Uploading Status");
             string lResult = string.Empty;
-            // Check, Open and Closed are passed as the requested status. The same call is used by
-            // all three buttons.
-            if (!SdlDB.DBServer.CheckBookingComVenueStatus(ref lResult, mActiveProperty.ChannelPropertyID, "Check"))
+            try
             {
-                MessageBox.Show(this, lResult, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                // Check, Open and Closed are passed as the requested status. The same call is used by
+                // all three buttons.
+                if (!SdlDB.DBServer.CheckBookingComVenueStatus(ref lResult, mActiveProperty.ChannelPropertyID, "Check"))
+                {
+                    MessageBox.Show(this, lResult, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else
+                {
+                    MessageBox.Show(this, "Property successfully created and ready to open", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    // Opening is offered only after a successful check.
+                    buttonOpen.Enabled = true;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                MessageBox.Show(this, "Property successfully created and ready to open", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // Opening is offered only after a successful check.
-                buttonOpen.Enabled = true;
+                SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                killSplash(lSplash, "Could not check the property on Booking.com, please try again !\n\nMessage : " + ex.Message);
             }
             lSplash.kill();
         }
@@ -487,15 +504,23 @@ namespace Channels
         {
             SulWaitDiag lSplash = new SulWaitDiag("Checking Property details on Booking.com", "Uploading Status");
             string lResult = string.Empty;
-            if (!SdlDB.DBServer.CheckBookingComVenueStatus(ref lResult, mActiveProperty.ChannelPropertyID, "Open"))
+            try
             {
-                MessageBox.Show(this, lResult, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                if (!SdlDB.DBServer.CheckBookingComVenueStatus(ref lResult, mActiveProperty.ChannelPropertyID, "Open"))
+                {
+                    MessageBox.Show(this, lResult, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else
+                {
+                    MessageBox.Show(this, "Property successfully created and opened", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    // Closing is offered only after a successful open.
+                    buttonCloseProp.Enabled = true;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                MessageBox.Show(this, "Property successfully created and opened", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // Closing is offered only after a successful open.
-                buttonCloseProp.Enabled = true;
+                SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                killSplash(lSplash, "Could not open the property on Booking.com, please try again !\n\nMessage : " + ex.Message);
             }
             lSplash.kill();
         }
@@ -506,13 +531,21 @@ namespace Channels
                 return;
             SulWaitDiag lSplash = new SulWaitDiag("Closing Property on Booking.com", "Uploading Status");
             string lResult = string.Empty;
-            if (!SdlDB.DBServer.CheckBookingComVenueStatus(ref lResult, mActiveProperty.ChannelPropertyID, "Closed"))
+            try
             {
-                MessageBox.Show(this, lResult, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                if (!SdlDB.DBServer.CheckBookingComVenueStatus(ref lResult, mActiveProperty.ChannelPropertyID, "Closed"))
+                {
+                    MessageBox.Show(this, lResult, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else
+                {
+                    MessageBox.Show(this, "Property successfully Closed", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                MessageBox.Show(this, "Property successfully Closed", "Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                SdlDB.WriteLog(ex, SdlDB.LogType.Error);
+                killSplash(lSplash, "Could not close the property on Booking.com, please try again !\n\nMessage : " + ex.Message);
             }
             lSplash.kill();
         }
@@ -705,9 +738,9 @@ namespace Channels
             string lFilename = OpenFileDialog.FileName;
             this.OpenFileDialog.Dispose();
 
-            // The stream and bitmap are released at the end of these blocks, so only clones are
-            // stored.
-            using (FileStream stream = new FileStream(lFilename, FileMode.Open))
+            // The stream and bitmap are released at the end of these blocks, so only copies that
+            // do not depend on them are stored. The file is only read.
+            using (FileStream stream = new FileStream(lFilename, FileMode.Open, FileAccess.Read))
             {
                 using (Bitmap b = new Bitmap(stream))
                 {
@@ -744,8 +777,8 @@ namespace Channels
                                 GC.Collect();
                                 return;
                             }
-                            // A clone is stored because b is disposed when the using block ends.
-                            mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Value = (Bitmap)b.Clone();
+                            // A copy is stored because b is disposed when the using block ends.
+                            mDataGridView.Rows[mImageCell.RowIndex].Cells[mImageCell.ColumnIndex].Value = new Bitmap(b);
 
                             // The tag is replaced together with the image, so the main flag set
                             // here is what UploadRoomTypes checks.
@@ -758,7 +791,7 @@ namespace Channels
                     }
                     else
                     {
-                        addImage(mPictureBox, (Bitmap)b.Clone());
+                        addImage(mPictureBox, new Bitmap(b));
                     }
                 }
             }

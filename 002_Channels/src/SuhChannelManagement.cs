@@ -279,13 +279,20 @@ namespace Channels
                                     string rateName = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateName"].Index].Value != null ? dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateName"].Index].Value.ToString() : string.Empty;
                                     string chNames = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["ChannelNames"].Index].Value != null ? dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["ChannelNames"].Index].Value.ToString() : string.Empty;
                                     SdlDB.DBServer.AddActivity("User successfully uploaded channel rates - " + rateName + " to : " + chNames, ActivityCategory.OK, -1, SdlCache.ActiveUserID);
+                                    tmpDiag.kill();
+                                    MessageBox.Show(this, "Channel Rates uploaded successfully !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 }
-                                tmpDiag.kill();
-                                MessageBox.Show(this, "Channel Rates uploaded successfully !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                else
+                                {
+                                    tmpDiag.kill();
+                                    MessageBox.Show(this, "Could not upload the channel rates, please try again !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                }
                             }
                             catch (Exception err)
                             {
                                 SdlDB.WriteLog(err);
+                                tmpDiag.kill();
+                                MessageBox.Show(this, "Could not upload the channel rates, please try again !\n\nMessage : " + err.Message, "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             }
                         }
                     }

@@ -113,6 +113,24 @@ namespace Tests.Channels
                 w.Menu("PreviewMenuItem", lGrid, 0, lImage1);
                 Assert.Null(lGrid.Rows[0].Cells[lImage1].Value);
                 Assert.NotNull(lGrid.Rows[0].Cells[lImage2].Value);
+                // A preview opened from the second row puts every row's images back in place.
+                lGrid.Rows[1].Cells[lImage1].Value = new Bitmap(Picture(400, 300, Color.Gray));
+                w.Answer<SulUtils.SulImageViewer>(F => ButtonOf(F, "Close").PerformClick());
+                w.Menu("PreviewMenuItem", lGrid, 1, lImage1);
+                Assert.NotNull(lGrid.Rows[1].Cells[lImage1].Value);
+                Assert.Null(lGrid.Rows[1].Cells[lImage2].Value);
+                Assert.NotNull(lGrid.Rows[0].Cells[lImage2].Value);
+
+                // A picture that another program holds open for reading can still be added.
+                string lHeld = Picture(640, 480, Color.Yellow);
+                using (new System.IO.FileStream(lHeld, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
+                {
+                    w.Set("OpenFileDialog", new OpenFileDialog { FileName = lHeld });
+                    w.Set("mImageCell", lGrid.Rows[0].Cells[lImage1]);
+                    w.TagImage("Bedroom", false);
+                    w.Call("OpenFileDialog_FileOk", null, new System.ComponentModel.CancelEventArgs());
+                }
+                Assert.NotNull(lGrid.Rows[0].Cells[lImage1].Value);
                 w.Menu("RemoveMenuItem", lGrid, 0, lImage2);
                 Assert.Null(lGrid.Rows[0].Cells[lImage2].Value);
             }
@@ -161,10 +179,16 @@ namespace Tests.Channels
                     w.Click("buttonCloseProp");
                     Assert.Equal("Property successfully Closed", w.LastMessage);
                 }
-                // Opened again, as by a new start: the product types are read anew from the CRS.
+                // Opened again, as by a new start: the product types are read anew from the CRS, and
+                // with no policy stored each room type and rate on the channel gets a blank one.
                 typeof(SdlCache).GetField("mProductTypes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                SdlDB.DBServer.GetDataSet1("DELETE FROM CrsPolicySetups");
                 using (BookingComWindow w = new BookingComWindow())
+                {
                     Assert.Equal(lDescription, w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value);
+                    Assert.Equal(new[] { "Standard Room Rack Rate", "Standard Room Bed and Breakfast", "Standard Room Winter Special", "Family Room Rack Rate", "Family Room Bed and Breakfast" },
+                        w.Get<DataGridView>("dataGridViewSetupRoomRateInfo").Rows.Cast<DataGridViewRow>().Where(R => !R.IsNewRow).Select(R => R.Cells[4].Value + " " + R.Cells[3].Value));
+                }
             }
             finally
             {
@@ -314,6 +338,7 @@ namespace Tests.Channels
         [InlineData("unit", "Please enter a valid last minute unit !")]
         [InlineData("excluded", "Some excluded dates fall outside stay date range !")]
         [InlineData("rooms", "No rooms selected !")]
+        [InlineData("minstay", "Please enter a valid promotion minimum stay through !")]
         public void Promotion_IsRefusedWhenAFieldIsWrong(string pWrong, string pMessage)
         {
             using (BookingComWindow w = new BookingComWindow())
@@ -325,6 +350,8 @@ namespace Tests.Channels
                     w.Get<TextBox>("textBoxPromoDiscount").Text = "abc";
                 else if (pWrong == "unit")
                     w.Get<ComboBox>("comboBoxLastMinUnit").SelectedIndex = -1;
+                else if (pWrong == "minstay")
+                    w.Get<TextBox>("textBoxPromoMinStay").Text = "two";
                 else if (pWrong == "excluded")
                 {
                     w.Get<DateTimePicker>("dateTimePickerExcludedDate").Value = DateTime.Today.AddDays(50);
@@ -342,7 +369,7 @@ namespace Tests.Channels
         }
 
         [Fact]
-        public void UploadRooms_RefusesASecondMainImage()
+        public void UploadRooms_RefusesASecondMainImageAndReportsAFailedRoomSelection()
         {
             using (BookingComWindow w = new BookingComWindow())
             {
@@ -354,6 +381,13 @@ namespace Tests.Channels
                 }
                 w.Click("buttonUploadRooms");
                 Assert.Equal("Cannot set multiple images as main image !", w.LastMessage);
+
+                // The room types go up, then the room selection fails: the window is usable again.
+                lGrid.Rows[0].Cells["Image3"].Value = lGrid.Rows[0].Cells["Image4"].Value = null;
+                w.Get<ChannelRoomSelect>("UserControlRoomSelect").Channel = null;
+                w.Click("buttonUploadRooms");
+                Assert.StartsWith("Could not upload Rooms", w.LastMessage);
+                Assert.True(w.Form.Enabled);
             }
         }
 

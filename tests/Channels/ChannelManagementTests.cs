@@ -154,6 +154,23 @@ namespace Tests.Channels
                 w.ShowTab("tabPageRates");
                 w.ClickCell(1, "UploadRates");
                 Assert.Equal(new[] { "This will upload this rate to all the channels displayed in the list.", "Channel Rates uploaded successfully !" }, w.Messages);
+
+                // A rate the CRS holds on no channel is not uploaded, and a failing CRS is reported.
+                sql("DELETE FROM CrsVenueChannelRates WHERE RateNameID = 3");
+                sql("ALTER TABLE CrsChannelRateUploads RENAME TO CrsChannelRateUploadsAway");
+                try
+                {
+                    w.ClickCell(3, "UploadRates");
+                    Assert.Equal("Could not upload the channel rates, please try again !", w.LastMessage);
+                    w.ClickCell(1, "UploadRates");
+                    Assert.StartsWith("Could not upload the channel rates, please try again !\n\nMessage : ", w.LastMessage);
+                    Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), F => F is SulWaitDiag);
+                }
+                finally
+                {
+                    sql("ALTER TABLE CrsChannelRateUploadsAway RENAME TO CrsChannelRateUploads");
+                    sql("INSERT INTO CrsVenueChannelRates (VenueID, ChannelID, RateNameID) VALUES (1, 2, 3)");
+                }
             }
             Assert.Equal(new object[] { 2, 84 }, sql("SELECT ChannelID FROM CrsChannelRateUploads WHERE RateNameID = 1 ORDER BY ChannelID").Rows.Cast<DataRow>().Select(R => R[0]));
             Assert.Equal(lBefore + 1, sql(lActivities).Rows.Count);
