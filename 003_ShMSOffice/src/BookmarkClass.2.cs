@@ -216,12 +216,14 @@ namespace ShMSOffice
                 {
                     if (pCheckAccounts)
                     {
+                        // The deletion starts from a fresh range at the top of the document, not
+                        // the range the last search left behind. Its whole-word setting keeps
+                        // "PayGuest" from removing part of "PayGuestBalance".
+                        rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
                         objUnknown = "PayGuestBalance";
-                        // This deletion uses whichever range the last search left behind, not a
-                        // fresh whole-document range. Its whole-word setting keeps "PayGuest" from
-                        // removing part of "PayGuestBalance".
                         rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
 
+                        rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
                         objUnknown = "PayGuest";
                         rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
                     }
@@ -286,9 +288,11 @@ namespace ShMSOffice
                     {
                         // This mirrors the guest removal above and deletes company placeholders
                         // from guest documents when accounts are checked.
+                        rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
                         objUnknown = "PayCompanyBalance";
                         rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
 
+                        rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
                         objUnknown = "PayCompany";
                         rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
                     }

@@ -18,9 +18,10 @@ namespace ShMSOffice
         SdhReservation mRes = null;
         /// <summary>
         /// Writes the column titles at the "Heading" bookmark and the statement rows at the
-        /// "Details" bookmark, then returns the same Application it was given.
+        /// "Details" bookmark, then returns the same Application it was given. The statement's
+        /// balance and unallocated totals are handed back in pBalance and pUnAllocated.
         /// </summary>
-        public Application LoadStatementBookMarks(Application pWordApp, decimal pBalance, decimal pUnAllocated, SdhDebtor pDebtor, SulWordStatementClass.StatementType pStatementType, DateTime pStartDate, DateTime pEndDate)
+        public Application LoadStatementBookMarks(Application pWordApp, ref decimal pBalance, ref decimal pUnAllocated, SdhDebtor pDebtor, SulWordStatementClass.StatementType pStatementType, DateTime pStartDate, DateTime pEndDate)
         {
 
             // Both totals start from zero whatever the caller passes. They are built up only from
@@ -286,7 +287,9 @@ namespace ShMSOffice
                                                 pWordApp.Selection.InsertAfter("Uninvoiced Expenses");
                                                 pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
                                             }
-                                            runningBalance += aExpense.mAmount;
+                                            // As for payments, the running balance moves by the
+                                            // unallocated remainder only.
+                                            runningBalance += (aExpense.mAmount - incAmnt);
                                             pWordApp.Selection.InsertAfter(aExpense.mDate != SqlDateTime.MinValue.Value ? aExpense.mDate.ToString("dd MMMM yy") : "");
                                             pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                             pWordApp.Selection.InsertAfter("");
@@ -296,7 +299,7 @@ namespace ShMSOffice
                                             pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
                                             pWordApp.Selection.InsertAfter((aExpense.mAmount - incAmnt).ToString("0.00"));
                                             pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                            pWordApp.Selection.InsertAfter((runningBalance - incAmnt).ToString("0.00"));
+                                            pWordApp.Selection.InsertAfter(runningBalance.ToString("0.00"));
                                             pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
 
                                             // The expense's unallocated remainder goes into both

@@ -51,10 +51,12 @@ namespace ShMSOfficeExample
                 }
             };
 
-            new BookmarkClass().LoadStatementBookMarks(lWordApp, 0, 0, lDebtor, lType, lStart, lEnd);
+            decimal lBalance = 0, lUnAllocated = 0;
+            new BookmarkClass().LoadStatementBookMarks(lWordApp, ref lBalance, ref lUnAllocated, lDebtor, lType, lStart, lEnd);
 
             object lMissing = Type.Missing;
             Console.WriteLine(lDoc.Range(ref lMissing, ref lMissing).Text.Replace("\r", Environment.NewLine));
+            Console.WriteLine("Balance " + lBalance.ToString("0.00") + ", unallocated " + lUnAllocated.ToString("0.00"));
             return 0;
         }
 

@@ -26,7 +26,8 @@ namespace ShMSOfficeTests
 
         /// <summary>
         /// Invoice 11 is partly paid by payment 900 and expense 950, invoice 12 is fully paid by
-        /// payment 901; payment 902 is dated in April; one commission is paid, one is not.
+        /// payment 901; payment 902 is dated in April; expense 951 is not allocated; one commission
+        /// is paid, one is not.
         /// </summary>
         static SdhDebtor debtor(int pAccountID, int pReservationID)
         {
@@ -41,7 +42,7 @@ namespace ShMSOfficeTests
                 },
                 PaymentAllocations = new List<DebtorTrans> { trans(11, 900, 10, 30, "Alloc"), trans(11, 950, 12, 20, "Alloc"), trans(12, 901, 21, 80, "Alloc") },
                 DebtorPayments = new List<DebtorTrans> { trans(0, 900, 9, 50, "EFT"), trans(0, 901, 21, 80, "Card"), trans(0, 902, 33, 15, "Cash") },
-                DebtorExpenses = new List<DebtorTrans> { trans(0, 950, 11, 40, "Shuttle") },
+                DebtorExpenses = new List<DebtorTrans> { trans(0, 950, 11, 40, "Shuttle"), trans(0, 951, 13, 5, "Parking") },
                 DebtorCommisionsPaid = new List<DebtorCommTrans>
                 {
                     new DebtorCommTrans { mIsPaid = true, mDate = new DateTime(2024, 2, 1), mDatePaid = new DateTime(2024, 3, 2), mAmount = 12, mDescription = "Comm" },
@@ -61,6 +62,12 @@ namespace ShMSOfficeTests
         /// </summary>
         static string statement(SdhDebtor pDebtor, StatementType pType, DateTime pStart, DateTime pEnd)
         {
+            decimal lBalance = 0, lUnAllocated = 0;
+            return statement(pDebtor, pType, pStart, pEnd, ref lBalance, ref lUnAllocated);
+        }
+
+        static string statement(SdhDebtor pDebtor, StatementType pType, DateTime pStart, DateTime pEnd, ref decimal pBalance, ref decimal pUnAllocated)
+        {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             Application lWordApp = new Application();
             Document lDoc = lWordApp.Documents.Add();
@@ -69,7 +76,7 @@ namespace ShMSOfficeTests
             object lHeading = lDoc.Range(ref lAt, ref lAt), lDetails = lDoc.Range(ref lNext, ref lNext);
             lDoc.Bookmarks.Add("Heading", ref lHeading);
             lDoc.Bookmarks.Add("Details", ref lDetails);
-            new BookmarkClass().LoadStatementBookMarks(lWordApp, 0, 0, pDebtor, pType, pStart, pEnd);
+            new BookmarkClass().LoadStatementBookMarks(lWordApp, ref pBalance, ref pUnAllocated, pDebtor, pType, pStart, pEnd);
             object lMissing = Type.Missing;
             return lDoc.Range(ref lMissing, ref lMissing).Text.Replace('\t', '|').Replace('\r', '\n');
         }
@@ -77,6 +84,7 @@ namespace ShMSOfficeTests
         [Fact]
         public void LoadStatementBookMarks_WritesEverySectionOfAnAccountStatement()
         {
+            decimal lBalance = -1, lUnAllocated = -1;
             Assert.Equal(
                 "Date|Invoice #|Description|Amount|Balance\n" +
                 "\nInvoice 11\n05 March 24|11      |Rooms (V1)|50.00|50.00\n" +
@@ -84,13 +92,15 @@ namespace ShMSOfficeTests
                 "\nInvoice 12\n20 March 24|12      |Lunch|0.00|100.00\n" +
                 "21 March 24|        |Alloc|80.00|180.00\n" +
                 "\nUnallocated Payments\n09 March 24|||EFT|20.00|200.00\n02 April 24|||Cash|15.00|215.00\n" +
-                "\nUninvoiced Expenses\n11 March 24|||Shuttle|20.00|235.00\n" +
+                "\nUninvoiced Expenses\n11 March 24|||Shuttle|20.00|235.00\n13 March 24|||Parking|5.00|240.00\n" +
                 "\nInvoices with allocated Payments or Expenses\n05 March 24|11      |Rooms (V1)|100.00|\n" +
                 "09 March 24|||EFT|50.00|\n|||Allocated to Invoice 11|-30.00|\n" +
                 "11 March 24|||Shuttle|40.00|\n|||Allocated to Invoice 11|-20.00|\n" +
                 "20 March 24|12      |Lunch|80.00|\n21 March 24|||Card|80.00|\n|||Allocated to Invoice 12|-80.00|\n" +
                 "\nCommission Transactions Paid\n01 February 24|||Comm|12.00|\n\n",
-                statement(debtor(1, 0), StatementType.All, March1, April30));
+                statement(debtor(1, 0), StatementType.All, March1, April30, ref lBalance, ref lUnAllocated));
+            // The invoices' balances (50 and 0) and the unallocated 20 + 15 + 20 + 5.
+            Assert.Equal(new[] { 110m, 60m }, new[] { lBalance, lUnAllocated });
         }
 
         /// <summary>
