@@ -145,6 +145,8 @@ namespace Tests.Channels
                 using (BookingComWindow w = new BookingComWindow())
                 {
                     w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value = lDescription;
+                    w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Image4"].Value = new Bitmap(Picture(400, 300, Color.Teal));
+                    w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Image4"].Tag = new ImageTagStruct { BDCTagID = 3, IsMain = true };
                     All<ListView>(w.Get<Control>("UserControlRoomSelect")).First().Items.Cast<ListViewItem>().Single(I => (int)I.Tag == 102).Checked = false;
                     w.Click("buttonUploadRooms");
                     Assert.StartsWith("Upload successful", w.LastMessage);
@@ -186,12 +188,14 @@ namespace Tests.Channels
                 using (BookingComWindow w = new BookingComWindow())
                 {
                     Assert.Equal(lDescription, w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Description"].Value);
+                    Assert.Equal(3, ((ImageTagStruct)w.Get<DataGridView>("dataGridViewSetupRooms").Rows[0].Cells["Image4"].Tag).BDCTagID);
                     Assert.Equal(new[] { "Standard Room Rack Rate", "Standard Room Bed and Breakfast", "Standard Room Winter Special", "Family Room Rack Rate", "Family Room Bed and Breakfast" },
                         w.Get<DataGridView>("dataGridViewSetupRoomRateInfo").Rows.Cast<DataGridViewRow>().Where(R => !R.IsNewRow).Select(R => R.Cells[4].Value + " " + R.Cells[3].Value));
                 }
             }
             finally
             {
+                SdlDB.DBServer.GetDataSet1("UPDATE CrsProductTypes SET Image4ID = 0 WHERE ProductTypeID = 1");
                 foreach (string lTable in new[] { "CrsVenueChannelProducts", "CrsWebChannelProducts" })
                     SdlDB.DBServer.GetDataSet1("INSERT INTO " + lTable + " (VenueID, ChannelID, ProductID) SELECT 1, 84, 102 WHERE NOT EXISTS "
                         + "(SELECT 1 FROM " + lTable + " WHERE ChannelID = 84 AND ProductID = 102)");
