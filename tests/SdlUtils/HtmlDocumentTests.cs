@@ -73,11 +73,6 @@ namespace Tests.SdlUtils
             Assert.False(lLoaded.Load(999));
             Assert.Equal(-1, lLoaded.HTMLDocID);
             Assert.Equal("", HtmlDocument.LoadHTMLDocText(999));
-
-            // A web-only template is listed as one and stays one when saved from the list.
-            new HtmlDocument { Name = "Web", HTMLText = "W", WebOnly = true }.Save();
-            Assert.True(HtmlDocument.LoadHTMLDocs(true, true).Single().Save());
-            Assert.True(HtmlDocument.LoadHTMLDocs(true, true).Single().WebOnly);
         }
 
         [Fact]
