@@ -84,7 +84,7 @@ namespace SdlUtils {
                 // The description from getReference contains spaces, for example "Payment - Folio
                 // 123 - 7140509". Only spaces are encoded here, so other characters in the parts
                 // pass through as they are.
-                strUrl = strUrl.ToString().Replace(" ", "%20");
+                strUrl = strUrl.Replace(" ", "%20");
 
                 pText = pText.Replace("BPayPayment", "<span>Click <a href='" + strUrl  + "'><u>Here</u></a></span>");
 
@@ -119,9 +119,7 @@ namespace SdlUtils {
         public string DoStatementBookmarks(string pText, Enums.HTMLDocType pHTMLDocType, List<SdhTransaction.sTransDispInfo> pTrans, decimal pBalance, decimal pUnAllocated, SdhDebtor pDebtor, 
                 DateTime pStartDate, DateTime pEndDate, HtmlDocument.StatementType pStatementType) {
 
-            pText = pText.Replace("[Transactions]", this.getStatementTransactions(pHTMLDocType, pTrans, pBalance, pUnAllocated, pDebtor, pStartDate, pEndDate, pStatementType));
-
-            return pText;
+            return pText.Replace("[Transactions]", this.getStatementTransactions(pHTMLDocType, pTrans, pBalance, pUnAllocated, pDebtor, pStartDate, pEndDate, pStatementType));
         }
 
         /// <summary>
@@ -185,9 +183,9 @@ namespace SdlUtils {
                         // account-level statements.
                         if (pDebtor.PaymentAllocations != null) {
 
-                            foreach (Structs.DebtorTrans pAlloc in pDebtor.PaymentAllocations) {
-                                if (pAlloc.mInvoiceID == lInvoice.mInvoiceID) {
-                                    _amountsAllocated += pAlloc.mAmount;
+                            foreach (Structs.DebtorTrans lAlloc in pDebtor.PaymentAllocations) {
+                                if (lAlloc.mInvoiceID == lInvoice.mInvoiceID) {
+                                    _amountsAllocated += lAlloc.mAmount;
                                 }
                             }
                         }
@@ -233,16 +231,16 @@ namespace SdlUtils {
                         // already net of it.
                         if (pDebtor.PaymentAllocations != null) {
 
-                            foreach (Structs.DebtorTrans pAlloc in pDebtor.PaymentAllocations) {
-                                if (pAlloc.mInvoiceID == lInvoice.mInvoiceID) {
+                            foreach (Structs.DebtorTrans lAlloc in pDebtor.PaymentAllocations) {
+                                if (lAlloc.mInvoiceID == lInvoice.mInvoiceID) {
                                     if (pDebtor.AccountID <= 0 || pDebtor.ReservationID > 0) {
-                                        lBalance += pAlloc.mAmount;
+                                        lBalance += lAlloc.mAmount;
                                     }
                                     lText += "<tr>";
-                                    lText += getTableData(pAlloc.mDate != System.Data.SqlTypes.SqlDateTime.MinValue.Value ? pAlloc.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
+                                    lText += getTableData(lAlloc.mDate != System.Data.SqlTypes.SqlDateTime.MinValue.Value ? lAlloc.mDate.ToString("dd MMMM yy") : "", true, "left", 1);
                                     lText += getTableData("", true, "center", 1);
-                                    lText += getTableData(pAlloc.mDescription, true, "left", 1);
-                                    lText += getTableData(pAlloc.mAmount.ToString("0.00"), true, "right", 1);
+                                    lText += getTableData(lAlloc.mDescription, true, "left", 1);
+                                    lText += getTableData(lAlloc.mAmount.ToString("0.00"), true, "right", 1);
                                     lText += getTableData(lBalance.ToString("0.00"), true, "right", 1);
                                     lText += "</tr>";
 
@@ -482,12 +480,12 @@ namespace SdlUtils {
 
                                     lText += "<tr>";
 
-                                    string lDateStr2 = "";
+                                    string lTransDateStr = "";
                                     if (lTrans.mDate != System.Data.SqlTypes.SqlDateTime.MinValue.Value) {
-                                        lDateStr2 = lTrans.mDate.ToString("dd MMMM yy");
+                                        lTransDateStr = lTrans.mDate.ToString("dd MMMM yy");
                                     }
 
-                                    lText += getTableData(lDateStr2, true, "left", 1);
+                                    lText += getTableData(lTransDateStr, true, "left", 1);
                                     lText += getTableData("", true, "center", 1);
                                     lText += getTableData(lTrans.mDescription, true, "left", 1);
                                     // The full payment amount is shown here, followed by one row
@@ -573,12 +571,12 @@ namespace SdlUtils {
 
                                     lText += "<tr>";
 
-                                    string lDateStr2 = "";
+                                    string lTransDateStr = "";
                                     if (lTrans.mDate != System.Data.SqlTypes.SqlDateTime.MinValue.Value) {
-                                        lDateStr2 = lTrans.mDate.ToString("dd MMMM yy");
+                                        lTransDateStr = lTrans.mDate.ToString("dd MMMM yy");
                                     }
 
-                                    lText += getTableData(lDateStr2, true, "left", 1);
+                                    lText += getTableData(lTransDateStr, true, "left", 1);
                                     lText += getTableData("", true, "center", 1);
                                     lText += getTableData(lTrans.mDescription, true, "left", 1);
                                     lText += getTableData((lTrans.mAmount).ToString("0.00"), true, "right", 1);
@@ -1032,7 +1030,7 @@ namespace SdlUtils {
             decimal lExpenseTax = 0;
             decimal lExpenseAmount = 0;
             decimal lTotalLevy = 0;
-            decimal lTotalLevyExcl = 0;
+            decimal lTotalLevyTax = 0;
             decimal lPaymentExcl = 0;
             decimal lPaymentTax = 0;
             decimal lNonSalesExcl = 0;
@@ -1446,22 +1444,22 @@ namespace SdlUtils {
  
                 if (pTrans != null) {
                     List<Levy> lLevies = new List<Levy>();
-                    List<int> lLevyId = new List<int>();
+                    List<int> lLevyIDs = new List<int>();
                     foreach (SdhTransaction.sTransDispInfo T in pTrans) {
                         // Each levy ID is totalled once over every underlying transaction, and the
                         // ID list prevents repeats. For example, two levy-5 transactions of 11.50
                         // with tax 1.50 each give an amount of 20.00 and tax of 3.00.
                         foreach (SdhTransaction s in T.mTransacts) {
-                            if (s.LevyID > 0 && (!(lLevyId.Contains(s.LevyID)))) {
+                            if (s.LevyID > 0 && (!(lLevyIDs.Contains(s.LevyID)))) {
                                 Levy lLevy = new Levy();
                                 lLevy.LevyID = s.LevyID;
-                                lLevyId.Add(s.LevyID);
-                                foreach (SdhTransaction.sTransDispInfo T1 in pTrans) {
-                                    foreach (SdhTransaction s1 in T1.mTransacts) {
-                                        if (s1.LevyID == s.LevyID) {
-                                            lLevy.Amount += s1.Amount;
-                                            lLevy.Amount -= s1.Tax1;
-                                            lLevy.LevyTax += s1.Tax1;
+                                lLevyIDs.Add(s.LevyID);
+                                foreach (SdhTransaction.sTransDispInfo lDispInfo in pTrans) {
+                                    foreach (SdhTransaction lLevyTran in lDispInfo.mTransacts) {
+                                        if (lLevyTran.LevyID == s.LevyID) {
+                                            lLevy.Amount += lLevyTran.Amount;
+                                            lLevy.Amount -= lLevyTran.Tax1;
+                                            lLevy.LevyTax += lLevyTran.Tax1;
                                         }
                                     }
                                 }
@@ -1496,7 +1494,7 @@ namespace SdlUtils {
                             lText += getTableData("", false, "right", 1);
                         }
                         lTotalLevy += lLevy.Amount;
-                        lTotalLevyExcl += lLevy.LevyTax;
+                        lTotalLevyTax += lLevy.LevyTax;
                         lHasSales = true;
                         lText += "</tr>";
                     }
@@ -1673,7 +1671,7 @@ namespace SdlUtils {
             decimal lExpenseTax = 0;
             decimal lExpenseAmount = 0;
             decimal lTotalLevy = 0;
-            decimal lTotalLevyExcl = 0;
+            decimal lTotalLevyTax = 0;
             decimal lPaymentExcl = 0;
             decimal lPaymentTax = 0;
             decimal lNonSalesExcl = 0;
@@ -2051,19 +2049,19 @@ namespace SdlUtils {
                 // net of tax, and only positive totals listed.
                 if (pTrans != null) {
                     List<Levy> lLevies = new List<Levy>();
-                    List<int> lLevyId = new List<int>();
+                    List<int> lLevyIDs = new List<int>();
                     foreach (SdhTransaction.sTransDispInfo T in pTrans) {
                         foreach (SdhTransaction s in T.mTransacts) {
-                            if (s.LevyID > 0 && (!(lLevyId.Contains(s.LevyID)))) {
+                            if (s.LevyID > 0 && (!(lLevyIDs.Contains(s.LevyID)))) {
                                 Levy lLevy = new Levy();
                                 lLevy.LevyID = s.LevyID;
-                                lLevyId.Add(s.LevyID);
-                                foreach (SdhTransaction.sTransDispInfo T1 in pTrans) {
-                                    foreach (SdhTransaction s1 in T1.mTransacts) {
-                                        if (s1.LevyID == s.LevyID) {
-                                            lLevy.Amount += s1.Amount;
-                                            lLevy.Amount -= s1.Tax1;
-                                            lLevy.LevyTax += s1.Tax1;
+                                lLevyIDs.Add(s.LevyID);
+                                foreach (SdhTransaction.sTransDispInfo lDispInfo in pTrans) {
+                                    foreach (SdhTransaction lLevyTran in lDispInfo.mTransacts) {
+                                        if (lLevyTran.LevyID == s.LevyID) {
+                                            lLevy.Amount += lLevyTran.Amount;
+                                            lLevy.Amount -= lLevyTran.Tax1;
+                                            lLevy.LevyTax += lLevyTran.Tax1;
                                         }
                                     }
                                 }
@@ -2092,7 +2090,7 @@ namespace SdlUtils {
                             lText += getTableData("", false, "right", 1);
                         }
                         lTotalLevy += lLevy.Amount;
-                        lTotalLevyExcl += lLevy.LevyTax;
+                        lTotalLevyTax += lLevy.LevyTax;
                         lHasSales = true;
                         lText += "</tr>";
                     }
@@ -2189,7 +2187,7 @@ namespace SdlUtils {
             string lText = "";
             // Records whether a block has already been written, so a blank line is placed only
             // between blocks and never before the first one.
-            bool lRib = false;
+            bool lHasBlock = false;
 
             switch (pHTMLDocType) {
                 case Enums.HTMLDocType.TaxInvoice:
@@ -2197,22 +2195,22 @@ namespace SdlUtils {
                     // A null message adds nothing, but an empty string still counts as a block and
                     // adds a separator before later blocks.
                     if (mActiveVenue.InvoiceMessage != null) {
-                        if (lRib) {
+                        if (lHasBlock) {
                             lText += "<br>";
                             lText += "<br>";
                         }
-                        lRib = true;
+                        lHasBlock = true;
                         lText += mActiveVenue.InvoiceMessage;
                     }
                     break;
                 case Enums.HTMLDocType.ProFormaInvoice:
                 case Enums.HTMLDocType.CasualProFormaInvoice:
                     if (mActiveVenue.ProFormaMessage != null) {
-                        if (lRib) {
+                        if (lHasBlock) {
                             lText += "<br>";
                             lText += "<br>";
                         }
-                        lRib = true;
+                        lHasBlock = true;
                         lText += mActiveVenue.ProFormaMessage;
                     }
                     break;
@@ -2225,31 +2223,31 @@ namespace SdlUtils {
                         // replaced with the booking's deposit amount and its long-form date.
                         lMessage = lMessage.Replace("#amount#", lDepAmount.ToString(mActiveVenue.CurrencySymbol + " 0.00"));
                         lMessage = lMessage.Replace("#date#", lDepDate.ToString("dddd dd MMMM yyyy"));
-                        if (lRib) {
+                        if (lHasBlock) {
                             lText += "<br>";
                             lText += "<br>";
                         }
-                        lRib = true;
+                        lHasBlock = true;
                         lText += lMessage;                     
                     }
                     break;
                 case Enums.HTMLDocType.Waitlist:
                     if (mActiveVenue.WaitlistMessage != null) {
-                        if (lRib) {
+                        if (lHasBlock) {
                             lText += "<br>";
                             lText += "<br>";
                         }
-                        lRib = true;
+                        lHasBlock = true;
                         lText += mActiveVenue.WaitlistMessage;   
                     }
                     break;
                 case Enums.HTMLDocType.Quotation:
                     if (mActiveVenue.QuotationMessage != null) {
-                        if (lRib) {
+                        if (lHasBlock) {
                             lText += "<br>";
                             lText += "<br>";
                         }
-                        lRib = true;
+                        lHasBlock = true;
                         lText += mActiveVenue.QuotationMessage;                     
                     }
                     break;
@@ -2258,11 +2256,11 @@ namespace SdlUtils {
             // Each bank field is added only when it is non-empty. The heading alone is never
             // printed.
             if (mayShowBankingDetails(pHTMLDocType)) {
-                if (lRib) {
+                if (lHasBlock) {
                     lText += "<br>";
                     lText += "<br>";
                 }
-                lRib = true;
+                lHasBlock = true;
                 String lData = "<b>Banking Details</b>";
                 if (!string.IsNullOrEmpty(mActiveVenue.BankAccountHolder)) {
                     lData += "<br/>Account Holder :\t" + mActiveVenue.BankAccountHolder;
@@ -2291,11 +2289,11 @@ namespace SdlUtils {
 
             // The policy needs both the per-type flag and a non-null policy text.
             if (mayShowCancellationPolicy(pHTMLDocType) && mActiveVenue.CancellationPolicy != null) {
-                if (lRib) {
+                if (lHasBlock) {
                     lText += "<br>";
                     lText += "<br>";
                 }
-                lRib = true;
+                lHasBlock = true;
                 lText += "<b>Cancellation Policy</b><br/>" + mActiveVenue.CancellationPolicy;
             }
 

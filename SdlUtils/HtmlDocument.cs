@@ -35,7 +35,7 @@ namespace SdlUtils
         DateTime mEndDate;
         DateTime mStartDate;
         bool mEmail = false;
-        StatementType mStatementType = 0;
+        StatementType mStatementType = StatementType.All;
 
         // Statement Variables End
 
@@ -350,10 +350,10 @@ namespace SdlUtils
                 List<SdhReservation> lResArray = new List<SdhReservation>();
                 List<VariableClass.mergeStruct> lWordArray = new List<VariableClass.mergeStruct>();
 
-                int liIndex = pQuote.AccProducts.Count;
+                int lProductCount = pQuote.AccProducts.Count;
 
                 #region create preload reservation list
-                for (int i = 0; i < liIndex; i++)
+                for (int i = 0; i < lProductCount; i++)
                 {
                     // A reservation is built for every quoted product, but only accommodation
                     // products get room, pax and time details set.
@@ -426,8 +426,8 @@ namespace SdlUtils
                 }
                 #endregion
 
-                SdhTransactionLayout lpayTrans = new SdhTransactionLayout(Enums.TransactionViewConsts.Invoice, lres, lTranArray, Enums.HTMLDocType.TaxInvoice, true);
-                lTransInfos = lpayTrans.Transactions;
+                SdhTransactionLayout lTransLayout = new SdhTransactionLayout(Enums.TransactionViewConsts.Invoice, lres, lTranArray, Enums.HTMLDocType.TaxInvoice, true);
+                lTransInfos = lTransLayout.Transactions;
                 lWordArray = new VariableClass(pActiveUserID).LoadVer6WordVariables(lSdlContact, lSdlAccount, lres, pInvoiceID, lResArray, lTransInfos, pHTMLDocType, "", "", pUseGroupPax);
 
                 if (lWordArray == null)
@@ -533,8 +533,8 @@ namespace SdlUtils
                     lTranArray = SdhTransactionLayout.FilterTransArray(lTranArray, pReservationID, pInvoiceType, pContactID, pAccountID);
                 }
 
-                SdhTransactionLayout lpayTrans = new SdhTransactionLayout(Enums.TransactionViewConsts.Invoice, lres, lTranArray, pHTMLDocType, true);
-                List<SdhTransaction.sTransDispInfo> lTransInfos = lpayTrans.Transactions;
+                SdhTransactionLayout lTransLayout = new SdhTransactionLayout(Enums.TransactionViewConsts.Invoice, lres, lTranArray, pHTMLDocType, true);
+                List<SdhTransaction.sTransDispInfo> lTransInfos = lTransLayout.Transactions;
 
                 #region variables preload
                 // lResArray stays null for a reservation outside a group.

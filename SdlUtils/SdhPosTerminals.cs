@@ -28,8 +28,7 @@ namespace SdlUtils
                 while (myReader.Read())
                 {
                     Structs.POSItem anItem = new Structs.POSItem();
-                    int iid = SBase.Utils.SQLGetId(myReader, 0);
-                    anItem.ID = Convert.ToInt32(iid);
+                    anItem.ID = SBase.Utils.SQLGetId(myReader, 0);
                     anItem.Name = SBase.Utils.SQLGetString(myReader, 1);
 
                     output.Add(anItem);

@@ -104,7 +104,7 @@ namespace SdlUtils
             {
                 // Repeats the query's product conditions and also requires ProductID of 1000 or
                 // more and a non-accommodation product.
-                if (aProduct.ProductID >= 1000 && aProduct.IsActive && aProduct.IsStockItem && aProduct.CanBePurchased && !aProduct.IsSmallProduct && !aProduct.IsRecipe && SdlCache.IsNonAccommodation(aProduct.ProductID) == true
+                if (aProduct.ProductID >= 1000 && aProduct.IsActive && aProduct.IsStockItem && aProduct.CanBePurchased && !aProduct.IsSmallProduct && !aProduct.IsRecipe && SdlCache.IsNonAccommodation(aProduct.ProductID)
                     && (pProductTypeID <= 0 || aProduct.ProductTypeID == pProductTypeID) && (pSubCategoryID <= 0 || aProduct.SubCategoryID == pSubCategoryID)
                     && (string.IsNullOrEmpty(pProductName) || aProduct.Name.IndexOf(pProductName, StringComparison.OrdinalIgnoreCase) >= 0 || aProduct.Description.IndexOf(pProductName, StringComparison.OrdinalIgnoreCase) >= 0))
                 {
@@ -119,7 +119,7 @@ namespace SdlUtils
                     // Both the reorder level and the balances are converted from database quantity
                     // to units through GetDbBalanceAsUnits. The raw value is kept beside each
                     // converted one.
-                    aStockItem.ReOrderLevelUnits = GoodsOnHand.GetDbBalanceAsUnits(aProduct, (decimal)aProduct.ReOrderLevel);
+                    aStockItem.ReOrderLevelUnits = GoodsOnHand.GetDbBalanceAsUnits(aProduct, aProduct.ReOrderLevel);
                     aStockItem.OrderQty = 0;
                     aStockItem.MeasurementString = SdlCache.GetProductMeasurementString(aProduct);
                     aStockItem.StorageAreas = new List<Structs.StockPlannerStorageAreaInfo>();
