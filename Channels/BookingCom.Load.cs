@@ -192,7 +192,7 @@ namespace Channels
                 lTime,
                 pRoomType.AlwaysVisible
             });
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < lSlots.Length; i++)
                 if (lSlots[i] != null && lSlots[i].Image != null)
                     dataGridViewSetupRooms.Rows[lRow].Cells["Image" + (i + 1)].Tag = new ImageTagStruct { BDCTagID = lSlots[i].BDCTagID, IsMain = lSlots[i].IsMain };
         }

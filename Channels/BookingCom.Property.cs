@@ -196,16 +196,16 @@ namespace Channels
         }
 
         pErrorMessage = string.Empty;
-        int pAutoRoomValidityID = -1;
+        int lChannelPropertyID = -1;
 
-        if (!SdlDB.DBServer.SaveChannelPropertyInfo(ref pErrorMessage, ref pAutoRoomValidityID, this.mActiveProperty))
+        if (!SdlDB.DBServer.SaveChannelPropertyInfo(ref pErrorMessage, ref lChannelPropertyID, this.mActiveProperty))
         {
           this.killSplash(sulWaitDiag, "Could not save Booking.Com details, please try again !");
           return false;
         }
 
         // The ID returned by the save replaces the property's ChannelPropertyID.
-        this.mActiveProperty.ChannelPropertyID = pAutoRoomValidityID;
+        this.mActiveProperty.ChannelPropertyID = lChannelPropertyID;
         SdlDB.DBServer.UpdateCRSActive(ref this.mActiveVenue, true);
         if (!this.saveGalleryImages())
         {

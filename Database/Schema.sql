@@ -1,4 +1,4 @@
--- The program's own tables: every table the server-side SQL (001_SdlUtils and SBase) reads or writes.
+-- The program's own tables: every table the server-side SQL (SdlUtils and SBase) reads or writes.
 -- Plain T-SQL; no IDENTITY, the program inserts its own IDs.
 
 -- Document templates (HtmlDocument)

@@ -1,15 +1,15 @@
 namespace ShMSOffice
 {
     /// <summary>
-    /// Word helpers for the document classes; BookmarkClass imports it with using static and
-    /// uses none of it yet.
+    /// Word helpers for the document classes; BookmarkClass imports it with using static; it has
+    /// no members.
     /// </summary>
     public static class WordClass
     {
     }
 }
 
-// BookmarkClass imports this namespace; nothing in it is used yet.
+// BookmarkClass imports this namespace; it is empty.
 namespace SemperFunctions
 {
 }

@@ -35,7 +35,7 @@ namespace SdlBase.LordaliaWCF
         [OperationContract] List<RoomRateInfo> GetRoomRateInfo(List<int> pRateNameIDs);
         [OperationContract] List<WebRoomType.PolicySetup> GetPolicySetups(int pVenueID, int pChannelPropertyID);
 
-        [OperationContract] bool SaveChannelPropertyInfo(ref string pErrorMessage, ref int pAutoRoomValidityID, ChannelProperty pProperty);
+        [OperationContract] bool SaveChannelPropertyInfo(ref string pErrorMessage, ref int pChannelPropertyID, ChannelProperty pProperty);
         [OperationContract] BookingComHotel PullBookingComHotel(out string pReturnError, int pVenueID, int pChannelPropertyID, string pHotelCode);
         [OperationContract] bool UploadBookingComRoomTypeInfo(ref string pResult, ChannelProperty pProperty, int pInterfaceUserID);
         [OperationContract] bool UploadBookingComRateInfo(ref string pResult, int pChannelPropertyID);
@@ -73,7 +73,7 @@ namespace SdlBase.LordaliaWCF
         public List<RoomRateInfo> GetRoomRateInfo(List<int> pRateNameIDs) { return Channel.GetRoomRateInfo(pRateNameIDs); }
         public List<WebRoomType.PolicySetup> GetPolicySetups(int pVenueID, int pChannelPropertyID) { return Channel.GetPolicySetups(pVenueID, pChannelPropertyID); }
 
-        public bool SaveChannelPropertyInfo(ref string pErrorMessage, ref int pAutoRoomValidityID, ChannelProperty pProperty) { return Channel.SaveChannelPropertyInfo(ref pErrorMessage, ref pAutoRoomValidityID, pProperty); }
+        public bool SaveChannelPropertyInfo(ref string pErrorMessage, ref int pChannelPropertyID, ChannelProperty pProperty) { return Channel.SaveChannelPropertyInfo(ref pErrorMessage, ref pChannelPropertyID, pProperty); }
         public BookingComHotel PullBookingComHotel(out string pReturnError, int pVenueID, int pChannelPropertyID, string pHotelCode) { return Channel.PullBookingComHotel(out pReturnError, pVenueID, pChannelPropertyID, pHotelCode); }
         public bool UploadBookingComRoomTypeInfo(ref string pResult, ChannelProperty pProperty, int pInterfaceUserID) { return Channel.UploadBookingComRoomTypeInfo(ref pResult, pProperty, pInterfaceUserID); }
         public bool UploadBookingComRateInfo(ref string pResult, int pChannelPropertyID) { return Channel.UploadBookingComRateInfo(ref pResult, pChannelPropertyID); }

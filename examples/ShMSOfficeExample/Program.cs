@@ -23,9 +23,9 @@ namespace ShMSOfficeExample
 
             Application lWordApp = new Application();
             Document lDoc = lWordApp.Documents.Add();
-            string lTitle = "Statement of account" + (char)13;
+            string lTitle = "Statement of account\r";
             object lAt = 0;
-            lDoc.Range(ref lAt, ref lAt).Text = lTitle + (char)13;
+            lDoc.Range(ref lAt, ref lAt).Text = lTitle + "\r";
             addBookmark(lDoc, "Heading", lTitle.Length);
             addBookmark(lDoc, "Details", lTitle.Length + 1);
 

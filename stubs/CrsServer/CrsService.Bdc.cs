@@ -49,10 +49,10 @@ namespace CrsServer
         }
 
         /// <summary>
-        /// Stores the property (over the one with its ID, or as a new one); pAutoRoomValidityID
+        /// Stores the property (over the one with its ID, or as a new one); pChannelPropertyID
         /// gets its ChannelPropertyID.
         /// </summary>
-        public bool SaveChannelPropertyInfo(ref string pErrorMessage, ref int pAutoRoomValidityID, ChannelProperty pProperty)
+        public bool SaveChannelPropertyInfo(ref string pErrorMessage, ref int pChannelPropertyID, ChannelProperty pProperty)
         {
             if (pProperty == null || string.IsNullOrEmpty(pProperty.HotelCode))
             {
@@ -64,9 +64,9 @@ namespace CrsServer
             {
                 if (pProperty.ChannelPropertyID > 0 && CrsDB.Execute("UPDATE CrsChannelProperties SET VenueID=@p0, ChannelID=@p1, HotelCode=@p2, CAPIAuthorised=@p3, HasRestaurant=@p4 "
                     + "WHERE ChannelPropertyID=@p5", pProperty.VenueID, lChannelID, pProperty.HotelCode, pProperty.CAPIAuthorised, pProperty.HasRestaurant, pProperty.ChannelPropertyID) > 0)
-                    pAutoRoomValidityID = pProperty.ChannelPropertyID;
+                    pChannelPropertyID = pProperty.ChannelPropertyID;
                 else
-                    pAutoRoomValidityID = CrsDB.Insert("INSERT INTO CrsChannelProperties (VenueID, ChannelID, HotelCode, CAPIAuthorised, HasRestaurant) VALUES (@p0, @p1, @p2, @p3, @p4)",
+                    pChannelPropertyID = CrsDB.Insert("INSERT INTO CrsChannelProperties (VenueID, ChannelID, HotelCode, CAPIAuthorised, HasRestaurant) VALUES (@p0, @p1, @p2, @p3, @p4)",
                         pProperty.VenueID, lChannelID, pProperty.HotelCode, pProperty.CAPIAuthorised, pProperty.HasRestaurant);
             }
             pErrorMessage = string.Empty;

@@ -1,7 +1,7 @@
 // Stand-in for Word's interop assembly (Microsoft.Office.Interop.Word). Word is a host program that
 // cannot run here, so this is a plain in-memory document: its text, named bookmark positions and
 // one selection. It has only the members ShMSOffice calls, plus Documents.Add, Range.Text and
-// Bookmarks.Add to build a document and read its text back. Written from those callers.
+// Bookmarks.Add to build a document and read its text back.
 // Range.Find (with Find.ClearFormatting and Find.Execute), Range.Bold, Range.Italic,
 // Range.Underline, Document.Hyperlinks (Hyperlinks.Add), Document.Paragraphs (its enumerator and
 // Paragraph.Range) and Selection.InsertRowsBelow, HomeKey and MoveRight are called only from

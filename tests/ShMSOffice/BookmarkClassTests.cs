@@ -15,7 +15,7 @@ using ShMSOffice;
 using Xunit;
 using StatementType = ShMSOffice.SulWordStatementClass.StatementType;
 
-namespace ShMSOfficeTests
+namespace Tests.ShMSOffice
 {
     /// <summary>
     /// BookmarkClass on the Word stand-in; it reads the active venue from the CRS stand-in.
@@ -53,7 +53,7 @@ namespace ShMSOfficeTests
 
         static DebtorTrans trans(int pInvoiceID, int pTransactionID, int pMarchDay, decimal pAmount, string pDescription)
         {
-            return new DebtorTrans { mInvoiceID = pInvoiceID, mTransactionID = pTransactionID, mDate = new DateTime(2024, 3, 1).AddDays(pMarchDay - 1), mAmount = pAmount, mDescription = pDescription };
+            return new DebtorTrans { mInvoiceID = pInvoiceID, mTransactionID = pTransactionID, mDate = March1.AddDays(pMarchDay - 1), mAmount = pAmount, mDescription = pDescription };
         }
 
         /// <summary>
