@@ -8,17 +8,17 @@ namespace ShMSOffice
     {
         private SdlBase.LordaliaWCF.SdlVenueInfo mActiveVenue = SdlBase.SdlDB.DBServer.GetActiveVenue();
 
-        private void fillBookmark(Bookmark bkMark, string pName, int setupType, Microsoft.Office.Interop.Word.Application pWordApp, SdlBase.LordaliaWCF.SdhReservation[] pVenues)
+        private void fillBookmark(Bookmark bkMark, string pName, int setupType, Microsoft.Office.Interop.Word.Application pWordApp, SdlBase.LordaliaWCF.SdhReservation[] pReservations)
         {
             bool notOnlyName = true;
             bool hasDataRow = false;
             object numberCells = 1;
             object cellObj = WdUnits.wdCell;
             object lineObj = WdUnits.wdLine;
-            object extendSelect = WdMovementType.wdMove;
+            object moveType = WdMovementType.wdMove;
 
             string sqlStr = "";
-            string fgtStr = "";
+            string setupText = "";
 
             if (pWordApp == null)
                 return;
@@ -27,11 +27,11 @@ namespace ShMSOffice
             pWordApp.Selection.InsertAfter(pName + (" :"));
             try
             {
-                if (pVenues == null)
+                if (pReservations == null)
                     return;
-                for (int i = 0; i < pVenues.Length; i++)
+                for (int i = 0; i < pReservations.Length; i++)
                 {
-                    sqlStr = getSQLString(pVenues[i].ProductID, pVenues[i].ReservationID, setupType, mRes);
+                    sqlStr = getSQLString(pReservations[i].ProductID, pReservations[i].ReservationID, setupType, mRes);
                     notOnlyName = true;
                     foreach (DataRow dRow in SdlBase.SdlDB.GetDataSetTable((SdlBase.SdlDB.DBServer.GetDataSet1(sqlStr))).Rows)
                     {
@@ -45,18 +45,18 @@ namespace ShMSOffice
                             if (hasDataRow)
                             {
                                 pWordApp.Selection.InsertRowsBelow(ref numberCells);
-                                pWordApp.Selection.HomeKey(ref lineObj, ref extendSelect);
+                                pWordApp.Selection.HomeKey(ref lineObj, ref moveType);
                             }
-                            pWordApp.Selection.MoveRight(ref cellObj, ref numberCells, ref extendSelect);
-                            pWordApp.Selection.InsertAfter((SdlBase.SdlCache.GetProductName(pVenues[i].ProductID) + " - Folio : " + pVenues[i].ReservationID + " "));
+                            pWordApp.Selection.MoveRight(ref cellObj, ref numberCells, ref moveType);
+                            pWordApp.Selection.InsertAfter((SdlBase.SdlCache.GetProductName(pReservations[i].ProductID) + " - Folio : " + pReservations[i].ReservationID + " "));
                             notOnlyName = false;
                         }
                         // Each setup line goes in its own new row below. The cursor goes to the
                         // start of that row and then one cell right into the second column.
                         pWordApp.Selection.InsertRowsBelow(ref numberCells);
-                        pWordApp.Selection.HomeKey(ref lineObj, ref extendSelect);
-                        pWordApp.Selection.MoveRight(ref cellObj, ref numberCells, ref extendSelect);
-                        fgtStr = SdlBase.SdlDB.SQLGetString(dRow[0]);
+                        pWordApp.Selection.HomeKey(ref lineObj, ref moveType);
+                        pWordApp.Selection.MoveRight(ref cellObj, ref numberCells, ref moveType);
+                        setupText = SdlBase.SdlDB.SQLGetString(dRow[0]);
                         if (setupType == 1)
                         {
                             if (!string.IsNullOrEmpty(SdlBase.SdlDB.SQLGetString(dRow[1])))                                                        //(Column: Description)
@@ -66,11 +66,11 @@ namespace ShMSOffice
                                     // Gives "StartTime - MenuItem (Qty) - Description", e.g.
                                     // "08:00 - Coffee (40) - Welcome". With no description,
                                     // nothing is added even if a menu item is set.
-                                    fgtStr = fgtStr + " - " + (SdlBase.SdlDB.SQLGetString(dRow[2]) + " (" + SdlBase.SdlDB.SQLGetString(dRow[3]) + ") - " + SdlBase.SdlDB.SQLGetString(dRow[1]));
+                                    setupText = setupText + " - " + (SdlBase.SdlDB.SQLGetString(dRow[2]) + " (" + SdlBase.SdlDB.SQLGetString(dRow[3]) + ") - " + SdlBase.SdlDB.SQLGetString(dRow[1]));
                                 }
                                 else
                                 {
-                                    fgtStr = fgtStr + " - " + SdlBase.SdlDB.SQLGetString(dRow[1]);
+                                    setupText = setupText + " - " + SdlBase.SdlDB.SQLGetString(dRow[1]);
                                 }
                             }
 
@@ -81,10 +81,10 @@ namespace ShMSOffice
                             // but just "Screen".
                             if ((SdlBase.SdlDB.SQLGetId(dRow[1]) != -1) && SdlBase.SdlDB.SQLGetId(dRow[1]) > 1)
                             {
-                                fgtStr = fgtStr + " X " + SdlBase.SdlDB.SQLGetId(dRow[1]);
+                                setupText = setupText + " X " + SdlBase.SdlDB.SQLGetId(dRow[1]);
                             }
                         }
-                        pWordApp.Selection.InsertAfter(fgtStr + " ");
+                        pWordApp.Selection.InsertAfter(setupText + " ");
                         hasDataRow = true;
                     }
                 }
@@ -103,7 +103,6 @@ namespace ShMSOffice
                 return;
             object findText = (pFindTextString);
             object replaceText = System.Reflection.Missing.Value;
-            Document aDoc = pWordApp.ActiveDocument;
 
             foreach (Paragraph oPara in pWordApp.ActiveDocument.Paragraphs)
             {
@@ -128,21 +127,21 @@ namespace ShMSOffice
 
         private string getSQLString(int prodID, int pResID, int pSetupType, SdlBase.LordaliaWCF.SdhReservation pRes)
         {
-            string str1 = "SELECT";
+            string sqlStr = "SELECT";
             if (pSetupType == 1)
             {
                 // The column order must match the dRow indexes in fillBookmark: 0 StartTime, 1
                 // Description, 2 menu item name, 3 quantity.
-                str1 += ((" StartTime,Description,") + "(SELECT MI.Name FROM SdlConferenceMenuItems MI WHERE MI.ConferenceMenuItemID = SxConferenceSetup.RunningOrderMenuItemID)," + ("(SELECT CS.QTY FROM SxConferenceSetup CS WHERE CS.ConferenceSetupID = SxConferenceSetup.RunningOrderConferenceSetupID" + " AND CS.Conf_ReservationID = ") + pRes.ConfResID + " AND CS.ProductID = " + prodID + " AND (CS.ReservationID=" + pResID + " OR CS.ReservationID IS NULL))");
+                sqlStr += ((" StartTime,Description,") + "(SELECT MI.Name FROM SdlConferenceMenuItems MI WHERE MI.ConferenceMenuItemID = SxConferenceSetup.RunningOrderMenuItemID)," + ("(SELECT CS.QTY FROM SxConferenceSetup CS WHERE CS.ConferenceSetupID = SxConferenceSetup.RunningOrderConferenceSetupID" + " AND CS.Conf_ReservationID = ") + pRes.ConfResID + " AND CS.ProductID = " + prodID + " AND (CS.ReservationID=" + pResID + " OR CS.ReservationID IS NULL))");
             }
             else
             {
-                str1 += (" Description,QTY");
+                sqlStr += (" Description,QTY");
             }
             // Rows with a null ReservationID belong to every reservation of the conference, so
             // each venue lists them too.
-            str1 = (str1 + (" FROM SxConferenceSetup WHERE ") + "Conf_ReservationID=" + pRes.ConfResID + " AND ProductID=") + prodID + " AND (ReservationID=" + pResID + " OR ReservationID IS NULL) AND " + "ConferenceSetupTypeID=" + pSetupType + " ORDER BY StartTime";
-            return str1;
+            sqlStr = (sqlStr + (" FROM SxConferenceSetup WHERE ") + "Conf_ReservationID=" + pRes.ConfResID + " AND ProductID=") + prodID + " AND (ReservationID=" + pResID + " OR ReservationID IS NULL) AND " + "ConferenceSetupTypeID=" + pSetupType + " ORDER BY StartTime";
+            return sqlStr;
         }
     }
 }

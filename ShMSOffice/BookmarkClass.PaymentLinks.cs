@@ -24,12 +24,12 @@ namespace ShMSOffice
         /// </summary>
         private void addHyperlinks(Application pWordApp, SdlBase.LordaliaWCF.SdhReservation pRes, decimal pSelectedBalance, bool pIsCompany, bool pCheckAccounts, int pAccID, int pCntID)
         {
-            object objUnknown = string.Empty;
-            object objNull = string.Empty;
-            object objBold = 2;
-            object objBookmarkStart = false;
-            object objHyperLink = true;
-            object objFontSize = 2;
+            object objDeleteText = string.Empty;
+            object objReplaceWith = string.Empty;
+            object objWrap = WdFindWrap.wdFindAsk;
+            object objFalse = false;
+            object objTrue = true;
+            object objReplaceAll = WdReplace.wdReplaceAll;
             object objMissing = System.Type.Missing;
             object objFindText;
             object objRangeStart = 0;
@@ -43,31 +43,29 @@ namespace ShMSOffice
                 var hyp = pWordApp.ActiveDocument.Hyperlinks;
                 var rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
 
-                var lUrl1 = string.Empty;
-
-                lUrl1 = "https://services.example/BPay/BPayLink.aspx/";
+                var lUrl = "https://services.example/BPay/BPayLink.aspx/";
 
                 // The test address is chosen by a case-insensitive substring match on the active
                 // venue's CRS address. Any other address uses the live link.
                 if (SdlCache.ActiveVenueCRSAddress.ToLower().Contains("crsdebug"))
                 {
-                    lUrl1 = "https://internal.example/BPayDebug/BPayLink.aspx/";
+                    lUrl = "https://internal.example/BPayDebug/BPayLink.aspx/";
                 }
                 else if (SdlCache.ActiveVenueCRSAddress.ToLower().Contains("crsdev"))
                 {
-                    lUrl1 = "https://internal.example/BPayDebug/BPayLink.aspx/";
+                    lUrl = "https://internal.example/BPayDebug/BPayLink.aspx/";
                 }
 
                 // When an account ID is given, the contact ID is sent as -1, so only one of
                 // account or contact identifies the payer. Both reference strings are stamped with
                 // the current time, so every generated document carries a different reference.
-                lUrl1 = lUrl1 + "?desc=" + getReference("Payment", pRes.ReservationID) + "&reference=" + getNorrotoReferenceNumber(pRes.ReservationID, pAccID, pCntID) + "&resid=" + pRes.ReservationID + "&accid=" + pAccID + "&cntid=" + ((pAccID > 0) ? -1 : pCntID);
+                lUrl = lUrl + "?desc=" + getReference("Payment", pRes.ReservationID) + "&reference=" + getNorrotoReferenceNumber(pRes.ReservationID, pAccID, pCntID) + "&resid=" + pRes.ReservationID + "&accid=" + pAccID + "&cntid=" + ((pAccID > 0) ? -1 : pCntID);
 
-                lUrl1 = lUrl1 + "&download=false&venueid=" + SdlCache.ActiveVenueID;
+                lUrl = lUrl + "&download=false&venueid=" + SdlCache.ActiveVenueID;
 
                 // Only spaces are escaped here. The references from getReference contain spaces,
                 // such as "Payment - Folio 123".
-                lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                lUrl = lUrl.Replace(" ", "%20");
 
                 // Each search starts from an empty range at the document start. A successful Find
                 // moves the range onto the match, so the range is rebuilt before every
@@ -84,19 +82,19 @@ namespace ShMSOffice
                     rangex.Select();
                     if (pRes.DepositAmount <= 0)
                     {
-                        objUnknown = "BPayDeposit";
+                        objDeleteText = "BPayDeposit";
                         // The arguments follow Word's Find.Execute order: find text, match case,
                         // match whole word and so on, then replace-with, then replace. An empty
-                        // replace-with plus a Replace of 2 (wdReplaceAll) deletes the placeholder
+                        // replace-with plus a Replace of wdReplaceAll deletes the placeholder
                         // instead of linking it, so nothing appears when no deposit is owed.
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                     }
                     else
                     {
                         // This formats the amount to two decimals, so 150 becomes "150.00". The
                         // format follows the current culture, so the decimal separator can differ
                         // by machine.
-                        object urlbpayDeposit = lUrl1 + "&total=" + pRes.DepositAmount.ToString("0.00");
+                        object urlbpayDeposit = lUrl + "&total=" + pRes.DepositAmount.ToString("0.00");
                         object TextToDisplay = "Click Here";
                         object oMissing = System.Reflection.Missing.Value;
                         // Adding a hyperlink over the found range replaces the placeholder word
@@ -119,7 +117,7 @@ namespace ShMSOffice
                     rangex.Select();
                     // This placeholder is always turned into a link. A zero or negative balance is
                     // sent as total=0 rather than being removed, unlike the deposit placeholder.
-                    object urlbpayBalance = lUrl1 + "&total=" + (pSelectedBalance <= 0 ? "0" : pSelectedBalance.ToString("0.00"));
+                    object urlbpayBalance = lUrl + "&total=" + (pSelectedBalance <= 0 ? "0" : pSelectedBalance.ToString("0.00"));
                     object TextToDisplay = "Click Here";
                     object oMissing = System.Reflection.Missing.Value;
                     hyp.Add(rangex, ref urlbpayBalance, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -138,18 +136,18 @@ namespace ShMSOffice
                     rangex.Select();
                     if (pRes.DepositAmount <= 0)
                     {
-                        objUnknown = "PayDeposit";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PayDeposit";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                     }
                     else
                     {
-                        // lUrl1 is overwritten here, so the BPay URL built above is not used for
+                        // lUrl is overwritten here, so the BPay URL built above is not used for
                         // the portal links. When the venue has no manager email, a fixed portal
                         // address is used instead.
-                        lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Deposit", pRes.ReservationID) + "&pAmount=" + pRes.DepositAmount.ToString("0.00") + "&pAlign=left";
-                        lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                        lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Deposit", pRes.ReservationID) + "&pAmount=" + pRes.DepositAmount.ToString("0.00") + "&pAlign=left";
+                        lUrl = lUrl.Replace(" ", "%20");
 
-                        object urlLordaliaDeposit = lUrl1;
+                        object urlLordaliaDeposit = lUrl;
                         object TextToDisplay = "Pay Deposit";
                         object oMissing = System.Reflection.Missing.Value;
                         hyp.Add(rangex, ref urlLordaliaDeposit, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -166,15 +164,15 @@ namespace ShMSOffice
                     rangex.Select();
                     if (pSelectedBalance <= 0)
                     {
-                        objUnknown = "PaySelected";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PaySelected";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                     }
                     else
                     {
-                        lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pSelectedBalance.ToString("0.00") + "&pAlign=left";
-                        lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                        lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pSelectedBalance.ToString("0.00") + "&pAlign=left";
+                        lUrl = lUrl.Replace(" ", "%20");
 
-                        object urlSelectedLordaliaPayment = lUrl1;
+                        object urlSelectedLordaliaPayment = lUrl;
                         object TextToDisplay = "Make Payment";
                         object oMissing = System.Reflection.Missing.Value;
                         hyp.Add(rangex, ref urlSelectedLordaliaPayment, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -193,15 +191,15 @@ namespace ShMSOffice
                     // 0, the placeholder is deleted.
                     if (pRes.BalanceCompany + pRes.BalanceGuest <= 0)
                     {
-                        objUnknown = "PayReservationBalance";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PayReservationBalance";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                     }
                     else
                     {
-                        lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + (pRes.BalanceCompany + pRes.BalanceGuest).ToString("0.00") + "&pAlign=left";
-                        lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                        lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + (pRes.BalanceCompany + pRes.BalanceGuest).ToString("0.00") + "&pAlign=left";
+                        lUrl = lUrl.Replace(" ", "%20");
 
-                        object urlLordaliaBalance = lUrl1;
+                        object urlLordaliaBalance = lUrl;
                         object TextToDisplay = "Make Payment";
                         object oMissing = System.Reflection.Missing.Value;
                         hyp.Add(rangex, ref urlLordaliaBalance, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -220,12 +218,12 @@ namespace ShMSOffice
                         // the range the last search left behind. Its whole-word setting keeps
                         // "PayGuest" from removing part of "PayGuestBalance".
                         rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
-                        objUnknown = "PayGuestBalance";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PayGuestBalance";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
 
                         rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
-                        objUnknown = "PayGuest";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PayGuest";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                     }
 
                     rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
@@ -240,15 +238,15 @@ namespace ShMSOffice
                         rangex.Select();
                         if (pRes.BalanceCompany <= 0)
                         {
-                            objUnknown = "PayCompanyBalance";
-                            rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                            objDeleteText = "PayCompanyBalance";
+                            rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                         }
                         else
                         {
-                            lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pRes.BalanceCompany.ToString("0.00") + "&pAlign=left";
-                            lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                            lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pRes.BalanceCompany.ToString("0.00") + "&pAlign=left";
+                            lUrl = lUrl.Replace(" ", "%20");
 
-                            object urlLordaliaCompanyBalance = lUrl1;
+                            object urlLordaliaCompanyBalance = lUrl;
                             object TextToDisplay = "Make Payment";
                             object oMissing = System.Reflection.Missing.Value;
                             hyp.Add(rangex, ref urlLordaliaCompanyBalance, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -264,16 +262,16 @@ namespace ShMSOffice
                         rangex.Select();
                         if (pSelectedBalance <= 0)
                         {
-                            objUnknown = "PayCompany";
-                            rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                            objDeleteText = "PayCompany";
+                            rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                         }
                         else
                         {
-                            lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pSelectedBalance.ToString("0.00") + "&pAlign=left";
+                            lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pSelectedBalance.ToString("0.00") + "&pAlign=left";
 
-                            lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                            lUrl = lUrl.Replace(" ", "%20");
 
-                            object urlLordaliaCompany = lUrl1;
+                            object urlLordaliaCompany = lUrl;
                             object TextToDisplay = "Make Payment";
                             object oMissing = System.Reflection.Missing.Value;
                             hyp.Add(rangex, ref urlLordaliaCompany, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -289,12 +287,12 @@ namespace ShMSOffice
                         // This mirrors the guest removal above and deletes company placeholders
                         // from guest documents when accounts are checked.
                         rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
-                        objUnknown = "PayCompanyBalance";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PayCompanyBalance";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
 
                         rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
-                        objUnknown = "PayCompany";
-                        rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                        objDeleteText = "PayCompany";
+                        rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                     }
                     rangex = pWordApp.ActiveDocument.Range(ref objRangeStart, ref objRangeStart);
 
@@ -307,16 +305,16 @@ namespace ShMSOffice
                         rangex.Select();
                         if (pRes.BalanceGuest <= 0)
                         {
-                            objUnknown = "PayGuestBalance";
-                            rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                            objDeleteText = "PayGuestBalance";
+                            rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                         }
                         else
                         {
-                            lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pRes.BalanceGuest.ToString("0.00") + "&pAlign=left";
+                            lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pRes.BalanceGuest.ToString("0.00") + "&pAlign=left";
 
-                            lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                            lUrl = lUrl.Replace(" ", "%20");
 
-                            object urlLordaliaGuestBalance = lUrl1;
+                            object urlLordaliaGuestBalance = lUrl;
                             object TextToDisplay = "Make Payment";
                             object oMissing = System.Reflection.Missing.Value;
                             hyp.Add(rangex, ref urlLordaliaGuestBalance, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -332,16 +330,16 @@ namespace ShMSOffice
                         rangex.Select();
                         if (pSelectedBalance <= 0)
                         {
-                            objUnknown = "PayGuest";
-                            rangex.Find.Execute(ref objUnknown, ref objBookmarkStart, ref objHyperLink, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objHyperLink, ref objBold, ref objBookmarkStart, ref objNull, ref objFontSize, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart, ref objBookmarkStart);
+                            objDeleteText = "PayGuest";
+                            rangex.Find.Execute(ref objDeleteText, ref objFalse, ref objTrue, ref objFalse, ref objFalse, ref objFalse, ref objTrue, ref objWrap, ref objFalse, ref objReplaceWith, ref objReplaceAll, ref objFalse, ref objFalse, ref objFalse, ref objFalse);
                         }
                         else
                         {
-                            lUrl1 = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pSelectedBalance.ToString("0.00") + "&pAlign=left";
+                            lUrl = "https://portal.example/clientportal/paylink.aspx?pVenueID=" + SdlCache.ActiveVenueID + "&pEmail=" + (string.IsNullOrEmpty(mActiveVenue.EmailManager) ? "info@portal.example" : mActiveVenue.EmailManager) + "&pReference=" + getReference("Payment", pRes.ReservationID) + "&pAmount=" + pSelectedBalance.ToString("0.00") + "&pAlign=left";
 
-                            lUrl1 = lUrl1.ToString().Replace(" ", "%20");
+                            lUrl = lUrl.Replace(" ", "%20");
 
-                            object urlLordaliaGuest = lUrl1;
+                            object urlLordaliaGuest = lUrl;
                             object TextToDisplay = "Make Payment";
                             object oMissing = System.Reflection.Missing.Value;
                             hyp.Add(rangex, ref urlLordaliaGuest, ref oMissing, ref oMissing, ref TextToDisplay, ref oMissing);
@@ -421,9 +419,9 @@ namespace ShMSOffice
         /// 1234.5 becomes "R1,234.50". A symbol containing format characters such as 0 or # would
         /// be read as part of the format.
         /// </summary>
-        public string getAmountString(decimal mAmount)
+        public string getAmountString(decimal pAmount)
         {
-            return mAmount.ToString(SdlCache.ActiveVenueCurrencySymbol + "##,###0.00");
+            return pAmount.ToString(SdlCache.ActiveVenueCurrencySymbol + "##,###0.00");
         }
 
         /// <summary>
@@ -465,15 +463,15 @@ namespace ShMSOffice
         /// Group proforma and group invoice share the proforma and invoice venue flags. Any
         /// document type not listed here returns false.
         /// </summary>
-        public bool mayShowPackageDetails(HTMLDocType pMayShowPackageDetails)
+        public bool mayShowPackageDetails(HTMLDocType pHTMLDocType)
         {
-            if ((pMayShowPackageDetails == HTMLDocType.wordDeposit && mActiveVenue.DepositPackage) ||
-                (pMayShowPackageDetails == HTMLDocType.wordProforma && mActiveVenue.ProFormaPackage) ||
-                (pMayShowPackageDetails == HTMLDocType.wordGroupProforma && mActiveVenue.ProFormaPackage) ||
-                (pMayShowPackageDetails == HTMLDocType.wordQuotation && mActiveVenue.QuotationPackage) ||
-                (pMayShowPackageDetails == HTMLDocType.wordInvoice && mActiveVenue.InvoicePackage) ||
-                (pMayShowPackageDetails == HTMLDocType.wordGroupInvoice && mActiveVenue.InvoicePackage) ||
-                (pMayShowPackageDetails == HTMLDocType.wordWaitlist && mActiveVenue.WaitlistPackage))
+            if ((pHTMLDocType == HTMLDocType.wordDeposit && mActiveVenue.DepositPackage) ||
+                (pHTMLDocType == HTMLDocType.wordProforma && mActiveVenue.ProFormaPackage) ||
+                (pHTMLDocType == HTMLDocType.wordGroupProforma && mActiveVenue.ProFormaPackage) ||
+                (pHTMLDocType == HTMLDocType.wordQuotation && mActiveVenue.QuotationPackage) ||
+                (pHTMLDocType == HTMLDocType.wordInvoice && mActiveVenue.InvoicePackage) ||
+                (pHTMLDocType == HTMLDocType.wordGroupInvoice && mActiveVenue.InvoicePackage) ||
+                (pHTMLDocType == HTMLDocType.wordWaitlist && mActiveVenue.WaitlistPackage))
                 return true;
 
             return false;

@@ -42,16 +42,16 @@ namespace ShMSOffice
                         bMark.Select();
                         // Selection.InsertAfter extends the selection over the inserted text, so
                         // each call lands after the previous one and the call order becomes the
-                        // column order. Char 9 is a tab; invoice rows use the same four tabs to
+                        // column order. Invoice rows use the same four tabs to
                         // line up under these five titles.
                         pWordApp.Selection.InsertAfter("Date");
-                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                         pWordApp.Selection.InsertAfter("Invoice #");
-                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                         pWordApp.Selection.InsertAfter("Description");
-                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                         pWordApp.Selection.InsertAfter("Amount");
-                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                         pWordApp.Selection.InsertAfter("Balance");
                         break;
                     case "Details":
@@ -120,30 +120,30 @@ namespace ShMSOffice
                                     // to it.
                                     runningBalance += dispAmnt;
 
-                                    // Char 13 ends a paragraph. Each invoice opens with a blank
+                                    // vbCr ends a paragraph. Each invoice opens with a blank
                                     // paragraph and an "Invoice" title line before its data row.
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbCr);
                                     pWordApp.Selection.InsertAfter("Invoice " + aInvoice.mInvoiceID.ToString());
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbCr);
                                     // A date equal to the SQL Server minimum date stands for no
                                     // date and prints blank. "dd MMMM yy" takes the month name
                                     // from the current culture and gives a two-digit year.
                                     pWordApp.Selection.InsertAfter(aInvoice.mDate != SqlDateTime.MinValue.Value ? aInvoice.mDate.ToString("dd MMMM yy") : "");
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                     // Padding to 8 characters gives short IDs the same width.
                                     // Longer IDs are not cut.
                                     pWordApp.Selection.InsertAfter(aInvoice.mInvoiceID.ToString().PadRight(8, ' '));
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                     // The voucher is appended in brackets only when it is not
                                     // empty.
                                     pWordApp.Selection.InsertAfter(aInvoice.mDescription + (String.IsNullOrEmpty(aInvoice.mVoucher) ? "" : " (" + aInvoice.mVoucher + ")"));
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                     // "0.00" always gives two decimals and no thousands separator.
                                     // The decimal mark follows the current culture.
                                     pWordApp.Selection.InsertAfter(dispAmnt.ToString("0.00"));
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                     pWordApp.Selection.InsertAfter(runningBalance.ToString("0.00"));
-                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                    pWordApp.Selection.InsertAfter(Constants.vbCr);
 
                                     if (pDebtor.PaymentAllocations != null)
                                     {
@@ -158,18 +158,18 @@ namespace ShMSOffice
                                                 {
                                                     runningBalance += aTrans.mAmount;
                                                     pWordApp.Selection.InsertAfter(aTrans.mDate != SqlDateTime.MinValue.Value ? aTrans.mDate.ToString("dd MMMM yy") : "");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     // Eight spaces fill the invoice-number column, so an
                                                     // allocation row matches the width of its invoice
                                                     // row.
                                                     pWordApp.Selection.InsertAfter("".PadRight(8, ' '));
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(aTrans.mDescription);
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(aTrans.mAmount.ToString("0.00"));
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(runningBalance.ToString("0.00"));
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                 }
                                             }
                                         }
@@ -226,25 +226,25 @@ namespace ShMSOffice
                                             if (!hdr)
                                             {
                                                 hdr = true;
-                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                 pWordApp.Selection.InsertAfter("Unallocated Payments");
-                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                             }
                                             // The running balance moves by the unallocated
                                             // remainder only, amount minus incAmnt. An
                                             // over-allocated payment gives a negative remainder.
                                             runningBalance += (aPayment.mAmount - incAmnt);
                                             pWordApp.Selection.InsertAfter(aPayment.mDate != SqlDateTime.MinValue.Value ? aPayment.mDate.ToString("dd MMMM yy") : "");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter("");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter(aPayment.mDescription);
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter((aPayment.mAmount - incAmnt).ToString("0.00"));
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter(runningBalance.ToString("0.00"));
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbCr);
 
                                             // Both totals receive the same remainder shown in the
                                             // Amount column. Example: 500 minus 300 adds 200 to
@@ -283,24 +283,24 @@ namespace ShMSOffice
                                             if (!hdr)
                                             {
                                                 hdr = true;
-                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                 pWordApp.Selection.InsertAfter("Uninvoiced Expenses");
-                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                             }
                                             // As for payments, the running balance moves by the
                                             // unallocated remainder only.
                                             runningBalance += (aExpense.mAmount - incAmnt);
                                             pWordApp.Selection.InsertAfter(aExpense.mDate != SqlDateTime.MinValue.Value ? aExpense.mDate.ToString("dd MMMM yy") : "");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter("");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter(aExpense.mDescription);
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter((aExpense.mAmount - incAmnt).ToString("0.00"));
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter(runningBalance.ToString("0.00"));
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbCr);
 
                                             // The expense's unallocated remainder goes into both
                                             // totals, the same way as for payments.
@@ -362,9 +362,9 @@ namespace ShMSOffice
                                                     if (!hdr)
                                                     {
                                                         hdr = true;
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                         pWordApp.Selection.InsertAfter("Invoices with allocated Payments or Expenses");
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                     }
                                                     if (!invoicesShown.Contains(aInvoice.mInvoiceID))
                                                     {
@@ -374,33 +374,33 @@ namespace ShMSOffice
                                                     {
                                                         invHdr = true;
                                                         pWordApp.Selection.InsertAfter(aInvoice.mDate != SqlDateTime.MinValue.Value ? aInvoice.mDate.ToString("dd MMMM yy") : "");
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter(aInvoice.mInvoiceID.ToString().PadRight(8, ' '));
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter(aInvoice.mDescription + (String.IsNullOrEmpty(aInvoice.mVoucher) ? "" : " (" + aInvoice.mVoucher + ")"));
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter(aInvoice.mTotal.ToString("0.00"));
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         // The Balance column is left empty for every row in
                                                         // this section.
                                                         pWordApp.Selection.InsertAfter("");
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                     }
 
                                                     // The payment row shows the full payment amount. It
                                                     // is followed by one row per allocation from this
                                                     // payment to this invoice.
                                                     pWordApp.Selection.InsertAfter(aPayment.mDate != SqlDateTime.MinValue.Value ? aPayment.mDate.ToString("dd MMMM yy") : "");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter("");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(aPayment.mDescription);
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(aPayment.mAmount.ToString("0.00"));
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter("");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbCr);
 
                                                     if (pDebtor.PaymentAllocations != null)
                                                     {
@@ -409,22 +409,22 @@ namespace ShMSOffice
                                                             if (aTrans.mTransactionID == aPayment.mTransactionID && aInvoice.mInvoiceID == aTrans.mInvoiceID)
                                                             {
                                                                 pWordApp.Selection.InsertAfter("");
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
 
                                                                 pWordApp.Selection.InsertAfter("");
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                                 // The label uses aTrans.mInvoiceID, which the test
                                                                 // above has matched to the current invoice.
                                                                 pWordApp.Selection.InsertAfter("Allocated to Invoice " + aTrans.mInvoiceID.ToString());
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                                 // The allocation amount is printed with its sign
                                                                 // flipped. Example: an allocation of 200 prints
                                                                 // -200.
                                                                 pWordApp.Selection.InsertAfter((aTrans.mAmount * -1).ToString("0.00"));
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                                 pWordApp.Selection.InsertAfter("");
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                             }
                                                         }
                                                     }
@@ -464,9 +464,9 @@ namespace ShMSOffice
                                                     if (!hdr)
                                                     {
                                                         hdr = true;
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                         pWordApp.Selection.InsertAfter("Invoices with allocated Payments or Expenses");
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                     }
                                                     if (!invoicesShown.Contains(aInvoice.mInvoiceID))
                                                     {
@@ -476,28 +476,28 @@ namespace ShMSOffice
                                                     {
                                                         invHdr = true;
                                                         pWordApp.Selection.InsertAfter(aInvoice.mDate != SqlDateTime.MinValue.Value ? aInvoice.mDate.ToString("dd MMMM yy") : "");
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter(aInvoice.mInvoiceID.ToString().PadRight(8, ' '));
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter(aInvoice.mDescription + (String.IsNullOrEmpty(aInvoice.mVoucher) ? "" : " (" + aInvoice.mVoucher + ")"));
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter(aInvoice.mTotal.ToString("0.00"));
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                         pWordApp.Selection.InsertAfter("");
-                                                        pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                        pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                     }
 
                                                     pWordApp.Selection.InsertAfter(aExpense.mDate != SqlDateTime.MinValue.Value ? aExpense.mDate.ToString("dd MMMM yy") : "");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter("");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(aExpense.mDescription);
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter(aExpense.mAmount.ToString("0.00"));
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                     pWordApp.Selection.InsertAfter("");
-                                                    pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                    pWordApp.Selection.InsertAfter(Constants.vbCr);
 
                                                     if (pDebtor.PaymentAllocations != null)
                                                     {
@@ -506,17 +506,17 @@ namespace ShMSOffice
                                                             if (aTrans.mTransactionID == aExpense.mTransactionID && aInvoice.mInvoiceID == aTrans.mInvoiceID)
                                                             {
                                                                 pWordApp.Selection.InsertAfter("");
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
 
                                                                 pWordApp.Selection.InsertAfter("");
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                                 pWordApp.Selection.InsertAfter("Allocated to Invoice " + aTrans.mInvoiceID.ToString());
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                                 pWordApp.Selection.InsertAfter((aTrans.mAmount * -1).ToString("0.00"));
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbTab);
                                                                 pWordApp.Selection.InsertAfter("");
-                                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                             }
                                                         }
                                                     }
@@ -546,21 +546,21 @@ namespace ShMSOffice
                                             if (!hdr)
                                             {
                                                 hdr = true;
-                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                                 pWordApp.Selection.InsertAfter("Commission Transactions Paid");
-                                                pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                                pWordApp.Selection.InsertAfter(Constants.vbCr);
                                             }
                                             pWordApp.Selection.InsertAfter(aComm.mDate != SqlDateTime.MinValue.Value ? aComm.mDate.ToString("dd MMMM yy") : "");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter("");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter(aComm.mDescription);
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter(aComm.mAmount.ToString("0.00"));
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(9).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbTab);
                                             pWordApp.Selection.InsertAfter("");
-                                            pWordApp.Selection.InsertAfter(Convert.ToChar(13).ToString());
+                                            pWordApp.Selection.InsertAfter(Constants.vbCr);
                                         }
                                     }
                                 }

@@ -35,6 +35,16 @@ namespace Microsoft.Office.Interop.Word
         wdUnderlineSingle = 1
     }
 
+    public enum WdFindWrap
+    {
+        wdFindAsk = 2
+    }
+
+    public enum WdReplace
+    {
+        wdReplaceAll = 2
+    }
+
     public class Application
     {
         private readonly Documents mDocuments = new Documents();
