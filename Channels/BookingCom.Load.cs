@@ -14,7 +14,7 @@ namespace Channels
     public partial class BookingCom : FormTemplate
     {
         private VenueChannelInfo mChannel;
-        private BookingComHotel ChannelsStruct;
+        private BookingComHotel mHotel;
         private List<WebRoomType> mOnlineRoomTypes;
         private List<RoomTypeImageStruct> mRoomTypeImages;
         private List<WebRoomType.PolicySetup> mRoomRateInfos;
@@ -63,7 +63,7 @@ namespace Channels
                 // The web room types already on this property are what Booking.com holds for it.
                 mOnlineRoomTypes = mWebRoomTypes == null ? new List<WebRoomType>()
                     : mWebRoomTypes.Where(T => T.ChannelPropertyID > 0 && T.ChannelPropertyID == mActiveProperty.ChannelPropertyID).ToList();
-                ChannelsStruct = new BookingComHotel
+                mHotel = new BookingComHotel
                 {
                     VenueInfo = mActiveVenue,
                     ChannelProperty = mActiveProperty,
@@ -72,10 +72,10 @@ namespace Channels
                     Policies = SdlDB.DBServer.GetPolicySetups(mActiveVenue.VenueID, mActiveProperty.ChannelPropertyID)
                 };
 
-                bookingComInfo1.UpdateTab(ChannelsStruct);
-                bookingComInfo2.UpdateTab(ChannelsStruct);
-                UserControlRateSetup.Initialise(ChannelsStruct);
-                UserControlRoomSelect.UpdateSelectedRooms(ChannelsStruct, false);
+                bookingComInfo1.UpdateTab(mHotel);
+                bookingComInfo2.UpdateTab(mHotel);
+                UserControlRateSetup.Initialise(mHotel);
+                UserControlRoomSelect.UpdateSelectedRooms(mHotel, false);
                 setupDatagrids();
                 populateBDCRoomTypeComboBox();
                 loadRoomTypes();

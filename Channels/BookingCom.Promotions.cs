@@ -16,9 +16,9 @@ namespace Channels {
             try {
                 dataGridViewSetupRoomRateInfo.Rows.Clear();
 
-                // The database is queried only when ChannelsStruct.Policies has no entries.
+                // The database is queried only when mHotel.Policies has no entries.
                 // Otherwise a copy of the policies held in memory is used.
-                var policies = Sdl.ListIsNullOrEmpty(ChannelsStruct.Policies) ? null : Sdl.DeepCopy(ChannelsStruct.Policies);
+                var policies = Sdl.ListIsNullOrEmpty(mHotel.Policies) ? null : Sdl.DeepCopy(mHotel.Policies);
 
                 if (policies == null) {
                     policies = SdlDB.DBServer.GetPolicySetups(mActiveProperty.VenueID, mActiveProperty.ChannelPropertyID);
@@ -34,15 +34,15 @@ namespace Channels {
 
                     // When no rates have been picked in this session, the rates already linked to
                     // the venue channel are used instead. Either way each rate ID is listed once.
-                    if (ChannelsStruct.SelectedRates == null) {
+                    if (mHotel.SelectedRates == null) {
                         if (mChannel.mVenueChannel.Rates != null && mChannel.mVenueChannel.Rates.Count > 0) {
                             for (int i = 0; i < mChannel.mVenueChannel.Rates.Count; i++) {
                                 if (!ratesIDs.Contains(mChannel.mVenueChannel.Rates[i].RateNameID)) ratesIDs.Add(mChannel.mVenueChannel.Rates[i].RateNameID);
                             }
                         }
                     } else {
-                        for (int i = 0; i < ChannelsStruct.SelectedRates.Count; i++) {
-                            if (!ratesIDs.Contains(ChannelsStruct.SelectedRates[i].PublictRateID)) ratesIDs.Add(ChannelsStruct.SelectedRates[i].PublictRateID);
+                        for (int i = 0; i < mHotel.SelectedRates.Count; i++) {
+                            if (!ratesIDs.Contains(mHotel.SelectedRates[i].PublictRateID)) ratesIDs.Add(mHotel.SelectedRates[i].PublictRateID);
                         }
                     }
 
@@ -124,7 +124,7 @@ namespace Channels {
                         if (promoID <= 0) {
                             // Unsaved promotions are found by name instead. Names are checked to
                             // be unique when added, so this removes just that one.
-                            var name = listViewPromotions.SelectedItems[i].SubItems[1].Text;
+                            var name = listViewPromotions.SelectedItems[i].SubItems[mPromoNameColumn].Text;
                             mPromotions.RemoveAll(P => P.Name == name);
                         } else {
                             for (int j = 0; j < mPromotions.Count; j++) {
@@ -174,11 +174,11 @@ namespace Channels {
                 return;
             }
 
-            decimal pDiscount = 0;
-            // Text that is not a number leaves pDiscount at 0, so it is rejected the same way as a
+            decimal discount = 0;
+            // Text that is not a number leaves discount at 0, so it is rejected the same way as a
             // zero discount.
-            if(!string.IsNullOrEmpty(textBoxPromoDiscount.Text))decimal.TryParse(textBoxPromoDiscount.Text, out pDiscount);
-            if (pDiscount == 0) {
+            if(!string.IsNullOrEmpty(textBoxPromoDiscount.Text))decimal.TryParse(textBoxPromoDiscount.Text, out discount);
+            if (discount == 0) {
                 MessageBox.Show(this, "Please enter a valid promotion discount !", "Semper", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 textBoxPromoDiscount.Focus();
                 return;
@@ -304,7 +304,7 @@ namespace Channels {
             newPromotion.RequireCC = checkBoxPromoCC.Checked;
             // The minimum stay text has been checked to be a whole number above.
             newPromotion.MinStayThrough = Convert.ToInt32(textBoxPromoMinStay.Text);
-            newPromotion.Discount = pDiscount;
+            newPromotion.Discount = discount;
             newPromotion.BookableFrom = PromoBookFrom.Value;
             newPromotion.BookableTo = PromoBookTo.Value;
             // Only the hour is stored. For example, 14:30 becomes "14".
@@ -473,14 +473,14 @@ namespace Channels {
             if (!string.IsNullOrEmpty(promoType)) {
                 // A stored key is turned back into display text. For example, "early_booker"
                 // becomes "Early Booker".
-                var malti = promoType.Split('_');
+                var words = promoType.Split('_');
 
-                if (malti != null && malti.Length != 0) {
+                if (words != null && words.Length != 0) {
                     promoType = string.Empty;
 
-                    for (int i = 0; i < malti.Length; i++) {
+                    for (int i = 0; i < words.Length; i++) {
                         if (i > 0) promoType += " ";
-                        promoType += malti[i].Substring(0, 1).ToUpper() + malti[i].Substring(1).ToLower();
+                        promoType += words[i].Substring(0, 1).ToUpper() + words[i].Substring(1).ToLower();
                     }
                 } else {
                     promoType += promoType.Substring(0, 1).ToUpper() + promoType.Substring(1).ToLower();

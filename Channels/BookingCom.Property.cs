@@ -14,18 +14,18 @@ namespace Channels
       if (string.IsNullOrEmpty(this.mHotelCode))
         return;
 
-      if (MessageBox.Show((IWin32Window) this, "This will retrieve all property details from Booking.com.\n\nContinue ?", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+      if (MessageBox.Show(this, "This will retrieve all property details from Booking.com.\n\nContinue ?", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
         return;
 
-      SulWaitDiag sulWaitDiag = new SulWaitDiag("Retrieving Property Details", "Status");
+      SulWaitDiag lSplash = new SulWaitDiag("Retrieving Property Details", "Status");
       this.doEnable(false);
       try
       {
         string returnError;
 
         // PullBookingComHotel reports failure through returnError, not an exception;
-        // ChannelsStruct is replaced before that error is checked.
-        this.ChannelsStruct = SdlDB.DBServer
+        // mHotel is replaced before that error is checked.
+        this.mHotel = SdlDB.DBServer
           .PullBookingComHotel(out returnError, this.mActiveProperty.VenueID,
             this.mActiveProperty.ChannelPropertyID, this.mHotelCode);
 
@@ -33,30 +33,30 @@ namespace Channels
         {
           // The mapping dialog is built from the pulled online and web room types. The splash is
           // killed before ShowDialog so it cannot sit over the modal dialog.
-          RoomTypeMatch roomTypeMatch = new RoomTypeMatch(84, this.mActiveProperty.ChannelPropertyID,
-            this.ChannelsStruct.OnlineRoomTypes,
-            this.ChannelsStruct.WebRoomTypes);
-          if (sulWaitDiag != null && !sulWaitDiag.IsDisposed)
-            sulWaitDiag.kill();
+          RoomTypeMatch roomTypeMatch = new RoomTypeMatch(this.mChannel.mChannel.ChannelID, this.mActiveProperty.ChannelPropertyID,
+            this.mHotel.OnlineRoomTypes,
+            this.mHotel.WebRoomTypes);
+          if (lSplash != null && !lSplash.IsDisposed)
+            lSplash.kill();
 
           if (!roomTypeMatch.IsDisposed)
             roomTypeMatch.ShowDialog();
 
           // A second splash covers the tab refresh. The finally block kills whichever instance is
           // current.
-          sulWaitDiag = new SulWaitDiag("Mapping Property Details", "Status");
-          // Two separate deep copies are taken, so the form field and ChannelsStruct never share
+          lSplash = new SulWaitDiag("Mapping Property Details", "Status");
+          // Two separate deep copies are taken, so the form field and mHotel never share
           // one list.
           this.mOnlineRoomTypes = SdlCache.DeepCopy<List<WebRoomType>>(roomTypeMatch.RoomTypes);
-          this.ChannelsStruct.OnlineRoomTypes = SdlCache.DeepCopy<List<WebRoomType>>(roomTypeMatch.RoomTypes);
+          this.mHotel.OnlineRoomTypes = SdlCache.DeepCopy<List<WebRoomType>>(roomTypeMatch.RoomTypes);
           roomTypeMatch.Dispose();
-          this.mActiveVenue = this.ChannelsStruct.VenueInfo;
-          this.mActiveProperty = this.ChannelsStruct.ChannelProperty;
+          this.mActiveVenue = this.mHotel.VenueInfo;
+          this.mActiveProperty = this.mHotel.ChannelProperty;
           this.mHotelCode = this.mActiveProperty.HotelCode;
         }
         else
         {
-          this.killSplash(sulWaitDiag, "Could not retrieve Booking.Com details, please try again !\n\nMessage : " + returnError);
+          this.killSplash(lSplash, "Could not retrieve Booking.Com details, please try again !\n\nMessage : " + returnError);
           return;
         }
 
@@ -64,20 +64,20 @@ namespace Channels
         // tab setup has run.
         mInitialLoad = false;
 
-        this.mWebRoomTypes = this.ChannelsStruct.WebRoomTypes;
+        this.mWebRoomTypes = this.mHotel.WebRoomTypes;
 
         // Marking the property as authorised here lets a later save upload policies, fees,
         // attractions and restaurant.
-        ChannelsStruct.ChannelProperty.CAPIAuthorised = true;
+        mHotel.ChannelProperty.CAPIAuthorised = true;
 
-        bookingComInfo1.UpdateTab(ChannelsStruct);
-        bookingComInfo2.UpdateTab(ChannelsStruct);
-        UserControlRateSetup.Initialise(ChannelsStruct);
-        UserControlRoomSelect.UpdateSelectedRooms(ChannelsStruct, true);
+        bookingComInfo1.UpdateTab(mHotel);
+        bookingComInfo2.UpdateTab(mHotel);
+        UserControlRateSetup.Initialise(mHotel);
+        UserControlRoomSelect.UpdateSelectedRooms(mHotel, true);
 
         // A pull with no room type images keeps the images already held.
-        if (this.ChannelsStruct.RoomTypeImages != null)
-          this.mRoomTypeImages = this.ChannelsStruct.RoomTypeImages;
+        if (this.mHotel.RoomTypeImages != null)
+          this.mRoomTypeImages = this.mHotel.RoomTypeImages;
 
         this.setupDataGridViewSetupRoomRateInfo();
         // The grid is cleared so rows from an earlier pull are not duplicated.
@@ -94,28 +94,28 @@ namespace Channels
         this.loadRoomTypes();
         this.setRoomTypeFormInfo();
         this.SetupUploadTab();
-        this.populateGallery(this.ChannelsStruct.GalleryImages);
+        this.populateGallery(this.mHotel.GalleryImages);
         this.setupPromotionsTab();
         this.setupOpportunitiesTab();
         this.buttondataGridViewSetupRoomsChange.Visible = false;
         this.setupContent1Tab();
         mInitialLoad = true;
-        if (sulWaitDiag != null && !sulWaitDiag.IsDisposed)
-          sulWaitDiag.kill();
+        if (lSplash != null && !lSplash.IsDisposed)
+          lSplash.kill();
 
-        MessageBox.Show((IWin32Window) this, "Successfully retrieved property details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        MessageBox.Show(this, "Successfully retrieved property details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
       }
       catch (Exception exception)
       {
         SdlDB.WriteLog(exception, SdlDB.LogType.Error);
         // Exceptions are logged and shown, while the finally block still re-enables the form.
-        this.killSplash(sulWaitDiag, "Could not retrieve Booking.Com details, please try again !\n\nMessage : " + exception.Message);
+        this.killSplash(lSplash, "Could not retrieve Booking.Com details, please try again !\n\nMessage : " + exception.Message);
       }
       finally
       {
         this.doEnable(true);
-        if (sulWaitDiag != null && !sulWaitDiag.IsDisposed)
-          sulWaitDiag.kill();
+        if (lSplash != null && !lSplash.IsDisposed)
+          lSplash.kill();
       }
     }
 
@@ -127,42 +127,42 @@ namespace Channels
     {
       //Save Property Setup
 
-      if (MessageBox.Show((IWin32Window)this, "This will update all Venue information and may take a while to complete.\n\nContinue ?", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+      if (MessageBox.Show(this, "This will update all Venue information and may take a while to complete.\n\nContinue ?", "Semper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
         return;
 
-      bool flag1;
+      bool lSuccess;
 
-      SdlUser pInterfaceUser;
+      SdlUser lInterfaceUser;
       // savePropertyDetails shows its own error messages, so no extra message is shown here on
       // failure.
-      flag1 = this.savePropertyDetails(out pInterfaceUser);
+      lSuccess = this.savePropertyDetails(out lInterfaceUser);
 
-      if (!flag1)
+      if (!lSuccess)
         return;
 
 
       //Save Room Types
-      flag1 = this.UploadRoomTypes();
+      lSuccess = this.UploadRoomTypes();
 
-      if (!flag1)
+      if (!lSuccess)
       {
-        MessageBox.Show((IWin32Window)this, "Error saving Room details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        MessageBox.Show(this, "Error saving Room details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return;
       }
 
       //Upload Rates
-      flag1 = this.UserControlRateSetup.UploadChannelRates(false);
+      lSuccess = this.UserControlRateSetup.UploadChannelRates(false);
 
-      if (!flag1)
+      if (!lSuccess)
       {
 
-        MessageBox.Show((IWin32Window)this, "Error saving Rate details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        MessageBox.Show(this, "Error saving Rate details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return;
       }
 
-      if (flag1)
+      if (lSuccess)
       {
-        MessageBox.Show((IWin32Window)this, "Successfully saved property details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        MessageBox.Show(this, "Successfully saved property details", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
       }
     }
 
@@ -176,31 +176,31 @@ namespace Channels
       pInterfaceUser = null;
       if (!SdlDB.IsConnectedToInternet())
       {
-        MessageBox.Show((IWin32Window) this, SdlResources.getValue("strConnectInt"), SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        MessageBox.Show(this, SdlResources.getValue("strConnectInt"), SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         return false;
       }
 
       // Venue info is taken from the form before the upload uses mActiveProperty and mActiveVenue.
       this.updateVenueInfo();
       this.doEnable(false);
-      SulWaitDiag sulWaitDiag = new SulWaitDiag("Saving Property Details", "Uploading Status");
-      bool flag = true;
+      SulWaitDiag lSplash = new SulWaitDiag("Saving Property Details", "Uploading Status");
+      bool lSaved = true;
       try
       {
-        string pErrorMessage = string.Empty;
+        string lErrorMessage = string.Empty;
         // A missing interface user counts as failure even if CheckMinREQD passes.
-        if (!this.CheckMinREQD(out pErrorMessage, out pInterfaceUser) || pInterfaceUser == null)
+        if (!this.CheckMinREQD(out lErrorMessage, out pInterfaceUser) || pInterfaceUser == null)
         {
-          this.killSplash(sulWaitDiag, pErrorMessage);
+          this.killSplash(lSplash, lErrorMessage);
           return false;
         }
 
-        pErrorMessage = string.Empty;
+        lErrorMessage = string.Empty;
         int lChannelPropertyID = -1;
 
-        if (!SdlDB.DBServer.SaveChannelPropertyInfo(ref pErrorMessage, ref lChannelPropertyID, this.mActiveProperty))
+        if (!SdlDB.DBServer.SaveChannelPropertyInfo(ref lErrorMessage, ref lChannelPropertyID, this.mActiveProperty))
         {
-          this.killSplash(sulWaitDiag, "Could not save Booking.Com details, please try again !");
+          this.killSplash(lSplash, "Could not save Booking.Com details, please try again !");
           return false;
         }
 
@@ -209,7 +209,7 @@ namespace Channels
         SdlDB.DBServer.UpdateCRSActive(ref this.mActiveVenue, true);
         if (!this.saveGalleryImages())
         {
-          this.killSplash(sulWaitDiag, "Could not save Gallery Images, please try again !");
+          this.killSplash(lSplash, "Could not save Gallery Images, please try again !");
           return false;
         }
 
@@ -217,53 +217,53 @@ namespace Channels
         // still uploaded, but fees, attractions and restaurant are skipped, and false is returned.
         if (!this.mActiveVenue.CRSActive)
         {
-          this.killSplash(sulWaitDiag, "Could not save Booking.Com details, CRS is Inactive, please try again !");
-          flag = false;
+          this.killSplash(lSplash, "Could not save Booking.Com details, CRS is Inactive, please try again !");
+          lSaved = false;
         }
 
-        pErrorMessage = string.Empty;
+        lErrorMessage = string.Empty;
 
         // Unauthorised properties skip the policy, fee, attraction and restaurant uploads and can
         // still return true.
         if (this.mActiveProperty.CAPIAuthorised)
         {
-          if (!this.uploadPolicySetups(false, out pErrorMessage))
+          if (!this.uploadPolicySetups(false, out lErrorMessage))
           {
-            this.killSplash(sulWaitDiag, pErrorMessage);
+            this.killSplash(lSplash, lErrorMessage);
             return false;
           }
 
-          if (flag)
+          if (lSaved)
           {
             // The label text doubles as the step name in the error message, so it must be changed
             // before each step runs.
-            sulWaitDiag.changeLabel("Saving Fee Policies");
+            lSplash.changeLabel("Saving Fee Policies");
             if (!this.bookingComInfo2.SavePolicyFees())
             {
-              this.killSplash(sulWaitDiag, "Could not save Booking.Com details, Error in " + sulWaitDiag.PromptLabelText + " !");
-              flag = false;
+              this.killSplash(lSplash, "Could not save Booking.Com details, Error in " + lSplash.PromptLabelText + " !");
+              lSaved = false;
             }
           }
 
-          if (flag)
+          if (lSaved)
           {
-            sulWaitDiag.changeLabel("Saving Attractions");
+            lSplash.changeLabel("Saving Attractions");
             if (!this.bookingComInfo2.SaveAttractions())
             {
-              this.killSplash(sulWaitDiag, "Could not save Booking.Com details, Error in " + sulWaitDiag.PromptLabelText + " !");
-              flag = false;
+              this.killSplash(lSplash, "Could not save Booking.Com details, Error in " + lSplash.PromptLabelText + " !");
+              lSaved = false;
             }
           }
 
-          if (flag)
+          if (lSaved)
           {
-            sulWaitDiag.changeLabel("Saving Restaurant");
+            lSplash.changeLabel("Saving Restaurant");
             // The restaurant save only runs when the property has a restaurant. Without one this
             // step passes.
             if (this.mActiveProperty.HasRestaurant && !this.bookingComInfo1.SaveRestaurant())
             {
-              this.killSplash(sulWaitDiag, "Could not save Booking.Com details, Error in " + sulWaitDiag.PromptLabelText + " !");
-              flag = false;
+              this.killSplash(lSplash, "Could not save Booking.Com details, Error in " + lSplash.PromptLabelText + " !");
+              lSaved = false;
             }
           }
         }
@@ -272,17 +272,17 @@ namespace Channels
       {
         SdlDB.WriteLog(ex, SdlDB.LogType.Error);
         // PromptLabelText names the step that was running when the exception was thrown.
-        this.killSplash(sulWaitDiag, "Could not save Booking.Com details, Error in " + sulWaitDiag.PromptLabelText + ", please try again !\n\nMessage : " + ex.Message);
-        flag = false;
+        this.killSplash(lSplash, "Could not save Booking.Com details, Error in " + lSplash.PromptLabelText + ", please try again !\n\nMessage : " + ex.Message);
+        lSaved = false;
       }
       finally
       {
         this.doEnable(true);
-        if (sulWaitDiag != null && !sulWaitDiag.IsDisposed)
-          sulWaitDiag.kill();
+        if (lSplash != null && !lSplash.IsDisposed)
+          lSplash.kill();
       }
 
-      return flag;
+      return lSaved;
     }
 
     private void buttonGetGPS_Click(object sender, EventArgs e)

@@ -270,17 +270,17 @@ namespace Channels
             List<SdlBase.LordaliaWCF.SdlImage> lGalleryImages = ((pGalleryImages == null) && mInitialLoad) ? SdlBase.SdlDB.DBServer.LoadGalleryImages1(mActiveVenue.VenueID, mActiveProperty.ChannelPropertyID) : pGalleryImages;
 
             int lRow = 0;
-            int lCol1 = 0;
+            int lColIndex = 0;
             if (lGalleryImages != null)
             {
                 foreach (SdlBase.LordaliaWCF.SdlImage Img in lGalleryImages)
                 {
                     // Images fill the grid row by row. The wrap is checked before writing, so the
                     // sixth image lands in row 1, column 0.
-                    if (lCol1 == dataGridViewGallery.Columns.Count)
+                    if (lColIndex == dataGridViewGallery.Columns.Count)
                     {
                         lRow++;
-                        lCol1 = 0;
+                        lColIndex = 0;
                     }
 
                     // The grid holds 5 x 4 = 20 cells, and from the 21st image on the rest are
@@ -290,11 +290,11 @@ namespace Channels
                         return;
                     }
 
-                    dataGridViewGallery.Rows[lRow].Cells[lCol1].Value = ResizeImage(Img.Image, 2048, 1536);
+                    dataGridViewGallery.Rows[lRow].Cells[lColIndex].Value = ResizeImage(Img.Image, 2048, 1536);
                     // The tag carries BDCTagID and IsMain so saveGalleryImages can put them back
                     // on the uploaded image.
-                    dataGridViewGallery.Rows[lRow].Cells[lCol1].Tag = new SdlBase.LordaliaWCF.Structs.ImageTagStruct { BDCTagID = Img.BDCTagID, IsMain = Img.IsMain };
-                    lCol1++;
+                    dataGridViewGallery.Rows[lRow].Cells[lColIndex].Tag = new SdlBase.LordaliaWCF.Structs.ImageTagStruct { BDCTagID = Img.BDCTagID, IsMain = Img.IsMain };
+                    lColIndex++;
 
                 }
             }
@@ -352,7 +352,7 @@ namespace Channels
                 // Checks run in this order: permission, then channel authorisation, then the
                 // user's confirmation. The wait dialog is created only after all three pass, so an
                 // early return has nothing to close.
-                if (!SdlBase.SdlCache.ActiveUserMayExecute(524, this)) return;
+                if (!SdlBase.SdlCache.ActiveUserMayExecute((int)SdlBase.LordaliaWCF.Enums.WebMenuItems.ChannelManagementUploadButton, this)) return;
 
                 if (!mActiveProperty.CAPIAuthorised) return;
 
@@ -399,18 +399,16 @@ namespace Channels
                     for (int i = 0; i < dataGridViewSetupRoomRateInfo.Rows.Count; i++)
                     {
                         SdlBase.LordaliaWCF.WebRoomType.PolicySetup lRoomRateInfo = new SdlBase.LordaliaWCF.WebRoomType.PolicySetup();
-                        // Cell indexes follow the column order used by Rows.Add below. 0 is the
-                        // setup, 1 the product type, 2 the rate, 3 and 4 are display names never
-                        // read back, and 5 to 8 are the terms. A missing ID becomes -1, and a
-                        // present one must hold a boxed int for the cast.
-                        lRoomRateInfo.PolicySetupID = dataGridViewSetupRoomRateInfo.Rows[i].Cells[0].Value == null ? -1 : (int)dataGridViewSetupRoomRateInfo.Rows[i].Cells[0].Value;
-                        lRoomRateInfo.ProductTypeID = dataGridViewSetupRoomRateInfo.Rows[i].Cells[1].Value == null ? -1 : (int)dataGridViewSetupRoomRateInfo.Rows[i].Cells[1].Value;
-                        lRoomRateInfo.RateNameID = dataGridViewSetupRoomRateInfo.Rows[i].Cells[2].Value == null ? -1 : (int)dataGridViewSetupRoomRateInfo.Rows[i].Cells[2].Value;
-                        lRoomRateInfo.CancelChargeBefore = dataGridViewSetupRoomRateInfo.Rows[i].Cells[5].Value == null ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[5].Value.ToString();
+                        // The rate and room type names are display columns never read back. A
+                        // missing ID becomes -1, and a present one must hold a boxed int for the cast.
+                        lRoomRateInfo.PolicySetupID = dataGridViewSetupRoomRateInfo.Rows[i].Cells[PolicySetupID.Index].Value == null ? -1 : (int)dataGridViewSetupRoomRateInfo.Rows[i].Cells[PolicySetupID.Index].Value;
+                        lRoomRateInfo.ProductTypeID = dataGridViewSetupRoomRateInfo.Rows[i].Cells[PolicyProductTypeID.Index].Value == null ? -1 : (int)dataGridViewSetupRoomRateInfo.Rows[i].Cells[PolicyProductTypeID.Index].Value;
+                        lRoomRateInfo.RateNameID = dataGridViewSetupRoomRateInfo.Rows[i].Cells[PolicyRateNameID.Index].Value == null ? -1 : (int)dataGridViewSetupRoomRateInfo.Rows[i].Cells[PolicyRateNameID.Index].Value;
+                        lRoomRateInfo.CancelChargeBefore = dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelBeforeCharge.Index].Value == null ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelBeforeCharge.Index].Value.ToString();
                         // <None> in the deadline column is stored as empty.
-                        lRoomRateInfo.CancelUntil = (dataGridViewSetupRoomRateInfo.Rows[i].Cells[6].Value == null || dataGridViewSetupRoomRateInfo.Rows[i].Cells[6].Value.ToString() == "<None>") ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[6].Value.ToString();
-                        lRoomRateInfo.CancelChargeAfter = dataGridViewSetupRoomRateInfo.Rows[i].Cells[7].Value == null ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[7].Value.ToString();
-                        lRoomRateInfo.MealPlan = dataGridViewSetupRoomRateInfo.Rows[i].Cells[8].Value == null ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[8].Value.ToString();
+                        lRoomRateInfo.CancelUntil = (dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelUntil.Index].Value == null || dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelUntil.Index].Value.ToString() == "<None>") ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelUntil.Index].Value.ToString();
+                        lRoomRateInfo.CancelChargeAfter = dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelAfterCharge.Index].Value == null ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[CancelAfterCharge.Index].Value.ToString();
+                        lRoomRateInfo.MealPlan = dataGridViewSetupRoomRateInfo.Rows[i].Cells[MealPlan.Index].Value == null ? string.Empty : dataGridViewSetupRoomRateInfo.Rows[i].Cells[MealPlan.Index].Value.ToString();
 
                         // A missing charge-before, or Free before with no deadline and Free after,
                         // both mean no cancellation terms, so all three fields are cleared.

@@ -126,8 +126,7 @@ namespace Channels
             //if we calcuted height below than actual size
             if (((int)(tRatio)) <= pHeight) return SdlCache.ResizeImage(pImage, pWidth, ((int)(tRatio)));
             // Width that keeps the aspect ratio when the height is scaled to pHeight. For example,
-            // 3000 x 4000 gives 4000 * (1536 / 4000) * ... that is 3000 * (1536 / 4000) = 1152, so
-            // the result is 1152 x 1536.
+            // 3000 x 4000 gives 3000 * (1536 / 4000) = 1152, so the result is 1152 x 1536.
             tRatio = (((decimal)pImage.Width) * (((decimal)pHeight) / ((decimal)pImage.Height)));
             return SdlCache.ResizeImage(pImage, ((int)(tRatio)), pHeight);
         }
@@ -191,7 +190,7 @@ namespace Channels
             else previewImages(mDataGridView, mImageCell.RowIndex, "GalleryImageCol");
         }
 
-        private void previewImages(DataGridView pDataGridView, int pRowIndex, string FieldName)
+        private void previewImages(DataGridView pDataGridView, int pRowIndex, string pColumnPrefix)
         {
             if (pRowIndex < 0) return;
             if (pDataGridView.Rows.Count <= pRowIndex) return;
@@ -200,30 +199,30 @@ namespace Channels
             List<Bitmap> tPreviewImages = new List<Bitmap>();
             for (int tRow = 0; tRow < tDataGridRowCount; tRow++)
             {
-                // Each grid row holds four image columns named FieldName plus 1 to 4, so the flat
+                // Each grid row holds four image columns named pColumnPrefix plus 1 to 4, so the flat
                 // list is in row-major order with four entries per row; a row with an empty slot
                 // still adds a null so positions stay aligned.
-                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[FieldName + 1].Value);
-                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[FieldName + 2].Value);
-                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[FieldName + 3].Value);
-                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[FieldName + 4].Value);
+                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[pColumnPrefix + 1].Value);
+                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[pColumnPrefix + 2].Value);
+                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[pColumnPrefix + 3].Value);
+                tPreviewImages.Add((Bitmap)pDataGridView.Rows[tRow].Cells[pColumnPrefix + 4].Value);
             }
             SulUtils.SulImageViewer tImageViewer = new SulUtils.SulImageViewer(tPreviewImages);
             tImageViewer.ShowDialog(this);
             //de - merge
-            int tTempCount = 1;
+            int tSlot = 1;
             // Walks the viewer's list back into the grid four entries per row from row 0, the row
             // the list was built from, whichever row was clicked.
             pRowIndex = 0;
-            for (int tSelectedIndex = 0; tSelectedIndex < tPreviewImages.Count; tSelectedIndex++)
+            for (int tImageIndex = 0; tImageIndex < tPreviewImages.Count; tImageIndex++)
             {
                 // Wraps to slot 1 of the next row after the fourth slot has been written.
-                if (tTempCount == 5) { tTempCount = 1; pRowIndex++; }
+                if (tSlot == 5) { tSlot = 1; pRowIndex++; }
                 // Stops once the row index passes the last row, so entries left over at the end of
                 // the list are never written.
                 if (pRowIndex == tDataGridRowCount) break;
-                pDataGridView.Rows[pRowIndex].Cells[FieldName + tTempCount.ToString()].Value = tImageViewer.Images[tSelectedIndex];
-                tTempCount++;
+                pDataGridView.Rows[pRowIndex].Cells[pColumnPrefix + tSlot.ToString()].Value = tImageViewer.Images[tImageIndex];
+                tSlot++;
             }
         }
 
@@ -238,11 +237,11 @@ namespace Channels
             List<string> tProductNames = getRoomsBookingComNames();
             if (!SdlCache.ListIsNullOrEmpty(mOnlineRoomTypes))
             {
-                for (int tBlockCounter = 0; tBlockCounter < mOnlineRoomTypes.Count; tBlockCounter++)
+                for (int tOnlineCounter = 0; tOnlineCounter < mOnlineRoomTypes.Count; tOnlineCounter++)
                 {
-                    if (!tProductNames.Contains(mOnlineRoomTypes[tBlockCounter].BookingComName))
+                    if (!tProductNames.Contains(mOnlineRoomTypes[tOnlineCounter].BookingComName))
                     {
-                        tProductNames.Add(mOnlineRoomTypes[tBlockCounter].BookingComName);
+                        tProductNames.Add(mOnlineRoomTypes[tOnlineCounter].BookingComName);
                     }
                 }
             }
@@ -276,7 +275,7 @@ namespace Channels
                     getWebRoomMaxPax(tProductType.ProductTypeID, out tMaxPaxAdults, out tMaxPaxChild1, out tMaxPaxChild2, out tMaxPaxChild3);
                     // Find returns a default struct with null images when no entry matches, so the
                     // null checks below hold for room types with no images.
-                    RoomTypeImageStruct tStruct = mRoomTypeImages.Find(R => R.ProductTypeID == tProductType.ProductTypeID);
+                    RoomTypeImageStruct tImages = mRoomTypeImages.Find(R => R.ProductTypeID == tProductType.ProductTypeID);
                     string tBookingComName = getRoomsSelectedBookingComName(tProductType.ProductTypeID);                    
                     dataGridViewSetupRooms.Rows.Add(new object[] {
                             tProductType.ProductTypeID,
@@ -290,24 +289,24 @@ namespace Channels
                             tMaxPaxChild1,
                             tMaxPaxChild2,
                             tMaxPaxChild3,
-                            tStruct.Image1 == null ? null : tStruct.Image1.Image,
-                            tStruct.Image2 == null ? null : tStruct.Image2.Image,
-                            tStruct.Image3 == null ? null : tStruct.Image3.Image,
-                            tStruct.Image4 == null ? null : tStruct.Image4.Image,
+                            tImages.Image1 == null ? null : tImages.Image1.Image,
+                            tImages.Image2 == null ? null : tImages.Image2.Image,
+                            tImages.Image3 == null ? null : tImages.Image3.Image,
+                            tImages.Image4 == null ? null : tImages.Image4.Image,
                             tProductType.VideoLink,
                             tProductType.DisplayDateTime,
                             tProductType.AlwaysVisible
                         });
                     // Tags are written only where the product type has a stored image id, and they
-                    // are written by column index into the row just added.
-                    if (tProductType.Image1ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[11].Tag
-                        = new ImageTagStruct() { BDCTagID = tStruct.Image1.BDCTagID, IsMain = tStruct.Image1.IsMain };
-                    if (tProductType.Image2ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[12].Tag
-                        = new ImageTagStruct() { BDCTagID = tStruct.Image2.BDCTagID, IsMain = tStruct.Image2.IsMain };
-                    if (tProductType.Image3ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[13].Tag
-                        = new ImageTagStruct() { BDCTagID = tStruct.Image3.BDCTagID, IsMain = tStruct.Image3.IsMain };
-                    if (tProductType.Image4ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells[14].Tag
-                        = new ImageTagStruct() { BDCTagID = tStruct.Image4.BDCTagID, IsMain = tStruct.Image4.IsMain };
+                    // are written into the row just added.
+                    if (tProductType.Image1ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells["Image1"].Tag
+                        = new ImageTagStruct() { BDCTagID = tImages.Image1.BDCTagID, IsMain = tImages.Image1.IsMain };
+                    if (tProductType.Image2ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells["Image2"].Tag
+                        = new ImageTagStruct() { BDCTagID = tImages.Image2.BDCTagID, IsMain = tImages.Image2.IsMain };
+                    if (tProductType.Image3ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells["Image3"].Tag
+                        = new ImageTagStruct() { BDCTagID = tImages.Image3.BDCTagID, IsMain = tImages.Image3.IsMain };
+                    if (tProductType.Image4ID > 0) dataGridViewSetupRooms.Rows[dataGridViewSetupRooms.Rows.Count - 1].Cells["Image4"].Tag
+                        = new ImageTagStruct() { BDCTagID = tImages.Image4.BDCTagID, IsMain = tImages.Image4.IsMain };
                 }
 
             }
@@ -506,7 +505,6 @@ namespace Channels
         /// </summary>
         public int getRoomsSelectedBookingComRoomType(int pProdTypeID)
         {
-            int tReturn = -1;
             if (SdlCache.ListIsNullOrEmpty(mWebRoomTypes)) loadRoomTypesFromWeb();
             if (!SdlCache.ListIsNullOrEmpty(mWebRoomTypes))
             {
@@ -518,7 +516,7 @@ namespace Channels
                     }
                 }
             }
-            return tReturn;
+            return -1;
         }
 
         /// <summary>
@@ -574,35 +572,35 @@ namespace Channels
             DateTime tDisplayTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 6, 0, 0);
             string tChildPolicy = "";
             string tVideoLink = "";
-            List<WebRoomType.RoomTypeFacility> tendFac = new List<WebRoomType.RoomTypeFacility>();
+            List<WebRoomType.RoomTypeFacility> tFacilities = new List<WebRoomType.RoomTypeFacility>();
             double tFloorSize = 0;
             bool tSmoking = false;
-            List<WebRoomType.RoomTypeBedSetup> tendBed = null;
+            List<WebRoomType.RoomTypeBedSetup> tBedSetups = null;
             int tBookingComRoomTypeID = -1;
             bool tAlwaysVisible = false;
 
-            var pWebRoomType = new WebRoomType();
-            pWebRoomType.ProductTypeID = tProdTypeID;
-            pWebRoomType.ProductTypeName = SdlCache.GetProductTypeNameFromProductTypeID(pWebRoomType.ProductTypeID);
-            getTypeInfo(pWebRoomType.ProductTypeID, out tMaxPax, out tMaxPaxAdults, out tMaxPaxChild1, out tMaxPaxChild2, out tMaxPaxChild3, out tProductTypeDescription,
-                out tDisplayTime, out tAlwaysVisible, out tChildPolicy, out tendFac, out tVideoLink, out tFloorSize, out tSmoking, out tendBed, out tBookingComRoomTypeID);
-            pWebRoomType.MaxPax = tMaxPax;
-            pWebRoomType.MaxPaxAdults = tMaxPaxAdults;
-            pWebRoomType.MaxPaxChild1 = tMaxPaxChild1;
-            pWebRoomType.MaxPaxChild2 = tMaxPaxChild2;
-            pWebRoomType.MaxPaxChild3 = tMaxPaxChild3;
-            pWebRoomType.DisplayTime = tDisplayTime.ToString("HH:mm");
-            pWebRoomType.AlwaysVisible = tAlwaysVisible;
-            pWebRoomType.ProductTypeDescription = tProductTypeDescription;
-            pWebRoomType.ChildPolicy = tChildPolicy;
-            pWebRoomType.Facilities = tendFac;
-            pWebRoomType.VideoLink = tVideoLink;
-            pWebRoomType.FloorSize = tFloorSize;
-            pWebRoomType.Smoking = tSmoking;
-            pWebRoomType.BedSetups = tendBed;
-            pWebRoomType.BookingComRoomTypeID = tBookingComRoomTypeID;
+            var tWebRoomType = new WebRoomType();
+            tWebRoomType.ProductTypeID = tProdTypeID;
+            tWebRoomType.ProductTypeName = SdlCache.GetProductTypeNameFromProductTypeID(tWebRoomType.ProductTypeID);
+            getTypeInfo(tWebRoomType.ProductTypeID, out tMaxPax, out tMaxPaxAdults, out tMaxPaxChild1, out tMaxPaxChild2, out tMaxPaxChild3, out tProductTypeDescription,
+                out tDisplayTime, out tAlwaysVisible, out tChildPolicy, out tFacilities, out tVideoLink, out tFloorSize, out tSmoking, out tBedSetups, out tBookingComRoomTypeID);
+            tWebRoomType.MaxPax = tMaxPax;
+            tWebRoomType.MaxPaxAdults = tMaxPaxAdults;
+            tWebRoomType.MaxPaxChild1 = tMaxPaxChild1;
+            tWebRoomType.MaxPaxChild2 = tMaxPaxChild2;
+            tWebRoomType.MaxPaxChild3 = tMaxPaxChild3;
+            tWebRoomType.DisplayTime = tDisplayTime.ToString("HH:mm");
+            tWebRoomType.AlwaysVisible = tAlwaysVisible;
+            tWebRoomType.ProductTypeDescription = tProductTypeDescription;
+            tWebRoomType.ChildPolicy = tChildPolicy;
+            tWebRoomType.Facilities = tFacilities;
+            tWebRoomType.VideoLink = tVideoLink;
+            tWebRoomType.FloorSize = tFloorSize;
+            tWebRoomType.Smoking = tSmoking;
+            tWebRoomType.BedSetups = tBedSetups;
+            tWebRoomType.BookingComRoomTypeID = tBookingComRoomTypeID;
 
-            SulUtils.InternetRoomSetupForm tRoomSetup = new SulUtils.InternetRoomSetupForm(pWebRoomType);
+            SulUtils.InternetRoomSetupForm tRoomSetup = new SulUtils.InternetRoomSetupForm(tWebRoomType);
             if (tRoomSetup.ShowDialog(this) != DialogResult.OK) return;
             // The list of structs is rebuilt rather than edited in place, because foreach gives
             // copies of each struct. The merge is skipped entirely when the list has not been
@@ -614,7 +612,7 @@ namespace Channels
                 foreach (RoomTypeFormInfo tStruct in mRoomTypeFormInfos)
                 {
                     RoomTypeFormInfo tTemp = tStruct;
-                    if (pWebRoomType.ProductTypeID == tStruct.ProductTypeID)
+                    if (tWebRoomType.ProductTypeID == tStruct.ProductTypeID)
                     {
                         tFound = true;
                         tTemp.ChildPolicy = tRoomSetup.ChildPolicy;
@@ -630,7 +628,7 @@ namespace Channels
                 if (!tFound)
                     tStructs.Add(new RoomTypeFormInfo()
                     {
-                        ProductTypeID = pWebRoomType.ProductTypeID,
+                        ProductTypeID = tWebRoomType.ProductTypeID,
                         ChildPolicy = tRoomSetup.ChildPolicy,
                         Facilities = tRoomSetup.Facilities,
                         FloorSize = tRoomSetup.FloorSize,
@@ -642,7 +640,7 @@ namespace Channels
             for (int tCounter = 0; tCounter < dataGridViewSetupRooms.RowCount; tCounter++)
             {
                 tProdTypeID = Convert.ToInt32(dataGridViewSetupRooms.Rows[tCounter].Cells["ProductTypeID"].Value);
-                if (tProdTypeID == pWebRoomType.ProductTypeID)
+                if (tProdTypeID == tWebRoomType.ProductTypeID)
                 {
                     dataGridViewSetupRooms.Rows[tCounter].Cells["Description"].Value = tRoomSetup.ProductTypeDescription;
                     // Only the first grid row with this product type is updated.

@@ -18,7 +18,7 @@ namespace Channels
         /// </summary>
         private bool UploadRoomTypes()
         {
-            string result = string.Empty, result2 = string.Empty;
+            string result = string.Empty, lRemoveResult = string.Empty;
             if (!SdlDB.IsConnectedToInternet())
             {
                 MessageBox.Show(this, SdlResources.getValue("strConnectInt"), SdlResources.getValue("strResult"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -40,7 +40,7 @@ namespace Channels
 
                 if (retval)
                 {
-                    LordaliaWCF.WebRoomType lProductType;
+                    LordaliaWCF.WebRoomType lRoomType;
                     int lProductTypeID = -1;
                     // This flag is shared across every row and all four image slots. At most one
                     // image in the whole upload may be main, not one per room type.
@@ -67,11 +67,9 @@ namespace Channels
                                             // Each image is filled into this struct only when its
                                             // grid cell holds a bitmap. Empty cells leave that
                                             // slot unset in the upload.
-                                            SdlBase.LordaliaWCF.Structs.RoomTypeImageStruct astruct = new SdlBase.LordaliaWCF.Structs.RoomTypeImageStruct()
-                                            {
-                                            };
+                                            SdlBase.LordaliaWCF.Structs.RoomTypeImageStruct lImages = new SdlBase.LordaliaWCF.Structs.RoomTypeImageStruct();
                                             var lProdType = SdlCache.GetProductType(lProductTypeID);
-                                            lProductType = getRoomType(lProductTypeID, i);
+                                            lRoomType = getRoomType(lProductTypeID, i);
 
                                             LordaliaWCF.SdlImage lSdlImage;
                                             if (dataGridViewSetupRooms.Rows[i].Cells["Image1"].Value != null)
@@ -110,7 +108,7 @@ namespace Channels
 
                                                 // A deep copy is taken because lSdlImage is
                                                 // reassigned for the next slot.
-                                                astruct.Image1 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
+                                                lImages.Image1 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
                                                 #endregion
                                             }
 
@@ -137,7 +135,7 @@ namespace Channels
                                                 }
 
 
-                                                astruct.Image2 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
+                                                lImages.Image2 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
                                                 #endregion
                                             }
 
@@ -163,7 +161,7 @@ namespace Channels
                                                     }
                                                 }
 
-                                                astruct.Image3 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
+                                                lImages.Image3 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
                                                 #endregion
                                             }
 
@@ -189,18 +187,18 @@ namespace Channels
                                                     }
                                                 }
 
-                                                astruct.Image4 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
+                                                lImages.Image4 = SdlCache.DeepCopy<LordaliaWCF.SdlImage>(lSdlImage);
                                                 #endregion
                                             }
 
                                             //set default channelpropertyid if not selected
-                                            if (lProductType.ChannelPropertyID <= 0)
-                                                lProductType.ChannelPropertyID = mActiveProperty.ChannelPropertyID;
-                                            lSplash.changeLabel("Uploading Room Type " + lProductType.ProductTypeName);
+                                            if (lRoomType.ChannelPropertyID <= 0)
+                                                lRoomType.ChannelPropertyID = mActiveProperty.ChannelPropertyID;
+                                            lSplash.changeLabel("Uploading Room Type " + lRoomType.ProductTypeName);
                                             // The upload can fill result with a reason. That text
                                             // is shown to the user on failure, and the loop stops
                                             // there.
-                                            if (!SdlDB.DBServer.UploadRoomTypeInfo(ref result, lProductType, astruct))
+                                            if (!SdlDB.DBServer.UploadRoomTypeInfo(ref result, lRoomType, lImages))
                                             {
                                                 MessageBox.Show(this, "Could not upload room types, Failed while " + lSplash.PromptLabelText + ",\r\n" + result + ",\r\n please try again !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                                 retval = false;
@@ -213,9 +211,9 @@ namespace Channels
                                             // A failure here uses the splash label from the last
                                             // upload step, so the message can name the previous
                                             // room type.
-                                            if (!SdlDB.DBServer.RemoveRoomTypeFromProperty(ref result2, mActiveProperty.ChannelPropertyID, lProductTypeID))
+                                            if (!SdlDB.DBServer.RemoveRoomTypeFromProperty(ref lRemoveResult, mActiveProperty.ChannelPropertyID, lProductTypeID))
                                             {
-                                                MessageBox.Show(this, "Could not upload room types, Failed while " + lSplash.PromptLabelText + ",\r\n" + result2 + ",\r\n please try again !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                                MessageBox.Show(this, "Could not upload room types, Failed while " + lSplash.PromptLabelText + ",\r\n" + lRemoveResult + ",\r\n please try again !", "Result", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                                 retval = false;
                                                 break;
                                             }
@@ -260,7 +258,7 @@ namespace Channels
             {
                 // The splash may already have been killed before the room selection upload. If it
                 // can no longer be selected, a plain message box is used instead of killSplash.
-                if (((Control)lSplash).CanSelect)
+                if (lSplash.CanSelect)
                 {
                     killSplash(lSplash, "Could not upload Rooms, Error in " + lSplash.PromptLabelText + ", please try again !\n\nMessage : " + ex.Message);
                 }
@@ -381,7 +379,7 @@ namespace Channels
             SulWaitDiag lSplash = null;
             try
             {
-                if (SdlCache.ActiveUserMayExecute(524, this) == false)
+                if (SdlCache.ActiveUserMayExecute((int)LordaliaWCF.Enums.WebMenuItems.ChannelManagementUploadButton, this) == false)
                     return;
 
                 if (MessageBox.Show(this, "This will update all Rooms information and may take a while to complete.\n\nContinue ?", "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -430,7 +428,7 @@ namespace Channels
         #region Rate upload
         private void buttonUploadRates_Click(object sender, EventArgs e)
         {
-            if (SdlCache.ActiveUserMayExecute(524, this) == false)
+            if (SdlCache.ActiveUserMayExecute((int)LordaliaWCF.Enums.WebMenuItems.ChannelManagementUploadButton, this) == false)
                 return;
 
             if (MessageBox.Show(this, "This will replace all " + mChannel.mChannel.Name + "'s rate information and may take a while to complete.\n\nContinue ?", "Lordalia", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -602,12 +600,12 @@ namespace Channels
                 string[] lSplitValue = message.Split('\n');
                 if (lSplitValue.Length > 20)
                 {
-                    string[] lEssageValue = new string[20];
+                    string[] lMessageValue = new string[20];
                     for (int i = 0; i < 20; i++)
                     {
-                        lEssageValue[i] = lSplitValue[i];
+                        lMessageValue[i] = lSplitValue[i];
                     }
-                    message = string.Join("\n", lEssageValue);
+                    message = string.Join("\n", lMessageValue);
                 }
             }
             catch

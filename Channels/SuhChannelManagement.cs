@@ -40,10 +40,10 @@ namespace Channels
 
             try
             {
-                byte[] strArr = null;
-                if (SdlDB.PMS2WEB.GetWebRoomProductIdsLinkedToChannel(SdlCache.ActiveVenueID, pChannelID, ref strArr))
+                byte[] data = null;
+                if (SdlDB.PMS2WEB.GetWebRoomProductIdsLinkedToChannel(SdlCache.ActiveVenueID, pChannelID, ref data))
                 {
-                    memStream = new MemoryStream(strArr);
+                    memStream = new MemoryStream(data);
                     binFormatter = new BinaryFormatter();
                     rProductIds = (List<int>)binFormatter.Deserialize(memStream);
                     memStream.Close();
@@ -62,10 +62,10 @@ namespace Channels
             try
             {
                 mWebRooms = null;
-                byte[] strArr = null;
-                if (SdlDB.PMS2WEB.DownloadRooms(SdlCache.ActiveVenueID, ref strArr))
+                byte[] data = null;
+                if (SdlDB.PMS2WEB.DownloadRooms(SdlCache.ActiveVenueID, ref data))
                 {
-                    memStream = new MemoryStream(strArr);
+                    memStream = new MemoryStream(data);
                     binFormatter = new BinaryFormatter();
                     mWebRooms = (SdlRoom[])binFormatter.Deserialize(memStream);
                     memStream.Close();
@@ -143,9 +143,9 @@ namespace Channels
 
                 if (SdlDB.PMS2WEB.GetVenueRateChannels(mActiveVenue.VenueID, out rates))
                 {
-                    for (int ButNo = 0; ButNo < rates.Length; ButNo++)
+                    for (int i = 0; i < rates.Length; i++)
                     {
-                        string[] secs = rates[ButNo].Split(new char[] { '-' });
+                        string[] secs = rates[i].Split(new char[] { '-' });
                         int rateID = 0;
                         if (secs != null && secs.Length > 1 && Int32.TryParse(secs[0], out rateID) == true && rateID > 0
                             && secs[1] != null)
@@ -159,12 +159,12 @@ namespace Channels
                 }
 
                 string[] calendarDisplayIds = mActiveVenue.CalendarDisplay.Split(new char[] { ',' });
-                int[] convertedStrArray = new int[2];
+                int[] calendarRateIDs = new int[2];
                 if (calendarDisplayIds != null && calendarDisplayIds.Length > 0)
                 {
                     for (int i = 0; i < calendarDisplayIds.Length; i++)
                     {
-                        Int32.TryParse(calendarDisplayIds[i], out convertedStrArray[i]);
+                        Int32.TryParse(calendarDisplayIds[i], out calendarRateIDs[i]);
                     }
                 }
                 dataGridViewSetupRates.Rows.Clear();
@@ -175,9 +175,9 @@ namespace Channels
                         if (activeRateChannels[i].RateNameID == SdlCache.RateNames[j].RateNameID)
                         {
                             bool calDisplay = false;
-                            for (int k = 0; k < convertedStrArray.Length; k++)
+                            for (int k = 0; k < calendarRateIDs.Length; k++)
                             {
-                                if (convertedStrArray[k] == SdlCache.RateNames[j].RateNameID)
+                                if (calendarRateIDs[k] == SdlCache.RateNames[j].RateNameID)
                                 {
                                     calDisplay = true;
                                 }
@@ -221,9 +221,9 @@ namespace Channels
             {
                 if (dataGridViewSetupRates.SelectedRows != null && dataGridViewSetupRates.SelectedRows.Count == 1)
                 {
-                    object pCellVal = dataGridViewSetupRates.SelectedRows[0].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value;
+                    object cellValue = dataGridViewSetupRates.SelectedRows[0].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value;
 
-                    if (pCellVal != null && Int32.TryParse(pCellVal.ToString(), out rnID) == true && rnID > 0)
+                    if (cellValue != null && Int32.TryParse(cellValue.ToString(), out rnID) == true && rnID > 0)
                     {
                         Cursor.Current = Cursors.WaitCursor;
 
@@ -265,9 +265,9 @@ namespace Channels
                     {
                         int rnID = -1;
 
-                        object pCellVal = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value;
+                        object cellValue = dataGridViewSetupRates.Rows[e.RowIndex].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value;
 
-                        if (pCellVal != null && Int32.TryParse(pCellVal.ToString(), out rnID) == true && rnID > 0)
+                        if (cellValue != null && Int32.TryParse(cellValue.ToString(), out rnID) == true && rnID > 0)
                         {
                             SulWaitDiag tmpDiag = new SulWaitDiag("Uploading Channel Rates", "Uploading Status");
                             try
@@ -322,7 +322,7 @@ namespace Channels
             {
                 if (dataGridViewSetupRates != null && dataGridViewSetupRates.Rows.Count > 0)
                 {
-                    List<int> calendarListIndx = new List<int>();
+                    List<int> calendarRateIDs = new List<int>();
                     for (int i = 0; i < (dataGridViewSetupRates.Rows.Count); i++)
                     {
                         int rnID = -1;
@@ -330,22 +330,22 @@ namespace Channels
                             && dataGridViewSetupRates.Rows[i].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value != null
                             && Int32.TryParse(dataGridViewSetupRates.Rows[i].Cells[dataGridViewSetupRates.Columns["RateNameID"].Index].Value.ToString(), out rnID) == true)
                         {
-                            calendarListIndx.Add(rnID);
+                            calendarRateIDs.Add(rnID);
                         }
                     }
 
-                    if (calendarListIndx != null && calendarListIndx.Count > 0)
+                    if (calendarRateIDs != null && calendarRateIDs.Count > 0)
                     {
-                        if (calendarListIndx.Count <= 2)
+                        if (calendarRateIDs.Count <= 2)
                         {
                             string calRatesToDisplay = string.Empty;
-                            for (int j = 0; j < calendarListIndx.Count; j++)
+                            for (int j = 0; j < calendarRateIDs.Count; j++)
                             {
                                 if (j > 0)
                                 {
                                     calRatesToDisplay += ",";
                                 }
-                                calRatesToDisplay += calendarListIndx[j].ToString();
+                                calRatesToDisplay += calendarRateIDs[j].ToString();
                             }
 
                             if (!string.IsNullOrEmpty(calRatesToDisplay))
@@ -391,14 +391,14 @@ namespace Channels
 
         private void buttonUploadVenueChannels_Click(object sender, EventArgs e)
         {
-            SulWaitDiag tmp = null;
+            SulWaitDiag splash = null;
             try
             {
                 if (dataGridViewSetupChannels.Rows != null && dataGridViewSetupChannels.Rows.Count > 0)
                 {
-                    tmp = new SulWaitDiag("Uploading Venue Channels", "Uploading Status");
+                    splash = new SulWaitDiag("Uploading Venue Channels", "Uploading Status");
                     byte[] venueChannels = null;
-                    string err;
+                    string error;
                     using (MemoryStream memStream = new MemoryStream())
                     {
                         BinaryFormatter binFormatter = new BinaryFormatter();
@@ -406,15 +406,15 @@ namespace Channels
                         venueChannels = memStream.ToArray();
                     }
 
-					if (!SdlDB.PMS2WEB.UploadVenueChannels(venueChannels, out err))
+					if (!SdlDB.PMS2WEB.UploadVenueChannels(venueChannels, out error))
 					{
-						killSplash(tmp, "Could not upload Venue Channels,\n" + err + " !");
+						killSplash(splash, "Could not upload Venue Channels,\n" + error + " !");
 						return;
 					}
 					
-					if (tmp != null && !tmp.IsDisposed)
+					if (splash != null && !splash.IsDisposed)
 					{
-						tmp.kill();
+						splash.kill();
 					}
 					MessageBox.Show(this, "Upload successful", "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -422,10 +422,10 @@ namespace Channels
             catch (Exception err)
             {
                 SdlDB.WriteLog(err);
-                MessageBox.Show(this, "Error " + tmp.PromptLabelText + "\n" + err.Message, "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                if (tmp != null && !tmp.IsDisposed)
+                MessageBox.Show(this, "Error " + splash.PromptLabelText + "\n" + err.Message, "Result", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                if (splash != null && !splash.IsDisposed)
                 {
-                    tmp.kill();
+                    splash.kill();
                 }
             }
         }
