@@ -14,7 +14,7 @@ using static Tests.Channels.ChannelsWindow;
 namespace Tests.Channels
 {
     /// <summary>
-    /// The jobs of the Booking.com window, run against the CRS stand-in with its seed (hotel
+    /// What the Booking.com window does, run against the CRS stand-in with its seed (hotel
     /// code 1234567, two room types, two rates, promotions and opportunities on Booking.com).
     /// </summary>
     [Collection("Channels windows")]

@@ -45,7 +45,7 @@ namespace Tests.Channels
     }
 
     /// <summary>
-    /// The jobs of the Channel Management window against the CRS stand-in with its seed: channels
+    /// What the Channel Management window does, against the CRS stand-in with its seed: channels
     /// Booking.com (rates 1, 2; rooms 101, 102, 201) and Expedia (rates 1, 3; rooms 101, 201;
     /// CrsSeed.ChannelManagement.sql), rate 1 shown on the calendar. What a test changes it puts back.
     /// </summary>
